@@ -1,0 +1,17 @@
+using System;
+
+namespace NortaVio.DSS.MonitoringTool.Tester.Enums
+{
+    /// <summary>
+    /// General (-1) sets every bit, so any set-membership check passes for it.
+    /// </summary>
+    [Flags]
+    public enum TestSetType
+    {
+        General = -1, //все включено
+        None = 0,
+        Default = 1, //Базовый набор хоть какой-то функциональности
+        Dss = 2, //дополнительные функции стендов DSS
+        Ca = 4, //дополнительные функции стендов УЦ
+    }
+}

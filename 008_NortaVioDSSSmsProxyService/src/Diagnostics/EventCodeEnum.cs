@@ -1,0 +1,21 @@
+using NortaVio.DSS.Common.Utils;
+using NortaVio.DSS.Common.Utils.Diagnostics.Eventing;
+using NortaVio.DSS.Common.Utils.Observer.Values;
+
+namespace NortaVio.DSS.SmsProxy.Service.Diagnostics
+{
+	/// <summary>
+	/// Код события
+	/// </summary>
+	public enum EventCodeEnum
+	{
+		/// <summary>
+		/// Common Error
+		/// </summary>
+		GenericError = 1337,
+		/// <summary>
+		/// Notification error
+		/// </summary>
+		NotificationError = 1338
+	}
+}

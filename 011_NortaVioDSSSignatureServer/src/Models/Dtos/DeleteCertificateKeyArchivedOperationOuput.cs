@@ -1,0 +1,9 @@
+namespace NortaVio.DSS.SignatureServer.Models.Dtos
+{
+    /// <summary>
+    /// Delete operation that returns no data.
+    /// </summary>
+    public class DeleteCertificateKeyArchivedOperationOuput : CreateSignServerOperationOutput<NoResult>
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace NortaVio.DSS.SignatureServer.Models.Dtos
+{
+    /// <summary>
+    /// Returns the exported key as PFX bytes.
+    /// </summary>
+    public class ExportCertificateClientKeyOperationOutput : CreateSignServerOperationOutput<ExportCertificateClientKeyOperationResult>
+    {
+    }
+}

@@ -1,0 +1,34 @@
+using System;
+using System.Security.Permissions;
+using Microsoft.Win32.SafeHandles;
+namespace NortaVio.DSS.Common.Cryptography.Native
+{
+	/// <summary>
+	/// Owns a CNG key handle, destroyed on release; zero and -1 are invalid values.
+	/// </summary>
+	[SecurityPermission(SecurityAction.LinkDemand, UnmanagedCode = true)]
+	[SecurityPermission(SecurityAction.InheritanceDemand, UnmanagedCode = true)]
+	public sealed class SafeBCryptKeyObject : SafeHandleZeroOrMinusOneIsInvalid
+	{
+		public static SafeBCryptKeyObject InvalidHandle => new SafeBCryptKeyObject(IntPtr.Zero, isOwner: true);
+
+		public SafeBCryptKeyObject(IntPtr handle, bool isOwner)
+			: base(isOwner)
+		{
+			SetHandle(handle);
+		}
+
+		public SafeBCryptKeyObject()
+			: base(ownsHandle: true)
+		{
+		}
+
+		protected override bool ReleaseHandle()
+		{
+			int num = NativeMethods.BCryptDestroyKey(handle);
+			// The handle is cleared after destroy, and a negative NTSTATUS means release failed.
+			SetHandle(IntPtr.Zero);
+			return num >= 0;
+		}
+	}
+}
