@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Runtime.Serialization;
 using System.Reflection;
+using NortaVio.DSS.Common.WebService;
 
 namespace NortaVio.DSS.Common.Service
 {

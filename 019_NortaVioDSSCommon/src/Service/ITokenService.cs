@@ -9,15 +9,15 @@ namespace NortaVio.DSS.Common.Service
     {
         [OperationContract]
         [FaultContract(typeof(DssFault))]
-        DssToken GetTransactionToken(string tokenID, string userId, bool includeDocument);
+        DssTransactionToken GetTransactionToken(string tokenID, string userId, bool includeDocument);
     }
 
     /// <summary>
     /// Members travel under their property names, so renaming one breaks clients. A member missing
     /// from a message is left at its default, so CreationTime then reads null.
     /// </summary>
-    [DataContract]
-    public class DssToken
+    [DataContract(Name = "DssToken")]
+    public class DssTransactionToken
     {
         [DataMember]
         public string ID { get; set; }

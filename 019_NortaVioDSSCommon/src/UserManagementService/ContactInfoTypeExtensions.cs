@@ -14,7 +14,7 @@ namespace NortaVio.DSS.Common.UserManagementService
             // NotSupportedException.
             switch (contactType)
             {
-                case ContactInfoType.Email:
+                case ContactInfoType.EmailAddress:
                     return IdentifierType.Email;
                 case ContactInfoType.PhoneNumber:
                     return IdentifierType.PhoneNumber;
@@ -31,7 +31,7 @@ namespace NortaVio.DSS.Common.UserManagementService
             // Display title in Russian; unknown types throw instead of falling back to a default.
             switch (contactType)
             {
-                case ContactInfoType.Email:
+                case ContactInfoType.EmailAddress:
                     return "Адрес электронной почты";
                 case ContactInfoType.PhoneNumber:
                     return "Номер телефона";

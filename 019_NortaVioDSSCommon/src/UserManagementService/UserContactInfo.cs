@@ -7,6 +7,23 @@ namespace NortaVio.DSS.Common.UserManagementService
     /// </summary>
     public class UserContactInfo
     {
+        public UserContactInfo()
+        {
+        }
+
+        /// <summary>
+        /// Копия контактной информации (список назначений - тот же объект).
+        /// </summary>
+        public UserContactInfo(UserContactInfo contactInfo)
+        {
+            Type = contactInfo.Type;
+            Contact = contactInfo.Contact;
+            Confirmed = contactInfo.Confirmed;
+            Primary = contactInfo.Primary;
+            Notification = contactInfo.Notification;
+            Usages = contactInfo.Usages;
+        }
+
         /// <summary>
         /// Тип контактной информации
         /// </summary>

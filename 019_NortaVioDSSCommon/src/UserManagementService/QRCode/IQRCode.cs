@@ -3,13 +3,6 @@ namespace NortaVio.DSS.Common.UserManagementService.QRCode
     /// <summary>
     /// Объект QR-кода
     /// </summary>
-    public interface IQRCode
-    {
-    }
-
-    /// <summary>
-    /// Объект QR-кода
-    /// </summary>
     public class IQRCode<T> : IQRCode where T : class
     {
         /// <summary>
