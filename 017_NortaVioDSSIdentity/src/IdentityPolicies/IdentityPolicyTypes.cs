@@ -24,5 +24,10 @@ namespace NortaVio.DSS.Identity.IdentityPolicies
         /// Атрибут субъекта (утвержение) из БД.
         /// </summary>
         Access,
+
+        /// <summary>
+        /// Группа лицензий.
+        /// </summary>
+        LicenseGroup,
     }
 }

@@ -4,7 +4,6 @@ namespace NortaVio.DSS.Identity.Managers
     using System;
     using System.Linq;
     using System.Threading.Tasks;
-    using Stores;
 
     /// <summary>
     /// Предоставляет API для работы с методами аутентификации.

@@ -3,7 +3,6 @@ namespace NortaVio.DSS.Identity.Managers
     using System;
     using System.Collections.Generic;
     using System.Threading.Tasks;
-    using Stores;
 
     /// <summary>
     /// Manages OpenId Connect scopes.

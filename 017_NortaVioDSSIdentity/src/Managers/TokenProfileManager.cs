@@ -1,7 +1,6 @@
 namespace NortaVio.DSS.Identity.Managers
 {
     using Newtonsoft.Json;
-    using Stores;
     using System;
     using System.Linq;
 

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using NortaVio.DSS.Common.Utils.IO;
 using NortaVio.DSS.Identity.Web.Protocols.Oauth.Enums;
 
 namespace NortaVio.DSS.Identity.Web.Protocols.Oauth.Models

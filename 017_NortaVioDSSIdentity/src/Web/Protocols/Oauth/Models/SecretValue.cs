@@ -1,5 +1,4 @@
 using System;
-using NortaVio.DSS.Common.Utils.IO;
 using NortaVio.DSS.Identity.Web.Protocols.Oauth.Enums;
 
 namespace NortaVio.DSS.Identity.Web.Protocols.Oauth.Models
