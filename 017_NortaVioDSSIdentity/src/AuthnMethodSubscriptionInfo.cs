@@ -9,8 +9,14 @@ namespace NortaVio.DSS.Identity
     {
         public IAuthenticationMethod Method { get; set; }
         public string UserId { get; set; }
-        public DateTime ExpirationTime { get; set; }
+        public DateTime? ExpirationTime { get; set; }
         public bool IsBlocked { get; set; }
+        public string LicenseSerial { get; set; }
+
+        /// <summary>
+        /// The subscription has an expiry and it has passed; no expiry means it never runs out.
+        /// </summary>
+        public bool IsOutOfDate => ExpirationTime.HasValue && ExpirationTime.Value < DateTime.Now;
     }
 
     /// <summary>

@@ -8,5 +8,6 @@ namespace NortaVio.DSS.Identity
         string SerialNumber { get; set; }
         string OrganizationName { get; set; }
         int? Counter { get; set; }
+        int? LicenseGroupId { get; set; }
     }
 }

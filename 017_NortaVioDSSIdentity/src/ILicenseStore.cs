@@ -13,5 +13,13 @@ namespace NortaVio.DSS.Identity
         /// </summary>
         Task DeleteAsync(string serialNumber);
         Task<TLicense> FindByIdAsync(int id);
+        /// <summary>
+        /// Finds a license by its serial number.
+        /// </summary>
+        TLicense FindById(string serialNumber);
+        /// <summary>
+        /// Saves only the usage counter of the license.
+        /// </summary>
+        Task UpdateCounterAsync(TLicense license);
     }
 }

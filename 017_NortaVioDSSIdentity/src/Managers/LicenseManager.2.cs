@@ -15,6 +15,8 @@ using NortaVio.DSS.Identity.IdentityPolicies;
 using NortaVio.DSS.Identity.Models;
 using NortaVio.DSS.Identity.Properties;
 using Microsoft.AspNet.Identity;
+using IdentityLicenseInfo = NortaVio.DSS.Common.Utils.License.IdentityService.IdentityLicenseInfo;
+using LicenseIdentityMethodTypes = NortaVio.DSS.Common.Utils.License.IdentityService.LicenseIdentityMethodTypes;
 
 namespace NortaVio.DSS.Identity.Managers
 {
@@ -668,7 +670,7 @@ namespace NortaVio.DSS.Identity.Managers
 			if(result.Succeeded)
 			{
 				bool isSimAuth = methodType == LicenseIdentityMethodTypes.SimAuth;
-				DSSMessage message = CreateIdentityMessage(actorIdentity, delegatedIdentity, isSimAuth ? EventTypeEnum.IdentitySimAuthTokenLicenseActivate : EventTypeEnum.IdentityCloudCSPTokenLicenseActivate);
+				DSSMessage message = CreateIdentityMessage(actorIdentity, delegatedIdentity, isSimAuth ? EventTypeEnum.SimAuthLicenseActivated : EventTypeEnum.CloudCspLicenseActivated);
 				message.Set("LicenseSerial", token.LicenseSerialNumber);
 				if(isSimAuth)
 				{
@@ -708,7 +710,7 @@ namespace NortaVio.DSS.Identity.Managers
 			if(result.Succeeded)
 			{
 				bool isSimAuth = methodType == LicenseIdentityMethodTypes.SimAuth;
-				DSSMessage message = CreateIdentityMessage(actorIdentity, delegatedIdentity, isSimAuth ? EventTypeEnum.IdentitySimAuthTokenLicenseDeactivate : EventTypeEnum.IdentityCloudCSPTokenLicenseDeactivate);
+				DSSMessage message = CreateIdentityMessage(actorIdentity, delegatedIdentity, isSimAuth ? EventTypeEnum.SimAuthLicenseDeactivated : EventTypeEnum.CloudCspLicenseDeactivated);
 				message.Set("LicenseSerial", licenseSerial);
 				if(isSimAuth)
 				{
@@ -1000,7 +1002,7 @@ namespace NortaVio.DSS.Identity.Managers
 				if(licenseInfo.LicenseType == LicenseType.Subscription)
 				{
 					await NotifyLicenseEventAsync(
-							EventTypeEnum.IdentitySubscriptionLicenseActivate,
+							EventTypeEnum.SubscriptionLicenseActivation,
 							user, 
 							license.SerialNumber, 
 							additionalMessageParams: new Dictionary<string, object>
@@ -1081,7 +1083,7 @@ namespace NortaVio.DSS.Identity.Managers
 					if(newLicenseInfo.LicenseType == LicenseType.Subscription)
 					{
 						await NotifyLicenseEventAsync(
-								EventTypeEnum.IdentitySubscriptionLicenseActivate,
+								EventTypeEnum.SubscriptionLicenseActivation,
 								user, 
 								newLicense.SerialNumber, 
 								additionalMessageParams: new Dictionary<string, object>
@@ -1506,7 +1508,7 @@ namespace NortaVio.DSS.Identity.Managers
 			// Only the cached description is incremented, and nothing is written to the store, so
 			// clearing the cache loses the count.
 			licenseDescription.IncidentsCounter++;
-			await NotifyLicenseEventAsync(EventTypeEnum.IdentityLicenseIncident, user, licenseDescription.SerialNumber, currentLicenseDescription?.SerialNumber, new Dictionary<string, object>
+			await NotifyLicenseEventAsync(EventTypeEnum.LicenseActivationByIncident, user, licenseDescription.SerialNumber, currentLicenseDescription?.SerialNumber, new Dictionary<string, object>
 			{
 				["LicenseIncidentReason"] = licenseIncidentReason,
 			});
@@ -1588,9 +1590,9 @@ namespace NortaVio.DSS.Identity.Managers
 			try
 			{
 				var claimsIdentity = await UserManager.CreateIdentityAsync(user, DefaultAuthenticationTypes.ApplicationCookie);
-				// The message is created with type Undefined, and the real type is set only after
+				// The message is created with type Unknown, and the real type is set only after
 				// the parameters are filled in.
-				var message = new DSSMessage(EventTypeEnum.Undefined);
+				var message = new DSSMessage(EventTypeEnum.Unknown);
 				message.Parameters.Add("Login", claimsIdentity.Name);
 				message.Parameters.Add("Role", claimsIdentity.GetDssRole());
 				message.Parameters.Add("UserID", claimsIdentity.GetUserId());

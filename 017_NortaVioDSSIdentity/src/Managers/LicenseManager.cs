@@ -5,7 +5,6 @@ using System.Threading.Tasks;
 using Microsoft.AspNet.Identity;
 using NortaVio.DSS.Common.Utils.License;
 using NortaVio.DSS.Common.Utils;
-using NortaVio.DSS.Identity.Managers.AuthnMethods.MobileAuthMethod;
 
 namespace NortaVio.DSS.Identity.Managers
 {

@@ -26,5 +26,13 @@ namespace NortaVio.DSS.Common.Utils.Extensions
       // characters.
       return dict.Select(kvp => kvp.ToString()).Aggregate((a, b) => b == null ? "{a}, <не задано>" : b.Length <= maxFieldLength ? a + ", " + b : a + ", " + b.Substring(0, maxFieldLength));
     }
+
+    /// <summary>
+    /// Добавляет значение или заменяет существующее по ключу.
+    /// </summary>
+    public static void AddOrUpdate<TKey, TValue>(this IDictionary<TKey, TValue> dict, TKey key, TValue value)
+    {
+      dict[key] = value;
+    }
   }
 }
