@@ -15,10 +15,7 @@ namespace NortaVio.DSS.Common.Utils.Extensions
         private const string DelegateUserIdClaimType = "http://dss.nortavio.ru/identity/claims/delegateuserid";
         private const string TokenIdClaimType = "jti";
 
-        /// <summary>
-        /// Значение первого утверждения указанного типа или null.
-        /// </summary>
-        public static string GetClaimValue(this IIdentity identity, string claimType)
+        private static string ClaimValue(IIdentity identity, string claimType)
         {
             return (identity as ClaimsIdentity)?.FindFirst(claimType)?.Value;
         }
@@ -28,8 +25,8 @@ namespace NortaVio.DSS.Common.Utils.Extensions
         /// </summary>
         public static string GetEffectiveAddresseeId(this IIdentity identity)
         {
-            return identity.GetClaimValue(DelegateUserIdClaimType)
-                ?? identity.GetClaimValue(UserIdClaimType)
+            return ClaimValue(identity, DelegateUserIdClaimType)
+                ?? ClaimValue(identity, UserIdClaimType)
                 ?? identity.GetUid();
         }
 
@@ -38,7 +35,7 @@ namespace NortaVio.DSS.Common.Utils.Extensions
         /// </summary>
         public static string GetUid(this IIdentity identity)
         {
-            return identity.GetClaimValue(ClaimTypes.NameIdentifier);
+            return ClaimValue(identity, ClaimTypes.NameIdentifier);
         }
 
         /// <summary>
@@ -46,7 +43,7 @@ namespace NortaVio.DSS.Common.Utils.Extensions
         /// </summary>
         public static string GetDssRole(this IIdentity identity)
         {
-            return identity.GetClaimValue(ClaimTypes.Role);
+            return ClaimValue(identity, ClaimTypes.Role);
         }
 
         /// <summary>
@@ -54,7 +51,7 @@ namespace NortaVio.DSS.Common.Utils.Extensions
         /// </summary>
         public static string GetIssuerName(this IIdentity identity)
         {
-            return identity.GetClaimValue(IssuerClaimType);
+            return ClaimValue(identity, IssuerClaimType);
         }
 
         /// <summary>
@@ -70,7 +67,7 @@ namespace NortaVio.DSS.Common.Utils.Extensions
         /// </summary>
         public static string GetTokenId(this IIdentity identity)
         {
-            return identity.GetClaimValue(TokenIdClaimType);
+            return ClaimValue(identity, TokenIdClaimType);
         }
 
         /// <summary>
