@@ -1,7 +1,5 @@
 namespace NortaVio.DSS.Common.Utils.License
 {
-    using NortaVio.DSS.Common.Config;
-    using NortaVio.DSS.Common.Log;
     using NortaVio.DSS.Common.Utils.Properties;
     using System;
     using System.Collections.Generic;
@@ -111,6 +109,7 @@ namespace NortaVio.DSS.Common.Utils.License
         public DateTime ExpireDate
         {
             get { return expireDate; }
+            protected set { expireDate = value; }
         }
 
         /// <summary>
@@ -119,6 +118,7 @@ namespace NortaVio.DSS.Common.Utils.License
         public DateTime InstallDate
         {
             get { return installDate; }
+            protected set { installDate = value; }
         }
 
         /// <summary>
@@ -127,6 +127,7 @@ namespace NortaVio.DSS.Common.Utils.License
         public string InstallDateEncoded
         {
             get { return installDateEncoded; }
+            protected set { installDateEncoded = value; }
         }
 
         /// <summary>
@@ -135,6 +136,7 @@ namespace NortaVio.DSS.Common.Utils.License
         public LicenseType LicenseType
         {
             get { return licenseType; }
+            protected set { licenseType = value; }
         }
 
         /// <summary>
@@ -143,6 +145,7 @@ namespace NortaVio.DSS.Common.Utils.License
         public ProductType ProductType
         {
             get { return productType; }
+            protected set { productType = value; }
         }
 
         /// <summary>
@@ -151,6 +154,7 @@ namespace NortaVio.DSS.Common.Utils.License
         public string SerialNumber
         {
             get { return serialNumber; }
+            protected set { serialNumber = value; }
         }
 
         /// <summary>
@@ -159,6 +163,7 @@ namespace NortaVio.DSS.Common.Utils.License
         public LicenseState State
         {
             get { return state; }
+            protected set { state = value; }
         }
 
         /// <summary>
@@ -175,7 +180,7 @@ namespace NortaVio.DSS.Common.Utils.License
         public int MaxUsersNumber
         {
             get { return maxUsersNumber; }
-            private set { maxUsersNumber = value; }
+            protected set { maxUsersNumber = value; }
         }
 
         /// <summary>
@@ -184,7 +189,7 @@ namespace NortaVio.DSS.Common.Utils.License
         public string CompanyName
         {
             get { return organization; }
-            private set { organization = value; }
+            protected set { organization = value; }
         }
 
         /// <summary>
@@ -739,7 +744,7 @@ namespace NortaVio.DSS.Common.Utils.License
         /// </summary>
         /// <param name="serial"> Серийный номер </param>
         /// <param name="company"> Название компании </param>
-        protected bool VerifySerialCheckSumm(string serial, string company)
+        protected virtual bool VerifySerialCheckSumm(string serial, string company)
         {
             return VerifyDataCheckSumm(serial, company, 8);
         }

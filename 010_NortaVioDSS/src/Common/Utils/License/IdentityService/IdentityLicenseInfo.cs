@@ -63,6 +63,11 @@ namespace NortaVio.DSS.Common.Utils.License.IdentityService
 
         public int? LicenseGroupId { get; set; }
 
+        /// <summary>
+        /// Лицензия распространяется и на Сервис Подписи.
+        /// </summary>
+        public bool SignServerAlsoLicensed { get; set; }
+
         public int IncidentsCounter { get; set; }
 
         /// <summary>
