@@ -191,11 +191,11 @@ namespace NortaVio.DSS.Common.Utils
             // added.
             switch (value)
             {
-                case MfaPolicy.Enable:
+                case MfaPolicy.On:
                     return "Требуется";
-                case MfaPolicy.Disable:
+                case MfaPolicy.Off:
                     return "Не требуется";
-                case MfaPolicy.DefinedByUser:
+                case MfaPolicy.NotSet:
                     return "Не задана (управляется по пользователям)";
                 default:
                     throw new InvalidOperationException(string.Format("Неизвестное значение политики {0}", value));

@@ -14,7 +14,7 @@ namespace NortaVio.DSS.Common.Utils.Configuration
     /// Данные хранятся поставщиком <see cref="IConfigurationProvider"/> в виде DataContract-XML.
     /// </summary>
     /// <typeparam name="T">Тип данных конфигурации.</typeparam>
-    public abstract class InstanceConfigurationManager<T> where T : IConfigurationObject, new()
+    public abstract class InstanceConfigurationManager<T> : IInstanceConfigurationManager where T : IConfigurationObject, new()
     {
         /// <summary>
         /// Процедура обновления (чтения) данных конфигурации из <see cref="Configuration"/> в <see cref="ConfigurationData"/>.
