@@ -32,7 +32,7 @@ namespace NortaVio.DSS.Common.Cryptography.Pkcs
         {
             // CertGetPublicKeyLength takes a pointer, so the managed struct is first copied into
             // unmanaged memory sized for CERT_PUBLIC_KEY_INFO.
-            using (var pKeyInfo = new Utils.Native.HGlobalSafeHandle(new IntPtr(System.Runtime.InteropServices.Marshal.SizeOf(typeof(CERT_PUBLIC_KEY_INFO)))))
+            using (var pKeyInfo = new Utils.Native.HGlobalSafeHandle(System.Runtime.InteropServices.Marshal.SizeOf(typeof(CERT_PUBLIC_KEY_INFO))))
             {
                 System.Runtime.InteropServices.Marshal.StructureToPtr(keyInfo, pKeyInfo, false);
                 var keyLength = (int)Native.NativeMethods.CertGetPublicKeyLength(0x00010001u, pKeyInfo);

@@ -33,5 +33,6 @@ namespace NortaVio.DSS.Common.Utils.Native {
         internal const int CERT_UNICODE_RDN_ERR_INDEX_SHIFT = 22;
         internal const uint CERT_UNICODE_RDN_ERR_INDEX_MASK = 0x3FF;
         internal const int X509_CERT = 1;
+        internal const int NERR_Success = 0;
     }
 }
