@@ -1,0 +1,162 @@
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using System.Runtime.InteropServices;
+using NortaVio.DSS.Common.Cryptography.Data;
+using NortaVio.DSS.Common.Cryptography.Entities;
+using NortaVio.DSS.Common.Cryptography.Enums;
+using NortaVio.DSS.Common.Cryptography.Interfaces;
+using NortaVio.DSS.Common.Cryptography.Managers;
+using NortaVio.DSS.Common.Cryptography.Native;
+using NortaVio.DSS.Common.Cryptography.Objects;
+using NortaVio.DSS.Common.Cryptography.Pkcs;
+using Xunit;
+
+namespace NortaVio.DSS.Common.Cryptography.Tests
+{
+    /// <summary>Провайдер с ключом в контейнере, как его описывают плагины.</summary>
+    public sealed class TestProvider : NortaVioviderBase
+    {
+        public TestProvider(string name, int type, IDictionary<NortaVioviderParam, string> settings)
+            : base(name, type, settings, (n, t, s) => new TestProvider(n, t, s)) { }
+
+        public TestProvider() : base((n, t, s) => new TestProvider(n, t, s)) { }
+
+        public override IDSSPrivateKey GetPrivateKeyObject() => new PrivateKeyInternalStored<string>(this);
+    }
+
+    public class ProviderObjectTests
+    {
+        private static Dictionary<NortaVioviderParam, string> Settings(params (NortaVioviderParam, string)[] extra)
+        {
+            var s = new Dictionary<NortaVioviderParam, string>
+            {
+                { NortaVioviderParam.Identifier, Guid.NewGuid().ToString() },
+                { NortaVioviderParam.GroupIdentifier, Guid.NewGuid().ToString() }
+            };
+            foreach (var (k, v) in extra) s[k] = v;
+            return s;
+        }
+
+        [Fact]
+        public void Factory_CreatesProviderFromStoredDescription()
+        {
+            var store = new MemoryStore();
+            store.Types.Add(new NortaVioviderType { ID = 1, TypeName = typeof(TestProvider).FullName, AssemblyName = typeof(TestProvider).Assembly.GetName().Name });
+            var mgr = new DssNortaVioviderDataManager(store);
+            var id = mgr.Create("CSP", 80, new Dictionary<NortaVioviderParam, string> { { NortaVioviderParam.MasterKeyName, "cont" } }, mgr.NortaVioviderTypes[0]);
+
+            var factoryType = typeof(DssNortaVioviderDataManager).Assembly.GetType("NortaVio.DSS.Common.Cryptography.Managers.DssNortaVioviderFactory");
+            Func<AssemblyName, Assembly> resolver = name => name.Name == typeof(TestProvider).Assembly.GetName().Name ? typeof(TestProvider).Assembly : null;
+            var factory = Activator.CreateInstance(factoryType, BindingFlags.NonPublic | BindingFlags.Instance, null, new object[] { resolver, null }, null);
+            var provider = (IDSSCryptProvider)factoryType.GetMethod("CreateFromDescription").Invoke(factory, new object[] { mgr[id] });
+
+            Assert.IsType<TestProvider>(provider);
+            Assert.Equal(id, provider.ID);
+            Assert.Equal(80u, provider.Type);
+            Assert.Equal("cont", provider.ContainerName);
+        }
+
+        [Fact]
+        public void Constructor_RequiresIdentifiersUnlessInMemory()
+        {
+            var noGroup = new Dictionary<NortaVioviderParam, string> { { NortaVioviderParam.Identifier, Guid.NewGuid().ToString() } };
+            Assert.Throws<ArgumentException>(() => new TestProvider("CSP", 80, noGroup));
+            Assert.Throws<ArgumentException>(() => new TestProvider("CSP", 80, Settings((NortaVioviderParam.MasterKeyName, ""))));
+            Assert.Throws<ArgumentNullException>(() => new TestProvider(null, 80, Settings()));
+
+            var inMemory = new TestProvider("CSP", 80, new Dictionary<NortaVioviderParam, string> { { NortaVioviderParam.InMemoryNortaViovider, "true" } });
+            Assert.Equal(Guid.Empty, inMemory.ID);
+        }
+
+        [Fact]
+        public void AcquireAndRegister_CheckStateBeforeAnyNativeCall()
+        {
+            var provider = new TestProvider("CSP", 80, Settings());
+            provider.Flags = NativeConstants.CryptContextFlags.NONE;
+            Assert.Throws<InvalidOperationException>(() => provider.Acquire());
+            Assert.Throws<InvalidOperationException>(() => provider.Register("CSP", 80, Settings()));
+            Assert.Throws<InvalidOperationException>(() => new TestProvider().Acquire());
+            Assert.Throws<InvalidOperationException>(() => new TestProvider().Clone());
+        }
+
+        [Fact]
+        public void Clone_CopiesSettingsAndMarksParametersOnly()
+        {
+            var settings = Settings((NortaVioviderParam.MasterKeyName, "cont"));
+            var provider = new TestProvider("CSP", 80, settings) { Pin = null };
+
+            var clone = (IDSSCryptProvider)provider.Clone();
+
+            Assert.NotSame(provider, clone);
+            Assert.Equal("CSP", clone.Name);
+            Assert.Equal("True", clone.Settings[NortaVioviderParam.SetParametersOnly]);
+            Assert.False(settings.ContainsKey(NortaVioviderParam.SetParametersOnly));
+            Assert.Throws<ArgumentException>(() => ((ICloneable)clone).Clone());
+        }
+
+        [Fact]
+        public void PrivateKey_ChoosesAlgorithmsByProviderType()
+        {
+            IDSSPrivateKey Key(int type) => new TestProvider("CSP", type, Settings()).GetPrivateKeyObject();
+
+            Assert.Equal(NativeMethods.CALG_GR3411, Key(75).GetAlgorithmForType(CryptoAlgorithmType.HASH));
+            Assert.Equal(26143u, Key(75).GetAlgorithmForType(CryptoAlgorithmType.SYMMETRIC_TRANSPORT_PRO));
+            Assert.Equal(32801u, Key(80).GetAlgorithmForType(CryptoAlgorithmType.HASH));
+            Assert.Equal(32802u, Key(81).GetAlgorithmForType(CryptoAlgorithmType.HASH));
+            Assert.Equal(32772u, Key(1).GetAlgorithmForType(CryptoAlgorithmType.HASH));
+            Assert.Equal(26128u, Key(16).GetAlgorithmForType(CryptoAlgorithmType.SYMMETRIC_TRANSPORT_PRO));
+            Assert.Throws<NotImplementedException>(() => Key(99).GetAlgorithmForType(CryptoAlgorithmType.HASH));
+        }
+
+        [Fact]
+        public void PrivateKey_ValidatesSettingsEntityAndTransportArguments()
+        {
+            Assert.Throws<ArgumentException>(() => new TestProvider("CSP", 80, Settings((NortaVioviderParam.Exportable, "maybe"))).GetPrivateKeyObject());
+
+            var key = new TestProvider("CSP", 80, Settings((NortaVioviderParam.Exportable, "false"))).GetPrivateKeyObject();
+            Assert.Throws<InvalidCastException>(() => key.Entity = 5);
+            Assert.Throws<ArgumentNullException>(() => key.Entity = null);
+            key.Entity = "cont";
+            Assert.Equal("cont", key.Entity);
+
+            var ex = Assert.Throws<ArgumentException>(() => key.CreateTransportKey(null, new byte[1], new byte[1], new byte[0], out _, null));
+            Assert.Equal("Не задан BLOB открытого ключа для транспортного ключа.", ex.Message);
+            Assert.Throws<ArgumentException>(() => key.CreateSessionTransportKey(new byte[0], 0, out _, null));
+        }
+
+        [Fact]
+        public void PrivateKeyUsagePeriod_ReadsFileTimesAndTreatsMissingAsNull()
+        {
+            var notAfter = new DateTime(2027, 3, 1, 12, 0, 0, DateTimeKind.Local);
+            IntPtr ft = Marshal.AllocHGlobal(8);
+            try
+            {
+                Marshal.WriteInt64(ft, notAfter.ToFileTime());
+                var period = new PrivateKeyUsagePeriod(new CERT_PRIVATEKEY_USAGE_PERIOD { NotBefore = IntPtr.Zero, NotAfter = ft });
+                Assert.False(period.HasNotBefore);
+                Assert.True(period.HasNotAfter);
+                Assert.Equal(notAfter, period.NotAfter);
+            }
+            finally
+            {
+                Marshal.FreeHGlobal(ft);
+            }
+        }
+
+        [Fact]
+        public void X509Utils_EncodesIntegerBytesAsBigEndianHex()
+        {
+            Assert.Equal("0A0B0C", X509Utils.EncodeHexStringFromInt(new byte[] { 0x0C, 0x0B, 0x0A }));
+            Assert.Null(X509Utils.EncodeHexStringFromInt(null));
+        }
+
+        [Fact]
+        public void Pkcs10Request_CertTemplateBecomesCertTypeExtension()
+        {
+            var request = new Pkcs10CertificateRequest { CertTemplate = "User" };
+            Assert.Equal("1.3.6.1.4.1.311.20.2", request.CertTypeExtension.Oid.Value);
+            Assert.Equal(new byte[] { 0x1E, 8, 0, (byte)'U', 0, (byte)'s', 0, (byte)'e', 0, (byte)'r' }, request.CertTypeExtension.RawData);
+        }
+    }
+}
