@@ -1,6 +1,7 @@
 namespace NortaVio.DSS.Identity.Extensions
 {
     using NortaVio.DSS.Identity.Helpers;
+    using NortaVio.DSS.Common.Utils.Extensions;
     using NortaVio.DSS.Identity.Managers;
     using Microsoft.AspNet.Identity;
     using System;

@@ -4,6 +4,7 @@ using System.Linq;
 using System.Security.Claims;
 using System.Threading.Tasks;
 using NortaVio.DSS.Identity.Helpers;
+using NortaVio.DSS.Common.Utils.Extensions;
 using Microsoft.AspNet.Identity;
 
 namespace NortaVio.DSS.Identity.Extensions
