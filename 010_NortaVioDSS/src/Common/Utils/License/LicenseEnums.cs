@@ -29,7 +29,9 @@ namespace NortaVio.DSS.Common.Utils.License
         /// <summary>Число пользователей близко к пределу.</summary>
         NearExceeded = 32,
         /// <summary>Действие лицензии остановлено.</summary>
-        Stopped = 64
+        Stopped = 64,
+        /// <summary>Лицензия замещена другой лицензией группы.</summary>
+        Replaced = 128
     }
 
     /// <summary>
@@ -43,9 +45,10 @@ namespace NortaVio.DSS.Common.Utils.License
         TimeLimited,
         Subscription,
         Starter,
+        /// <summary>Демонстрационная лицензия: так менеджер лицензий Identity называет пробную (Starter).</summary>
+        Demo = Starter,
         Trial,
         TrialBySerial,
-        Demo,
         Permanent,
         Debug,
         Simple,

@@ -24,6 +24,8 @@ namespace NortaVio.DSS.Common.Utils.License.IdentityService
         CloudCsp = 0,
         SimAuth = 1,
         MobileAuth = 2,
-        MyDssAuth = 3
+        MyDssAuth = 3,
+        Mobile = MobileAuth,
+        MyDss = MyDssAuth
     }
 }

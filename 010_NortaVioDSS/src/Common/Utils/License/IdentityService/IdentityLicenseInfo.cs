@@ -71,6 +71,24 @@ namespace NortaVio.DSS.Common.Utils.License.IdentityService
         public int IncidentsCounter { get; set; }
 
         /// <summary>
+        /// Проверена и не замещена другой лицензией.
+        /// </summary>
+        public bool IsVerifiedState => State.HasFlag(LicenseState.Verified);
+
+        /// <summary>
+        /// Число пользователей не ограничено.
+        /// </summary>
+        public bool IsUsersNumberUnlimited => MaxUsersNumber == int.MaxValue;
+
+        /// <summary>
+        /// Помечает лицензию замещённой: она больше не считается проверенной.
+        /// </summary>
+        public void SetReplacedState()
+        {
+            State = (State & ~LicenseState.Verified) | LicenseState.Replaced;
+        }
+
+        /// <summary>
         /// A Broken or NotVerified license shows the reason in place of its expiry and version
         /// lines.
         /// </summary>
