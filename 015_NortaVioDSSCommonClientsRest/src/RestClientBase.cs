@@ -36,6 +36,11 @@ namespace NortaVio.DSS.Common.Clients.Rest
         private readonly object syncRoot = new object();
         private bool initialized;
         
+        protected RestClientBase(RestClientOptions options)
+            : this(options, null)
+        {
+        }
+
         protected RestClientBase(RestClientOptions options, string defaultAuthenticationScheme)
         {
             Options = options ?? throw new ArgumentNullException(nameof(options));
@@ -139,6 +144,11 @@ namespace NortaVio.DSS.Common.Clients.Rest
             return await ApiPostAsync(localUri, postContent, DefaultAuthenticationScheme, authenticationValue);
         }
 
+        public async Task<HttpResponseMessage> ApiPostAsync(string localUri)
+        {
+            return await ApiPostAsync(localUri, null);
+        }
+
         public virtual async Task<T> ApiPostAsync<T>(
             string localUri, object postContent, string authenticationScheme, string authenticationValue,
             Dictionary<string, string> customHeaders)
@@ -161,6 +171,11 @@ namespace NortaVio.DSS.Common.Clients.Rest
             string localUri, object postContent, string authenticationValue = null, Dictionary<string, string> customHeaders = null)
         {
             return await this.ApiPostAsync<T>(localUri, postContent, DefaultAuthenticationScheme, authenticationValue, customHeaders);
+        }
+
+        public async Task<T> ApiPostAsync<T>(string localUri)
+        {
+            return await this.ApiPostAsync<T>(localUri, null);
         }
 
 

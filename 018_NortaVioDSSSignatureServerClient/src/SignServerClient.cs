@@ -13,6 +13,7 @@ using NortaVio.DSS.SignatureServer.Models;
 using NortaVio.DSS.SignatureServer.Models.Dtos;
 using NortaVio.DSS.SignatureServer.Models.Web;
 using NortaVio.DSS.SignatureServer.Requests;
+using CertificateRequest = NortaVio.DSS.SignatureServer.Models.Web.CertificateRequest;
 
 namespace NortaVio.DSS.SignatureServer.Clients
 {

@@ -211,11 +211,11 @@ namespace NortaVio.DSS.Common.UserManagementService
 
         [OperationContract]
         [FaultContract(typeof(DssFault))]
-        Task<UserMyDssAuthInfo> SetUserMyDssAuthToken(string userId, string serial);
+        Task<UserMyDssDeskAuthInfo> SetUserMyDssAuthToken(string userId, string serial);
 
         [OperationContract]
         [FaultContract(typeof(DssFault))]
-        Task<UserMyDssAuthInfo> GetUserMyDssAuthInfo(string userId);
+        Task<UserMyDssDeskAuthInfo> GetUserMyDssAuthInfo(string userId);
 
         [OperationContract]
         [FaultContract(typeof(DssFault))]
