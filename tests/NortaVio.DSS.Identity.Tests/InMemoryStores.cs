@@ -32,7 +32,7 @@ namespace NortaVio.DSS.Identity.Tests
     }
 
     /// <summary>Users and their groups in lists.</summary>
-    public class InMemoryUserStore : IUserGroupStore<TestUser>, IQueryableUserStore<TestUser, string>
+    public class InMemoryUserStore : IUserGroupStore<TestUser>, IQueryableUserStore<TestUser, string>, IAuthnMethodSubscriptionStore<TestUser>
     {
         public readonly List<TestUser> UserList = new List<TestUser>();
         private readonly Dictionary<string, List<UserGroupInfo>> groups = new Dictionary<string, List<UserGroupInfo>>();
@@ -49,6 +49,15 @@ namespace NortaVio.DSS.Identity.Tests
         public Task RemoveFromGroupAsync(TestUser user, UserGroupInfo group) { GetGroups(user).Remove(group); return Task.FromResult(0); }
         public Task<bool> IsInGroupAsync(TestUser user, UserGroupInfo group) => Task.FromResult(GetGroups(user).Contains(group));
         public Task MoveToGroupsAsync(TestUser user, IEnumerable<UserGroupInfo> newGroups) { groups[user.Id] = newGroups.ToList(); return Task.FromResult(0); }
+        public Task<IList<AuthnMethodSubscriptionInfo>> GetAuthnMethodsSubscriptionsAsync(TestUser user, IAuthenticationMethod method) => Task.FromResult<IList<AuthnMethodSubscriptionInfo>>(new List<AuthnMethodSubscriptionInfo>());
+        public Task<IList<AuthnMethodSubscriptionInfo>> GetExpiredSubscriptionsAsync() => throw new NotSupportedException();
+        public Task<IList<AuthnMethodSubscriptionInfo>> GetAuthnMethodsSubscriptionAsync(TestUser user) => throw new NotSupportedException();
+        public Task AddAuthnMethodSubscription(TestUser user, AuthnMethodSubscriptionInfo method) => throw new NotSupportedException();
+        public Task UpdateAuthnMethodSubscription(TestUser user, AuthnMethodSubscriptionInfo method) => throw new NotSupportedException();
+        public Task RemoveAuthnMethodSubscription(TestUser user, AuthnMethodSubscriptionInfo method) => throw new NotSupportedException();
+        public Task AddAuthnMethodSubscriptionAsync(TestUser user, AuthnMethodSubscriptionInfo method) => throw new NotSupportedException();
+        public Task UpdateAuthnMethodSubscriptionAsync(TestUser user, AuthnMethodSubscriptionInfo method, string serial, DateTime? expiration) => throw new NotSupportedException();
+        public Task RemoveAuthnMethodSubscriptionAsync(TestUser user, AuthnMethodSubscriptionInfo method) => throw new NotSupportedException();
         public void Dispose() { }
     }
 }
