@@ -39,9 +39,25 @@ namespace NortaVio.DSS.Common.Notification.Notify.Messages
             // is.
             this.Destinations = destinations;
         }
+
+        /// <summary>
+        /// Конструктор.
+        /// </summary>
+        /// <param name="addresseeId">Идентификатор адресата сообщения.</param>
+        /// <param name="type">Тип сообщения.</param>
+        public DSSMessage(string addresseeId, EventTypeEnum type = EventTypeEnum.Unknown)
+            : this(type)
+        {
+            this.AddresseeId = addresseeId;
+        }
         #endregion
 
         #region Properties
+
+        /// <summary>
+        /// Возвращает/устанавливает идентификатор адресата сообщения.
+        /// </summary>
+        public string AddresseeId { get; set; }
 
         /// <summary>
         /// Возвращает/устанавливает тип сообщения <see cref="EventTypeEnum" />.
