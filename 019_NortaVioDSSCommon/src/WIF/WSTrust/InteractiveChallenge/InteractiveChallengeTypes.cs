@@ -26,7 +26,8 @@ public class TitleType
 [XmlType(Namespace="http://docs.oasis-open.org/ws-sx/ws-trust/200802")]
 public class TextChallengeType
 {
-    [XmlAttribute(DataType="anyURI")]
+    // В схеме атрибут называется RefId, вызывающий код обращается к свойству RefID.
+    [XmlAttribute("RefId", DataType="anyURI")]
     public string RefID { get; set; }
 
     [XmlAttribute]
