@@ -4,6 +4,7 @@ using NortaVio.DSS.Common.Utils;
 using NortaVio.DSS.Common.Utils.Configuration;
 using NortaVio.DSS.Common.Utils.Host;
 using NortaVio.DSS.Common.Utils.Logging;
+using LogLevel = NortaVio.DSS.Common.Utils.Logging.LogLevel;
 using NortaVio.DSS.Common.Utils.RegistryManagers;
 using NortaVio.DSS.Common.Web.Applications;
 using NortaVio.DSS.Common.Web.Attributes;
