@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using NortaVio.DSS.Common.Cryptography.Codec;
 
 namespace NortaVio.DSS.MonitoringTool.Configuration
 {

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Configuration;
 using System.IO;
-using NortaVio.DSS.Identity.Clients.ServiceMessages;
 using Newtonsoft.Json;
 using NortaVio.DSS.MonitoringTool.Configuration.Helpers;
 using Newtonsoft.Json.Linq;

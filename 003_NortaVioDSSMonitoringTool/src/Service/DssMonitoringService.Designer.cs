@@ -17,7 +17,7 @@ namespace NortaVio.DSS.MonitoringTool.Service
     using NortaVio.DSS.MonitoringTool.Tester;
     using NortaVio.DSS.MonitoringTool.Tester.Results;
 
-    using static NortaVio.DSS.MonitoringTool.Service.MonitoringHelper;
+    using static NortaVio.DSS.MonitoringTool.MonitoringHelper;
 
     partial class DssMonitoringService
     {
@@ -47,6 +47,7 @@ namespace NortaVio.DSS.MonitoringTool.Service
         /// </summary>
         private void InitializeComponent()
         {
+            this.ServiceName = "DssHealthMonitor";
         }
 
         #endregion

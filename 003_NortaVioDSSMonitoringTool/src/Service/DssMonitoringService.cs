@@ -24,7 +24,7 @@ namespace NortaVio.DSS.MonitoringTool.Service
     using NortaVio.DSS.MonitoringTool.Tester.Results;
     using Common.Utils;
 
-    using static NortaVio.DSS.MonitoringTool.Service.MonitoringHelper;
+    using static NortaVio.DSS.MonitoringTool.MonitoringHelper;
 
     using Timer = System.Timers.Timer;
 
@@ -118,7 +118,7 @@ namespace NortaVio.DSS.MonitoringTool.Service
         protected override void OnStart(string[] args)
         {
             // Запись в EventLog о старте службы
-            this.logger.GenericInfoEvent(GenericInfoEvents.StartingService);
+            this.logger.GenericInfoEvent(GenericInfoEvents.ServiceStarting);
 
             var serviceStatus = new ServiceStatus();
             serviceStatus.dwCurrentState = ServiceState.SERVICE_START_PENDING;
@@ -135,7 +135,7 @@ namespace NortaVio.DSS.MonitoringTool.Service
             }
             catch (Exception ex)
             {
-                this.logger.GenericErrorEvent(GenericErrorEvents.ConfigurationError, ex.Message);
+                this.logger.GenericErrorEvent(GenericErrorEvents.ReadTestConfigurationFailed, ex.Message);
             }
 
             // The path comes from the app config manager even when its initialization failed and
@@ -172,7 +172,7 @@ namespace NortaVio.DSS.MonitoringTool.Service
                 else
                 {
                     var error = string.Join("\r\n", confManager.Errors.Select(x => x.Message));
-                    this.logger.GenericErrorEvent(GenericErrorEvents.ConfigurationError, error);
+                    this.logger.GenericErrorEvent(GenericErrorEvents.ReadTestConfigurationFailed, error);
                     this.Stop();
                     return;
                 }
@@ -201,7 +201,7 @@ namespace NortaVio.DSS.MonitoringTool.Service
                 {
                     var exMessage = string.Join(
                         "\r\n ", GetAllInnerExceptionMessages(ex));
-                    this.logger.GenericErrorEvent(GenericErrorEvents.ConfigurationError, exMessage);
+                    this.logger.GenericErrorEvent(GenericErrorEvents.ReadTestConfigurationFailed, exMessage);
                     this.Stop();
                     return;
                 }
@@ -214,7 +214,7 @@ namespace NortaVio.DSS.MonitoringTool.Service
                     {
                         var exMessage = string.Join(
                             "\r\n ", GetAllInnerExceptionMessages(ex));
-                        this.logger.GenericErrorEvent(GenericErrorEvents.TestConfigurationError, exMessage);
+                        this.logger.GenericErrorEvent(GenericErrorEvents.TestInitFailed, exMessage);
                     }
                     
                     this.Stop();
@@ -227,7 +227,7 @@ namespace NortaVio.DSS.MonitoringTool.Service
                     {
                         var exMessage = string.Join(
                             "\r\n ", GetAllInnerExceptionMessages(ex));
-                        this.logger.GenericErrorEvent(GenericErrorEvents.TestConfigurationError, exMessage);                      
+                        this.logger.GenericErrorEvent(GenericErrorEvents.TestInitFailed, exMessage);                      
                     }
                 }
 
@@ -278,14 +278,14 @@ namespace NortaVio.DSS.MonitoringTool.Service
                     {
                         var exMessage = string.Join(
                             "\r\n ", GetAllInnerExceptionMessages(ex));
-                        this.logger.GenericErrorEvent(GenericErrorEvents.StartEngineError, exMessage);
+                        this.logger.GenericErrorEvent(GenericErrorEvents.StartTimerFailed, exMessage);
                         this.Stop();
                         return;
                     }
                 }
             }
 
-            this.logger.GenericInfoEvent(GenericInfoEvents.SuccessTestEngineStart);
+            this.logger.GenericInfoEvent(GenericInfoEvents.TestsConfiguredSuccessfully);
 
             try
             {
@@ -295,7 +295,7 @@ namespace NortaVio.DSS.MonitoringTool.Service
             {
                 var exMessage = string.Join(
                     "\r\n ", GetAllInnerExceptionMessages(ex));
-                this.logger.GenericErrorEvent(GenericErrorEvents.MailSenderConfigurationError, exMessage);
+                this.logger.GenericErrorEvent(GenericErrorEvents.MailNotifierConfigurationFailed, exMessage);
                 this.Stop();
                 return;
             }
@@ -308,7 +308,7 @@ namespace NortaVio.DSS.MonitoringTool.Service
             {
                 var exMessage = string.Join(
                     "\r\n ", GetAllInnerExceptionMessages(ex));
-                this.logger.GenericErrorEvent(GenericErrorEvents.SmsSenderConfigurationError, exMessage);
+                this.logger.GenericErrorEvent(GenericErrorEvents.SmsNotifierConfigurationFailed, exMessage);
                 this.Stop();
                 return;
             }
@@ -321,19 +321,19 @@ namespace NortaVio.DSS.MonitoringTool.Service
             }
             catch (Exception ex)
             {
-                this.logger.GenericErrorEvent(GenericErrorEvents.WebServiceInitializingError, ex.ToString());
+                this.logger.GenericErrorEvent(GenericErrorEvents.WcfConfigurationError, ex.ToString());
                 this.Stop();
                 return;
             }
 
-            this.logger.GenericInfoEvent(GenericInfoEvents.SuccessStartingService);
+            this.logger.GenericInfoEvent(GenericInfoEvents.ServiceStarted);
         }
 
         protected override void OnCustomCommand(int command)
         {
             if (command == (int)MessageFromNotificationPlugin.PluginChanged)
             {
-                this.logger.GenericInfoEvent(GenericInfoEvents.PluginChangeMessageReceived);
+                this.logger.GenericInfoEvent(GenericInfoEvents.ReloadConfig);
 
                 // The WCF host is kept open across a plugin change; OnStart then reuses the
                 // existing host and only replaces the configuration collections on the existing
@@ -353,7 +353,7 @@ namespace NortaVio.DSS.MonitoringTool.Service
         /// </summary>
         protected override void OnStop()
         {
-            this.logger.GenericInfoEvent(GenericInfoEvents.StoppingService);
+            this.logger.GenericInfoEvent(GenericInfoEvents.ServiceStopping);
 
             var serviceStatus = new ServiceStatus();
             serviceStatus.dwCurrentState = ServiceState.SERVICE_STOP_PENDING;
@@ -362,7 +362,7 @@ namespace NortaVio.DSS.MonitoringTool.Service
 
             this.StopTimersAndServices(true);
 
-            this.logger.GenericInfoEvent(GenericInfoEvents.SuccessStoppingService);
+            this.logger.GenericInfoEvent(GenericInfoEvents.ServiceStopped);
         }
 
         private void StopTimersAndServices(bool stopWcfService = true)
@@ -389,7 +389,7 @@ namespace NortaVio.DSS.MonitoringTool.Service
                 // wait until all engines have finished
                 if (this.engines.Any(e => e.IsRuning))
                 {
-                    this.logger.GenericInfoEvent(GenericInfoEvents.WaitForAllRunners);
+                    this.logger.GenericInfoEvent(GenericInfoEvents.WaitingForTestsToStop);
                 }
 
                 // Stopping blocks until every engine reports it is no longer running, polling
@@ -430,9 +430,9 @@ namespace NortaVio.DSS.MonitoringTool.Service
             try
             {
                 engine.Reset();
-                this.logger.GenericInfoEvent(GenericInfoEvents.StartRunningEngine);
+                this.logger.GenericInfoEvent(GenericInfoEvents.TestsStart);
                 engine.Run();
-                this.logger.GenericInfoEvent(GenericInfoEvents.FinishRunningEngine);
+                this.logger.GenericInfoEvent(GenericInfoEvents.TestFinish);
 
                 var results = engine.GetResult();
                 foreach (var container in results.Keys)
@@ -551,7 +551,7 @@ namespace NortaVio.DSS.MonitoringTool.Service
             {
                 var exMessage = string.Join(
                     "\r\n ", GetAllInnerExceptionMessages(ex));
-                this.logger.GenericErrorEvent(GenericErrorEvents.GetResultsError, exMessage);
+                this.logger.GenericErrorEvent(GenericErrorEvents.TestErrorResult, exMessage);
             }
 
             if (!token.IsCancellationRequested)
@@ -584,7 +584,7 @@ namespace NortaVio.DSS.MonitoringTool.Service
             {
                 var exMessage = string.Join(
                     "\r\n ", GetAllInnerExceptionMessages(mailException));
-                this.logger.GenericErrorEvent(GenericErrorEvents.MonitorLogsError, exMessage);
+                this.logger.GenericErrorEvent(GenericErrorEvents.SendMailError, exMessage);
             }
 
             this.smsSender.MonitorLogs(out var smsException);
@@ -592,7 +592,7 @@ namespace NortaVio.DSS.MonitoringTool.Service
             {
                 var exMessage = string.Join(
                     "\r\n ", GetAllInnerExceptionMessages(smsException));
-                this.logger.GenericErrorEvent(GenericErrorEvents.MonitorSmsLogsError, exMessage);
+                this.logger.GenericErrorEvent(GenericErrorEvents.SendSmsError, exMessage);
             }
 
             if (!token.IsCancellationRequested)
@@ -616,7 +616,7 @@ namespace NortaVio.DSS.MonitoringTool.Service
 
             this.mailSender.Inititialize(manager.MailConfiguration);
             this.mailSender.Enable();
-            this.logger.GenericInfoEvent(GenericInfoEvents.StartMailSenderInfo);
+            this.logger.GenericInfoEvent(GenericInfoEvents.SuccessSmtpConfiguration);
         }
 
         private void ConfigureSms(MonitoringToolConfigurationManager manager)
@@ -634,7 +634,7 @@ namespace NortaVio.DSS.MonitoringTool.Service
 
             this.smsSender.Initialize(manager.SmsConfiguration, this.logger);
             this.smsSender.Enable();
-            this.logger.GenericInfoEvent(GenericInfoEvents.StartSmsSenderInfo);
+            this.logger.GenericInfoEvent(GenericInfoEvents.SuccessSmsConfiguration);
         }
 
         private void ConfigureNotificationTimer(MonitoringToolConfigurationManager manager)
@@ -712,7 +712,7 @@ namespace NortaVio.DSS.MonitoringTool.Service
                 this.wcfHost.Open();
             }
 
-            this.logger.GenericInfoEvent(GenericInfoEvents.WebServiceStartedInfo);
+            this.logger.GenericInfoEvent(GenericInfoEvents.SuccessWebService);
 
         }
 

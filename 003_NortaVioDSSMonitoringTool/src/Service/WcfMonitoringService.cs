@@ -1,7 +1,5 @@
 using NortaVio.DSS.MonitoringTool.Configuration;
 using NortaVio.DSS.MonitoringTool.Diagnostics;
-using NortaVio.DSS.MonitoringTool.Reporter.Reports.Internal;
-using NortaVio.DSS.MonitoringTool.Service.Maintenance;
 using NortaVio.DSS.MonitoringTool.Tester;
 using NortaVio.DSS.MonitoringTool.Tester.Enums;
 using Newtonsoft.Json;
@@ -62,8 +60,6 @@ namespace NortaVio.DSS.MonitoringTool.Service
 
         #region External interface
 
-        [WebInvoke(UriTemplate = "/GetLog", ResponseFormat = WebMessageFormat.Json, RequestFormat = WebMessageFormat.Json,
-                    BodyStyle = WebMessageBodyStyle.Bare, Method = "POST")]
         public DssLogResultContract GetLog(DssGetLogContract logContract)
         {
             /* 
@@ -127,8 +123,6 @@ namespace NortaVio.DSS.MonitoringTool.Service
             return output;
         }
 
-        [WebInvoke(UriTemplate = "/RunTests", ResponseFormat = WebMessageFormat.Json, RequestFormat = WebMessageFormat.Json,
-            BodyStyle = WebMessageBodyStyle.Bare, Method = "POST")]
         public RemoteTestsResultContract RunTests(DssTestsToRunContract testToRun)
         {
             RemoteTestsResultContract output = new RemoteTestsResultContract
@@ -201,10 +195,6 @@ namespace NortaVio.DSS.MonitoringTool.Service
             return output;
         }
 
-        [WebInvoke(UriTemplate = "{dssName}/GetLastTestStatus",
-                   Method = "GET",
-                   ResponseFormat = WebMessageFormat.Json,
-                   RequestFormat = WebMessageFormat.Json)]
         public void GetLastTestResult(string dssName)
         {
             if (LogStatusCache.ContainsKey(dssName))
@@ -231,10 +221,6 @@ namespace NortaVio.DSS.MonitoringTool.Service
             }
         }
 
-        [WebInvoke(UriTemplate = "/aggregate/{dssNames}/GetLastTestStatus",
-           Method = "GET",
-           ResponseFormat = WebMessageFormat.Json,
-           RequestFormat = WebMessageFormat.Json)]
         public void GetLastTestResultAggregated(string dssNames)
         {
             const string dssNameDelimiter = "_@_";

@@ -3,6 +3,7 @@ using NortaVio.DSS.MonitoringTool.Properties;
 using NortaVio.DSS.MonitoringTool.Tester.Enums;
 using NortaVio.DSS.MonitoringTool.Tester.Interfaces;
 using Microsoft.ManagementConsole;
+using View = Microsoft.ManagementConsole.View;
 using System;
 using System.Data.SqlClient;
 using System.Windows.Forms;

@@ -7,7 +7,6 @@ using System.Windows.Forms;
 using NortaVio.DSS.MonitoringTool.Configuration;
 using NortaVio.DSS.MonitoringTool.Tester.Enums;
 using NortaVio.DSS.MonitoringTool.Tester.Interfaces;
-using DSSMonitoringTool;
 
 namespace NortaVio.DSS.MonitoringTool.Tester.Test
 {

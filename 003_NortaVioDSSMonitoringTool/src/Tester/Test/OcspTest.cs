@@ -12,6 +12,7 @@ using NortaVio.DSS.MonitoringTool.Tester.Enums;
 using NortaVio.DSS.MonitoringTool.Tester.Interfaces;
 using NortaVio.DSS.MonitoringTool.Tester.Structs;
 using Microsoft.ManagementConsole;
+using View = Microsoft.ManagementConsole.View;
 using NortaVio.DSS.MonitoringTool.Properties;
 
 namespace NortaVio.DSS.MonitoringTool.Tester.Test

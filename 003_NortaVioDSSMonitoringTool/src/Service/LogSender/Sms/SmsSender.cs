@@ -355,7 +355,7 @@ namespace NortaVio.DSS.MonitoringTool.Service.LogSender.Sms
 
             string logMessage = message + Environment.NewLine + exMessage;
 
-            log.GenericErrorEvent(GenericErrorEvents.SmsServiceCreation, logMessage);
+            log.GenericErrorEvent(GenericErrorEvents.SmsNotifierConfigurationFailed, logMessage);
         }
 
         public void HandleError(NotificationActionsEnum action, string message)

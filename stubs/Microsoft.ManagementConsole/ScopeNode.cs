@@ -1,0 +1,10 @@
+// Stand-in for Microsoft.ManagementConsole.ScopeNode (MMC 3.0): a node of the console tree.
+namespace Microsoft.ManagementConsole
+{
+    public class ScopeNode
+    {
+        public int ImageIndex { get; set; }
+
+        public int SelectedImageIndex { get; set; }
+    }
+}
