@@ -27,7 +27,7 @@ namespace NortaVio.DSS.Bootstrapper.HmWixBA.Handlers
     /// The "vs" command-line switch can only add HealthMonitor to PreferredComponents. Passing
     /// false does not clear it.
     /// </summary>
-    [Option("vs", DefaultValue = false, HelpText = "")]
+    [Option("vs", Default = false, HelpText = "")]
     public bool IsVSNeeded
     {
       get { return PreferredComponents.HasFlag(Components.HealthMonitor); }
@@ -125,7 +125,7 @@ namespace NortaVio.DSS.Bootstrapper.HmWixBA.Handlers
         // Any failure is reported to the user with the log path, and the engine is given exit code
         // 1627.
         ExecuteError(sender, new ErrorEventArgs(
-                ErrorType.WindowsInstaller, string.Empty, e.Status,
+                Microsoft.Tools.WindowsInstallerXml.Bootstrapper.ErrorType.WindowsInstaller, string.Empty, e.Status,
                 $"Error happens, see the log: {base.Bootstrapper.Engine.StringVariables["WixBundleLog"]}. \nError Message: {ex.Message}", 0, new string[1], 0));
 
         base.Bootstrapper.Engine.Quit(1627);

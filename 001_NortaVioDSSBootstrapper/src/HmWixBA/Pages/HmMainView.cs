@@ -11,7 +11,7 @@ namespace NortaVio.DSS.Bootstrapper.HmWixBA.Pages
         public HmMainView(HmWixBA ba)
             : base(ba)
         {
-            this.ProductIconImage.Source = NativeGUIWin32.ToBitmapSource(Resources.multimeter_64);
+            this.ProductIconImage.Source = NativeGUIWin32.ToBitmapSource(Properties.Resources.multimeter_64);
             this.ProductCaptionTxtBox.Text = "КриптоПро\r\nЦентр\r\nМониторинга";
             this.Title = "КриптоПро Центр Мониторинга";
         }

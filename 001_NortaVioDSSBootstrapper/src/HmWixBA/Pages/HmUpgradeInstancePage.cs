@@ -95,7 +95,7 @@ namespace NortaVio.DSS.Bootstrapper.HmWixBA.Pages
                             break;
                         }
 
-                    case RelatedOperation.Removal:
+                    case RelatedOperation.Remove:
                         {
                             engine.Log(
                                 LogLevel.Standard,

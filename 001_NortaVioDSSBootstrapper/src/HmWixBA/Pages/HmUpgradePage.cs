@@ -125,8 +125,8 @@ namespace NortaVio.DSS.Bootstrapper.HmWixBA.Pages
       string installLocation = ((HmMainView) Parent).PHandler.GetInstallLocation();
       if (string.IsNullOrEmpty(installLocation))
       {
-        string errorMessge = string.Format(Resources.ERRMSG_GET_INSTALLDIR_FAILED, upgradeBundleVersion.ToString());
-        UpgradeInfoTxtBlock.Text = string.Format(Resources.ERRMSG_PREPARE_UPGRADE_FAILED, errorMessge);
+        string errorMessge = string.Format(Common.Properties.Resources.ERRMSG_GET_INSTALLDIR_FAILED, upgradeBundleVersion.ToString());
+        UpgradeInfoTxtBlock.Text = string.Format(Common.Properties.Resources.ERRMSG_PREPARE_UPGRADE_FAILED, errorMessge);
         return false;
       }
       ((MainView) Parent).PHandler.Bootstrapper.Engine.StringVariables["INSTALLLOCATION"] = installLocation;

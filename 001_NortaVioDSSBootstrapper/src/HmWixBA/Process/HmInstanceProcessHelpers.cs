@@ -37,6 +37,11 @@ namespace NortaVio.DSS.Bootstrapper.HmWixBA.Process
                 // step indefinitely.
                 process.WaitForExit();
                 this.IsSucceeded = process.ExitCode == 0;
+                if (!this.IsSucceeded)
+                {
+                    // Process() counts a run without ErrorMessage as success.
+                    this.ErrorMessage = string.Format("Утилита миграции конфигурации завершилась с кодом {0}", process.ExitCode);
+                }
             }
             catch (Exception e)
             {
