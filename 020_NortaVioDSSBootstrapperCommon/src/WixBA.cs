@@ -31,10 +31,25 @@ namespace NortaVio.DSS.Bootstrapper.Common
             PHandler.ParseArguments(Command.GetCommandLineArgs());
             IHandler = new InstallHandler(this, PHandler);
 
-            MainView view = CreateMainView();
-            view.Closed += (s, e) => Dispatcher.InvokeShutdown();
+            if (PHandler.Quiet)
+            {
+                // Без окна: действие, выбранное при обнаружении, выполняется сразу.
+                DetectComplete += (s, e) => Dispatcher.BeginInvoke(new System.Action(() =>
+                {
+                    IHandler.BootstrapperAction = PHandler.Action;
+                    IHandler.BeginInstall();
+                }));
+                PlanComplete += (s, e) => { if (e.Status != 0) Dispatcher.InvokeShutdown(); };
+                ApplyComplete += (s, e) => Dispatcher.InvokeShutdown();
+            }
+            else
+            {
+                MainView view = CreateMainView();
+                view.Closed += (s, e) => Dispatcher.InvokeShutdown();
+                view.Show();
+            }
+
             Engine.Detect();
-            view.Show();
             Dispatcher.Run();
 
             Engine.Quit(IHandler.State == InstallHandler.InstallationState.Failed ? 1603 : 0);
