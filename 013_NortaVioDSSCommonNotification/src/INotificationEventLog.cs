@@ -1,11 +1,12 @@
 using System;
+using NortaVio.DSS.Common.Plugins;
 
 namespace NortaVio.DSS.Common.Notification
 {
     /// <summary>
     /// Журнал аудита ошибок работы с оповещателями
     /// </summary>
-    public interface INotificationEventLog
+    public interface INotificationEventLog : INotificationPluginEventLog
     {
         /// <summary>
         /// Обработка ошибки при оповещении с ошибкой.

@@ -45,5 +45,9 @@ namespace NortaVio.DSS.Common.Notification
         /// Изменение шаблона.
         /// </summary>
         TemplateChangeSettings,
+        /// <summary>
+        /// Загрузка модуля оповещения.
+        /// </summary>
+        LoadNotifier,
     }
 }

@@ -64,6 +64,25 @@ namespace NortaVio.DSS.Common.Notification.Data
         }
 
         /// <summary>
+        /// Конструктор
+        /// </summary>
+        /// <param name="evt">Информация о событии внутреннего модуля оповещения.</param>
+        public EventDescription(NotificationEvent evt) : this()
+        {
+            if (evt == null)
+            {
+                throw new ArgumentNullException("evt");
+            }
+
+            ID = evt.Id;
+            if (!Enum.TryParse(evt.Name, out EventTypeEnum eventType))
+            {
+                throw new ArgumentException(string.Format(Resources.ErrMsgInvalidEventName, evt.Name, evt.Id));
+            }
+            EventType = eventType;
+        }
+
+        /// <summary>
         /// Направлять пользователю?
         /// </summary>
         [XmlAttribute("NotificationEnabled")]

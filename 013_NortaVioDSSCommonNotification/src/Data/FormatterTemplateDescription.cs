@@ -42,6 +42,18 @@ namespace NortaVio.DSS.Common.Notification.Data
         }
 
         /// <summary>
+        /// Конструктор
+        /// </summary>
+        public FormatterTemplateDescription(NotificationTemplate entity, EventDescription eventDescription)
+            : this(entity == null ? null : new FormatterTemplate
+            {
+                ID = entity.Id, Template = entity.Template, EventID = entity.EventId,
+                Recipient = entity.Recipient, Destination = entity.Destination, ScopeId = entity.ScopeId
+            }, eventDescription)
+        {
+        }
+
+        /// <summary>
         /// Id шаблона
         /// </summary>
         public int ID { get; }

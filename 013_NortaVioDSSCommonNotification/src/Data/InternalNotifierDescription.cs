@@ -42,7 +42,7 @@ namespace NortaVio.DSS.Common.Notification.Data
         /// </param>
         internal InternalNotifierDescription(Notifier notifier, NotifierType notifierType, PluginDescription transportPluginDesc,
                                                 PluginDescription formatterPluginDesc)
-            : base(notifier, notifierType, transportPluginDesc)
+            : base(notifier, notifierType, transportPluginDesc, formatterPluginDesc)
         {
             // The base constructor has already run with this argument before this check.
             if (notifier == null)
@@ -66,9 +66,28 @@ namespace NortaVio.DSS.Common.Notification.Data
             FormatterPluginDescription = formatterPluginDesc;
         }
 
+        /// <summary>
+        /// Модуль оповещения является резервным (настройка IsForReserve).
+        /// </summary>
+        public bool IsForReserve => GetBooleanSetting("IsForReserve");
+
+        /// <summary>
+        /// Модуль оповещения резервируется другим модулем (настройка IsReserved).
+        /// </summary>
+        public bool IsReserved => GetBooleanSetting("IsReserved");
+
+        /// <summary>
+        /// Идентификатор резервного модуля оповещения (настройка ReserveNotifierID).
+        /// </summary>
+        public int? ReserveNotifierID =>
+            Settings.TryGetValue("ReserveNotifierID", out string value) && int.TryParse(value, out int id) ? id : (int?)null;
+
         #endregion
 
         #region Private methods and properties
+
+        private bool GetBooleanSetting(string name) =>
+            Settings.TryGetValue(name, out string value) && bool.TryParse(value, out bool result) && result;
 
         /// <summary>
         /// Parameterless constructor; FormatterPluginDescription stays null here.

@@ -140,7 +140,7 @@ namespace NortaVio.DSS.Common.Notification.Data
         /// <summary>
         /// Защита от создания пустого класса
         /// </summary>
-        private NotifierDescription()
+        protected NotifierDescription()
         {
         }
 

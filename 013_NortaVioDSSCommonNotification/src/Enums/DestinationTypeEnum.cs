@@ -97,6 +97,18 @@ namespace NortaVio.DSS.Common.Notification.Enums
         /// <summary>
         /// FCM
         /// </summary>
-        FCM = 0x004000
+        FCM = 0x004000,
+
+        HMS = 0x008000,
+
+        Push = 0x010000,
+
+        ExternalPush = 0x020000,
+
+        NotificationService = 0x040000,
+
+        MyDssCallback = 0x080000,
+
+        CallbackServer = 0x100000
     }
 }

@@ -14,6 +14,8 @@ namespace NortaVio.DSS.Common.Notification.Enums
         Ota,
         AuthenticationResult,
         APN,
-        FCM = 8
+        FCM = 8,
+        Push,
+        ExternalPush
     }
 }

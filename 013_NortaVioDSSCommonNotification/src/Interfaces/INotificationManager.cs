@@ -10,6 +10,7 @@ namespace NortaVio.DSS.Common.Notification.Interfaces
     public interface INotificationManager : IDisposable
     {
         void Notify(DSSMessage message);
+        bool Notify(DSSMessage message, bool isCritical);
         INotificationTraceLog TraceLog { get; set; }
         INotificationEventLog EventLog { get; set; }
     }

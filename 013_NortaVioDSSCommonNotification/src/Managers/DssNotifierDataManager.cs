@@ -5,7 +5,6 @@ using System.Text;
 using System.Xml;
 using NortaVio.DSS.Common.Notification;
 using NortaVio.DSS.Common.Notification.Interfaces;
-using NortaVio.DSS.Common.Data.Types;
 using NortaVio.DSS.Common.Notification.Entities;
 using NortaVio.DSS.Common.Notification.Data;
 using NortaVio.DSS.Common.Notification.Enums;

@@ -7,7 +7,6 @@ using Newtonsoft.Json;
 using NortaVio.DSS.Common.Utils.MsiManager;
 using NortaVio.DSS.Common.UserManagementService;
 using NortaVio.DSS.Common.Notification.Enums;
-using NortaVio.DSS.Common.Notification.EventLogger;
 using NortaVio.DSS.Common.Notification.Interfaces;
 using NortaVio.DSS.Common.Notification.Managers;
 using NortaVio.DSS.Common.Notification.Notify.Messages;
@@ -184,8 +183,8 @@ namespace NortaVio.DSS.Common.Notification.Managers
             {
                 foreach (AddressCollection addresses in message.Destinations.Values)
                 {
-                    addresses.RemoveAddress(RecipientTypeEnum.User);
-                    addresses.RemoveAddress(RecipientTypeEnum.Admin);
+                    addresses.Remove(RecipientTypeEnum.User);
+                    addresses.Remove(RecipientTypeEnum.Admin);
                 }
             }
 

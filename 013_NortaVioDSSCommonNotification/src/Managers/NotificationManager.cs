@@ -174,6 +174,15 @@ namespace NortaVio.DSS.Common.Notification.Managers
         private bool IsUserNotificationEnabled => isSmsNotifierEnabled | isEmailNotifierEnabled | isPushNotifierEnabled;
 
         /// <summary>
+        /// Отправляет уведомления; возвращает true, когда сообщение передано модулям оповещения
+        /// </summary>
+        public bool Notify(DSSMessage message, bool isCritical)
+        {
+            Notify(message);
+            return true;
+        }
+
+        /// <summary>
         /// Отправляет уведомления
         /// </summary>
         /// <param name="message"> Сообщение для отправки </param>

@@ -516,5 +516,32 @@ namespace NortaVio.DSS.Common.Notification.Properties {
                 return ResourceManager.GetString("EtwLogInfoMsgTemplateChange", resourceCulture);
             }
         }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Шаблон оповещения ({0}) ссылается на несуществующее событие ({1})..
+        /// </summary>
+        internal static string ErrMsgInvalidTemplateId {
+            get {
+                return ResourceManager.GetString("ErrMsgInvalidTemplateId", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Не удалось изменить настройки резервирования модуля оповещения ({0}): {1}.
+        /// </summary>
+        internal static string ErrMsgSetReservationSettingsFailed {
+            get {
+                return ResourceManager.GetString("ErrMsgSetReservationSettingsFailed", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Не удалось отменить регистрацию модуля оповещения ({0}): {1}.
+        /// </summary>
+        internal static string ErrMsgUnregisterNotifierFaield {
+            get {
+                return ResourceManager.GetString("ErrMsgUnregisterNotifierFaield", resourceCulture);
+            }
+        }
     }
 }

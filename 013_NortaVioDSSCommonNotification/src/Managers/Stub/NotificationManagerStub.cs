@@ -23,6 +23,8 @@ namespace NortaVio.DSS.Common.Notification.Managers.Stub
             return true;
         }
 
+        public void Notify(DSSMessage message) => Notify(message, false);
+
         /// <summary>
         /// Holds no resources, so there is nothing to release.
         /// </summary>

@@ -1640,5 +1640,52 @@ namespace NortaVio.DSS.Common.Notification.Enums
         [AuditCategory(AuditCategoryEnum.Error | AuditCategoryEnum.Certificates)]
         [UiEventInfo("Сертификат установлен из PFX", EventCategories.Certificates)]
         CertificateInstalledFromPfxFail = 404,
+
+        // События, которые были только в копии перечисления из NortaVio.DSS.Common.Notification (значения оттуда же).
+        UniServerEnter = 59,
+        UniServerOtp = 60,
+        SimAuthFailUserCanceledAuthentication = 70,
+        SimAuthFailAppletNotActivated = 71,
+        SimAuthFailByTimeOut = 72,
+        SimAuthFailAppletIsLocked = 74,
+        SimAuthFailUserCanceledActivation = 75,
+        MobileAuthTransactionConfirmation = 82,
+        MobileAuthUserEnterConfirmation = 83,
+        AirKeyAuthUserEnterConfirmation = 115,
+        AirKeyAuthTransactionConfirmation = 116,
+        SimAuthEnabled = 123,
+        SimAuthDisabled = 124,
+        MobileAuthEnabled = 125,
+        MobileAuthDisabled = 126,
+        DocumentSignWithConfirmationSuccess = 127,
+        DocumentSignWithConfirmationFail = 128,
+        CertificateCreatedWithConfirmation = 137,
+        CertificateCreationWithConfirmationFail = 138,
+        DocumentDecryptionWithConfirmation = 139,
+        DocumentDecryptionWithConfirmationFail = 140,
+        CertificateRenewWithConfirmation = 141,
+        CertificateRenewWithConfirmationFail = 142,
+        CertificateRevocationWithConfirmation = 144,
+        CertificateRevocationWithConfirmationFail = 145,
+        CertificateHoldWithConfirmation = 147,
+        CertificateHoldWithConfirmationFail = 148,
+        CertificateUnholdWithConfirmation = 150,
+        CertificateUnholdWithConfirmationFail = 151,
+        CertificateDeleteWithConfirmation = 153,
+        CertificateDeleteWithConfirmationFail = 154,
+        RequestCreatedWithConfirmation = 155,
+        RequestCreatedWithConfirmationFail = 156,
+        PinChangedWithConfirmation = 157,
+        PinChangeWithConfirmationFail = 158,
+        CertificateDeleteAllWithConfirmation = 159,
+
+        /// <summary>
+        /// Событие не определено (сообщение СМС-прокси до назначения типа из конфигурации).
+        /// </summary>
+        Notify_Unspecified = 405,
+
+        UserVerificationPassed = 406,
+
+        UserVerificationFailed = 407,
     }
 }
