@@ -1,6 +1,4 @@
 using NortaVio.DSS.Common.Utils;
-using NortaVio.DSS.Common.Utils.Diagnostics.Eventing;
-using NortaVio.DSS.Common.Utils.Observer.Values;
 
 namespace NortaVio.DSS.SmsProxy.Service.Diagnostics
 {

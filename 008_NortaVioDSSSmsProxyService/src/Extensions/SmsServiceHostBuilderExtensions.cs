@@ -43,7 +43,7 @@ namespace NortaVio.DSS.SmsProxy.Service.Extensions
                     NotificationInternalManagerFactory notificationFactory =
                         new NotificationInternalManagerFactory(
                             notifierStore: new SmsServiceNotifierStore(configManager),
-                            name: "NortaVio SMS Proxy",
+                            instanceUniqueId: "NortaVio SMS Proxy",
                             eventLog: new SmsServiceEventLog("NortaVio SMS Proxy"),
                             traceLog: new SmsServiceTraceLog());
                     return notificationFactory.GetManager();

@@ -21,7 +21,7 @@ namespace NortaVio.DSS.SmsProxy.Service.Host
         protected override SmsServiceConfigurationManager CreateConfigurationManager(
             SmsServiceRegistryManager registryManager)
         {
-            return new SmsServiceConfigurationManager(ConfigurationManager.AppSettings["ConfigurationFilePath"], true);
+            return new SmsServiceConfigurationManager(System.Configuration.ConfigurationManager.AppSettings["ConfigurationFilePath"], true);
         }
 
         protected override Common.Utils.Logging.ILoggerFactory CreateLoggerFactory(

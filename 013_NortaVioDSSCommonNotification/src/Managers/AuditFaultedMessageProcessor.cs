@@ -7,7 +7,7 @@ using System.IO;
 using NortaVio.DSS.Common.Notification.Notify.Messages;
 using Newtonsoft.Json;
 using NortaVio.DSS.Common.Utils.Extensions;
-using NortaVio.DSS.Common.Utils.MsiManager;
+using static NortaVio.DSS.Common.Utils.MsiManager;
 using System.Text.RegularExpressions;
 using NortaVio.DSS.Common.Notification.Audit;
 

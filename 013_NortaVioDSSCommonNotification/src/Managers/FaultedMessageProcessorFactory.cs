@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 
-using NortaVio.DSS.Common.Utils.MsiManager;
+using static NortaVio.DSS.Common.Utils.MsiManager;
 
 namespace NortaVio.DSS.Common.Notification.Managers
 {

@@ -1,6 +1,6 @@
 using NortaVio.DSS.Common.Notification.Audit;
 using NortaVio.DSS.Common.Notification.Notify.Messages;
-using NortaVio.DSS.Common.Utils.MsiManager;
+using static NortaVio.DSS.Common.Utils.MsiManager;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;

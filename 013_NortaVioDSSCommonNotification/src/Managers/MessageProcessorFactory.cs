@@ -1,4 +1,4 @@
-using NortaVio.DSS.Common.Utils.MsiManager;
+using static NortaVio.DSS.Common.Utils.MsiManager;
 using System.Collections.Generic;
 
 namespace NortaVio.DSS.Common.Notification.Managers

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 using Newtonsoft.Json;
 
-using NortaVio.DSS.Common.Utils.MsiManager;
+using static NortaVio.DSS.Common.Utils.MsiManager;
 using NortaVio.DSS.Common.UserManagementService;
 using NortaVio.DSS.Common.Notification.Enums;
 using NortaVio.DSS.Common.Notification.Interfaces;

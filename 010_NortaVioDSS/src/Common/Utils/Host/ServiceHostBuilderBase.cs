@@ -8,7 +8,6 @@ namespace NortaVio.DSS.Common.Utils.Host
     using System.ServiceModel;
     using System.ServiceModel.Configuration;
     using System.ServiceModel.Description;
-    using NortaVio.DSS.Common.Config;
     using global::LightInject;
 
     /// <summary>
@@ -59,7 +58,7 @@ namespace NortaVio.DSS.Common.Utils.Host
         /// </summary>
         protected virtual void OnOpened()
         {
-            Opened?.Invoke(this, new ServiceHostBuilderOpenedEventArgs(AvaibleServices.Clone()));
+            Opened?.Invoke(this, new ServiceHostBuilderOpenedEventArgs(((ServiceContainer)AvaibleServices).Clone()));
         }
 
         /// <summary>
@@ -67,7 +66,7 @@ namespace NortaVio.DSS.Common.Utils.Host
         /// </summary>
         protected virtual void OnClosed()
         {
-            Closed?.Invoke(this, new ServiceHostBuilderClosedEventArgs(AvaibleServices.Clone()));
+            Closed?.Invoke(this, new ServiceHostBuilderClosedEventArgs(((ServiceContainer)AvaibleServices).Clone()));
         }
     }
 }
