@@ -59,7 +59,7 @@ namespace NortaVio.DSS.Common.Utils
         /// </summary>
         /// <param name="cmd">Метод выполняющий операцию</param>
         /// <param name="parameters">Параметры для метода</param>
-        public void Push(CommandExecuteWithParamsDelegate cmd, object[] parameters)
+        public void Push(CommandExecuteWithParamsDelegate cmd, params object[] parameters)
         {
             var wrapper = new DelegateWithParamsWrapper();
             wrapper.command = cmd;
