@@ -1,60 +1,86 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
-using System.Runtime.Serialization;
+using System.Xml.Linq;
+using NortaVio.DSS.Common.Utils;
 using NortaVio.DSS.Common.Utils.Configuration;
+using NortaVio.DSS.Common.Utils.Converters;
 using Xunit;
 
 namespace NortaVio.DSS.Common.Tests
 {
     public class ConfigurationManagerTests : IDisposable
     {
-        [DataContract(Namespace = "urn:test")]
-        public class Doc : IConfigurationObject
-        {
-            [DataMember] public int Delta { get; set; }
-            public void Validate(bool validateExisting) { if (Delta < 0) throw new InvalidDataException("Delta"); }
-            public void SetDefaultValues() { Delta = 5; }
-        }
-
-        private class Manager : InstanceConfigurationManager<Doc>
-        {
-            private readonly string file; private readonly int version;
-            public Manager(string file, int version) : base(false) { this.file = file; this.version = version; }
-            protected override int CurrentVersion => version;
-            protected override IConfigurationProvider GetConfigurationProvider() => new FileConfigurationProvider(file);
-            public int Delta { get => ConfigurationData.Delta; set => ConfigurationData.Delta = value; }
-        }
-
         private readonly string dir = Path.Combine(Path.GetTempPath(), "cfgtest-" + Guid.NewGuid().ToString("N"));
 
-        public void Dispose() { if (Directory.Exists(dir)) Directory.Delete(dir, true); }
+        public ConfigurationManagerTests()
+        {
+            TestRegistry.Use();
+        }
+
+        public void Dispose()
+        {
+            if (Directory.Exists(dir)) Directory.Delete(dir, true);
+        }
+
+        private class InstanceManager : MultiInstanceFileConfigurationManager<ConverterConfiguration>
+        {
+            public InstanceManager(string file) : base(file) { }
+            public List<DssDocumentType> Types => ConfigurationData.DssDocumentTypes;
+        }
 
         [Fact]
-        public void SavesLoadsAndRefusesAnOtherVersionUntilUpdated()
+        public void SavesLoadsAndRefusesAnOldVersionUntilUpdated()
         {
-            string file = Path.Combine(dir, "cfg.xml");
-            var mgr = new Manager(file, 1);
-            Assert.True(mgr.LoadConfiguration());
-            Assert.Equal(5, mgr.Delta);
-            mgr.Delta = 7;
-            Assert.True(mgr.SaveConfiguration());
+            string file = Path.Combine(dir, "converters.xml");
+            var manager = new ConverterConfigurationManager(new FileConfigurationProvider(file), true);
+            Assert.True(manager.LoadConfiguration());
+            Assert.Empty(manager.DocumentTypes);
+            manager.DocumentTypes.Add(new DssDocumentType { Extension = "pdf", Converters = new List<DssConverter> { new DssConverter { ClassName = "C", AssemblyName = "a.dll", Priority = 1 } } });
+            Assert.True(manager.SaveConfiguration());
 
-            var same = new Manager(file, 1);
-            Assert.True(same.LoadConfiguration());
-            Assert.Equal(7, same.Delta);
+            var reloaded = new ConverterConfigurationManager(new FileConfigurationProvider(file), true);
+            Assert.True(reloaded.LoadConfiguration());
+            Assert.Equal("a.dll", Assert.Single(Assert.Single(reloaded.DocumentTypes).Converters).AssemblyName);
 
-            var newer = new Manager(file, 2);
-            Assert.False(newer.LoadConfiguration());
-            var error = Assert.IsType<ConfigurationManagerException>(Assert.Single(newer.Errors));
+            var doc = XDocument.Load(file);
+            doc.Root.SetAttributeValue("Version", 0);
+            doc.Save(file);
+            Assert.False(reloaded.LoadConfiguration());
+            var error = Assert.IsType<ConfigurationManagerException>(Assert.Single(reloaded.Errors));
             Assert.IsType<InvalidOperationException>(error.InnerException);
-            Assert.True(newer.UpdateConfiguration());
-            Assert.Equal(7, newer.Delta);
-            Assert.Equal(2, newer.GetCurrentVersion());
-            Assert.True(new Manager(file, 2).LoadConfiguration());
+            Assert.Throws<ConfigurationManagerException>(() => new ConverterPluginManager(MsiManager.ProductType.SignServer, new FileConfigurationProvider(file), null));
 
-            newer.Delta = -1;
-            Assert.False(newer.SaveConfiguration());
-            Assert.Contains("Delta", newer.AggregatedErrorMessage);
+            Assert.True(reloaded.UpdateConfiguration());
+            Assert.Equal("1", (string)XDocument.Load(file).Root.Attribute("Version"));
+            Assert.Equal("pdf", Assert.Single(new ConverterPluginManager(MsiManager.ProductType.SignServer, new FileConfigurationProvider(file), null).DocumentTypes).Extension);
+        }
+
+        [Fact]
+        public void InstancesOfOneFileAreKeptApartAndFoundByDisplayName()
+        {
+            string file = Path.Combine(dir, "instances.xml");
+            var first = new InstanceManager(file);
+            first.Init("1", "App");
+            first.Types.Add(new DssDocumentType { Extension = "xml", Converters = new List<DssConverter>() });
+            Assert.True(first.SaveConfiguration());
+            var second = new InstanceManager(file);
+            second.Init("2", "Other");
+            Assert.Empty(second.Types);
+            Assert.True(second.SaveConfiguration());
+
+            var byName = new InstanceManager(file);
+            byName.Init("1/App");
+            Assert.Equal("xml", Assert.Single(byName.Types).Extension);
+            var byDefault = new InstanceManager(file);
+            byDefault.Init(string.Empty);
+            Assert.Equal("1", byDefault.SiteId);
+
+            second.MakeDefault();
+            byDefault.Init(string.Empty);
+            Assert.Equal("Other", byDefault.ApplicationName);
+            first.RemoveInstance();
+            Assert.Throws<ConfigurationManagerException>(() => new InstanceManager(file).Init("1/App"));
         }
     }
 }

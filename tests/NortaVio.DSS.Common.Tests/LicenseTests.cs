@@ -15,7 +15,7 @@ namespace NortaVio.DSS.Common.Tests
             Assert.Equal(ProductType.MainServer, info.ProductType);
             Assert.Equal("D5208U100000EQW29YHPPQ5TH", info.SerialNumber);
             Assert.True(info.State.StateHasFlag(LicenseState.NotVerified));
-            Assert.Contains("лиценз", info.GetAdditionalInfo(), System.StringComparison.OrdinalIgnoreCase);
+            Assert.Contains("0x1005", info.GetAdditionalInfo());
 
             var model = LicenseInfoUtils.GetLicenseInfoModel(Serial, "Организация");
             Assert.True(model.IsError);
