@@ -19,9 +19,7 @@ namespace Microsoft.AspNet.Identity
 
     public interface IUserStore<TUser, in TKey> : IDisposable where TUser : class, IUser<TKey>
     {
-        Task CreateAsync(TUser user);
         Task UpdateAsync(TUser user);
-        Task DeleteAsync(TUser user);
         Task<TUser> FindByIdAsync(TKey userId);
         Task<TUser> FindByNameAsync(string userName);
     }
@@ -35,12 +33,6 @@ namespace Microsoft.AspNet.Identity
         IQueryable<TUser> Users { get; }
     }
 
-    public interface IUserEmailStore<TUser, in TKey> : IUserStore<TUser, TKey> where TUser : class, IUser<TKey>
-    {
-        Task<TUser> FindByEmailAsync(string email);
-        Task<string> GetEmailAsync(TUser user);
-    }
-
     public interface IUserRoleStore<TUser, in TKey> : IUserStore<TUser, TKey> where TUser : class, IUser<TKey>
     {
         Task<System.Collections.Generic.IList<string>> GetRolesAsync(TUser user);
@@ -48,11 +40,6 @@ namespace Microsoft.AspNet.Identity
 
     public interface IRoleStore<TRole, in TKey> : IDisposable where TRole : IRole<TKey>
     {
-        Task CreateAsync(TRole role);
-        Task UpdateAsync(TRole role);
-        Task DeleteAsync(TRole role);
-        Task<TRole> FindByIdAsync(TKey roleId);
-        Task<TRole> FindByNameAsync(string roleName);
     }
 
     public interface IRoleStore<TRole> : IRoleStore<TRole, string> where TRole : IRole<string>

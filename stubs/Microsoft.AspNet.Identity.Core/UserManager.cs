@@ -32,15 +32,6 @@ namespace Microsoft.AspNet.Identity
             }
         }
 
-        public virtual async Task<IdentityResult> CreateAsync(TUser user)
-        {
-            ThrowIfDisposed();
-            IdentityResult result = await UserValidator.ValidateAsync(user);
-            if (!result.Succeeded) return result;
-            await Store.CreateAsync(user);
-            return IdentityResult.Success;
-        }
-
         public virtual async Task<IdentityResult> UpdateAsync(TUser user)
         {
             ThrowIfDisposed();
@@ -48,13 +39,6 @@ namespace Microsoft.AspNet.Identity
             IdentityResult result = await UserValidator.ValidateAsync(user);
             if (!result.Succeeded) return result;
             await Store.UpdateAsync(user);
-            return IdentityResult.Success;
-        }
-
-        public virtual async Task<IdentityResult> DeleteAsync(TUser user)
-        {
-            ThrowIfDisposed();
-            await Store.DeleteAsync(user);
             return IdentityResult.Success;
         }
 
@@ -72,10 +56,7 @@ namespace Microsoft.AspNet.Identity
 
         public virtual Task<TUser> FindByEmailAsync(string email)
         {
-            ThrowIfDisposed();
-            if (!(Store is IUserEmailStore<TUser, TKey> store))
-                throw new NotSupportedException("Store does not implement IUserEmailStore<TUser>.");
-            return store.FindByEmailAsync(email);
+            throw new NotSupportedException("Store does not implement IUserEmailStore<TUser>.");
         }
 
         /// <summary>Name identifier, name, identity provider and role claims of the user.</summary>

@@ -38,9 +38,7 @@ namespace NortaVio.DSS.Identity.Tests
         private readonly Dictionary<string, List<UserGroupInfo>> groups = new Dictionary<string, List<UserGroupInfo>>();
 
         public IQueryable<TestUser> Users => UserList.AsQueryable();
-        public Task CreateAsync(TestUser user) { UserList.Add(user); return Task.FromResult(0); }
         public Task UpdateAsync(TestUser user) => Task.FromResult(0);
-        public Task DeleteAsync(TestUser user) { UserList.Remove(user); return Task.FromResult(0); }
         public TestUser FindById(string userId) => UserList.FirstOrDefault(u => u.Id == userId);
         public Task<TestUser> FindByIdAsync(string userId) => Task.FromResult(FindById(userId));
         public Task<TestUser> FindByNameAsync(string userName) => Task.FromResult(UserList.FirstOrDefault(u => u.UserName == userName));
