@@ -51,12 +51,18 @@ namespace NortaVio.DSS.Bootstrapper.Common
         }
 
         /// <summary>
-        /// Действие для выбора страницы: обновление только при найденном связанном бандле.
+        /// Действие для выбора страницы: удаление, если его запросил движок (в том числе связанный бандл);
+        /// обновление только при найденном связанном бандле.
         /// </summary>
         public Actions Action
         {
             get
             {
+                if (Bootstrapper.Command.Action == LaunchAction.Uninstall)
+                {
+                    return Actions.REMOVE;
+                }
+
                 if (lastFullBundleInfo != null
                     && (bootstrapperAction == Actions.InstallUpdate || bootstrapperAction == Actions.InstallOrUpdateMaintenance))
                 {
