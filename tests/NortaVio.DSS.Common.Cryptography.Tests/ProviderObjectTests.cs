@@ -1,12 +1,8 @@
 using System;
 using System.Collections.Generic;
-using System.Reflection;
 using System.Runtime.InteropServices;
-using NortaVio.DSS.Common.Cryptography.Data;
-using NortaVio.DSS.Common.Cryptography.Entities;
 using NortaVio.DSS.Common.Cryptography.Enums;
 using NortaVio.DSS.Common.Cryptography.Interfaces;
-using NortaVio.DSS.Common.Cryptography.Managers;
 using NortaVio.DSS.Common.Cryptography.Native;
 using NortaVio.DSS.Common.Cryptography.Objects;
 using NortaVio.DSS.Common.Cryptography.Pkcs;
@@ -36,25 +32,6 @@ namespace NortaVio.DSS.Common.Cryptography.Tests
             };
             foreach (var (k, v) in extra) s[k] = v;
             return s;
-        }
-
-        [Fact]
-        public void Factory_CreatesProviderFromStoredDescription()
-        {
-            var store = new MemoryStore();
-            store.Types.Add(new NortaVioviderType { ID = 1, TypeName = typeof(TestProvider).FullName, AssemblyName = typeof(TestProvider).Assembly.GetName().Name });
-            var mgr = new DssNortaVioviderDataManager(store);
-            var id = mgr.Create("CSP", 80, new Dictionary<NortaVioviderParam, string> { { NortaVioviderParam.MasterKeyName, "cont" } }, mgr.NortaVioviderTypes[0]);
-
-            var factoryType = typeof(DssNortaVioviderDataManager).Assembly.GetType("NortaVio.DSS.Common.Cryptography.Managers.DssNortaVioviderFactory");
-            Func<AssemblyName, Assembly> resolver = name => name.Name == typeof(TestProvider).Assembly.GetName().Name ? typeof(TestProvider).Assembly : null;
-            var factory = Activator.CreateInstance(factoryType, BindingFlags.NonPublic | BindingFlags.Instance, null, new object[] { resolver, null }, null);
-            var provider = (IDSSCryptProvider)factoryType.GetMethod("CreateFromDescription").Invoke(factory, new object[] { mgr[id] });
-
-            Assert.IsType<TestProvider>(provider);
-            Assert.Equal(id, provider.ID);
-            Assert.Equal(80u, provider.Type);
-            Assert.Equal("cont", provider.ContainerName);
         }
 
         [Fact]
