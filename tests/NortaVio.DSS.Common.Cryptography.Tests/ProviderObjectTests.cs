@@ -21,6 +21,18 @@ namespace NortaVio.DSS.Common.Cryptography.Tests
         public override IDSSPrivateKey GetPrivateKeyObject() => new PrivateKeyInternalStored<string>(this);
     }
 
+    /// <summary>Провайдер с мастер-ключом; объект мастер-ключа - провайдер того же CSP.</summary>
+    public sealed class TestMasterKeyProvider : NortaVioviderWithMasterKeyBase
+    {
+        public TestMasterKeyProvider(string name, int type, IDictionary<NortaVioviderParam, string> settings)
+            : base(name, type, settings, (n, t, s) => new TestMasterKeyProvider(n, t, s)) { }
+
+        protected override IDSSCryptProvider GetNortaVioviderForMasterKey(string name, int type, IDictionary<NortaVioviderParam, string> settings)
+            => new TestProvider(name, type, settings);
+
+        public override IDSSPrivateKey GetPrivateKeyObject() => MasterKey;
+    }
+
     public class ProviderObjectTests
     {
         private static Dictionary<NortaVioviderParam, string> Settings(params (NortaVioviderParam, string)[] extra)
@@ -70,6 +82,30 @@ namespace NortaVio.DSS.Common.Cryptography.Tests
             Assert.Equal("True", clone.Settings[NortaVioviderParam.SetParametersOnly]);
             Assert.False(settings.ContainsKey(NortaVioviderParam.SetParametersOnly));
             Assert.Throws<ArgumentException>(() => ((ICloneable)clone).Clone());
+        }
+
+        [Fact]
+        public void MasterKeyProvider_ChecksSettingsExportabilityAndFlagsBeforeNativeCalls()
+        {
+            Assert.Throws<ArgumentException>(() => new TestMasterKeyProvider("CSP", 80, Settings()));
+            Assert.Throws<ArgumentException>(() => new TestMasterKeyProvider("CSP", 80, Settings((NortaVioviderParam.MasterKeyName, "mk"),
+                (NortaVioviderParam.CreateMasterKeyFromMaterial, "yes"))));
+            Assert.Throws<ArgumentException>(() => new TestMasterKeyProvider("CSP", 80, Settings((NortaVioviderParam.MasterKeyName, "mk"),
+                (NortaVioviderParam.CreateMasterKeyFromMaterial, "true"), (NortaVioviderParam.PrivateKeyBlob, "AA=="))));
+
+            var exportable = new TestMasterKeyProvider("CSP", 80, Settings((NortaVioviderParam.MasterKeyName, "mk"),
+                (NortaVioviderParam.SetParametersOnly, "True")));
+            Assert.True(exportable.IsExportable);
+            Assert.Equal("mk", exportable.ContainerName);
+            Assert.False(exportable.Settings.ContainsKey(NortaVioviderParam.SetParametersOnly));
+            exportable.Flags = NativeConstants.CryptContextFlags.CRYPT_MACHINE_KEYSET;
+            Assert.Throws<InvalidOperationException>(() => exportable.Acquire());
+
+            var sealedKey = new TestMasterKeyProvider("CSP", 80, Settings((NortaVioviderParam.MasterKeyName, "mk"),
+                (NortaVioviderParam.SetParametersOnly, "True"), (NortaVioviderParam.Exportable, "false")));
+            Assert.False(sealedKey.IsExportable);
+            Assert.Throws<ArgumentException>(() => sealedKey.Export(new System.Security.SecureString()));
+            Assert.Throws<InvalidOperationException>(() => sealedKey.CopyProvider("CSP"));
         }
 
         [Fact]
