@@ -49,6 +49,33 @@ namespace NortaVio.DSS.Common.Cryptography.Tests
         }
 
         [Fact]
+        public void PkcsUtils_CreateCryptAttributes_LaysOutAttributesInOneBlock()
+        {
+            var attributes = new CryptographicAttributeObjectCollection();
+            var signingTime = new CryptographicAttributeObject(new Oid("1.2.840.113549.1.9.5"));
+            signingTime.Values.Add(new AsnEncodedData(new byte[] { 0x17, 1, 0x30 }));
+            attributes.Add(signingTime);
+            var twoValues = new CryptographicAttributeObject(new Oid("1.2.3.4"));
+            twoValues.Values.Add(new AsnEncodedData(new byte[] { 4, 1, 7 }));
+            twoValues.Values.Add(new AsnEncodedData(new byte[] { 4, 2, 8, 9 }));
+            attributes.Add(twoValues);
+
+            Pkcs.PkcsUtils.CreateCryptAttributes(attributes, out var block);
+            using (block)
+            {
+                var stride = (int)Pkcs.PkcsUtils.AlignedLength((uint)Marshal.SizeOf<I_CRYPT_ATTRIBUTE>());
+                var first = Marshal.PtrToStructure<CRYPT_ATTRIBUTE>(block.DangerousGetHandle());
+                var second = Marshal.PtrToStructure<CRYPT_ATTRIBUTE>(block.DangerousGetHandle() + stride);
+                Assert.Equal("1.2.840.113549.1.9.5", first.pszObjId);
+                Assert.Equal(1u, first.cValue);
+                Assert.Equal("1.2.3.4", second.pszObjId);
+                Assert.Equal(2u, second.cValue);
+                var value = Marshal.PtrToStructure<CRYPTOAPI_BLOB>(second.rgValue + (int)Pkcs.PkcsUtils.AlignedLength((uint)Marshal.SizeOf<CRYPTOAPI_BLOB>()));
+                Assert.Equal(new byte[] { 4, 2, 8, 9 }, Read(value.pbData, value.cbData));
+            }
+        }
+
+        [Fact]
         public void CertIdWrapper_RoundTripsIssuerAndSerialNumber()
         {
             using (var wrapper = new CertIdWrapper(new CertIssuerSeialNumberWrapper(new byte[] { 1, 2 }, new byte[] { 3 })))

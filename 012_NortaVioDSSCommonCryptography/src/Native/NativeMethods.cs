@@ -185,7 +185,7 @@ namespace NortaVio.DSS.Common.Cryptography.Native
             out SafeCryptProviderHandle phCryptProv, ref uint pdwKeySpec, [MarshalAs(UnmanagedType.Bool)] out bool pfCallerFreeProv);
 
         [DllImport("crypt32.dll", SetLastError = true)]
-        public static extern IntPtr CertCreateCertificateContext(uint dwCertEncodingType, byte[] pbCertEncoded, uint cbCertEncoded);
+        public static extern SafeCertContextHandle CertCreateCertificateContext(uint dwCertEncodingType, byte[] pbCertEncoded, uint cbCertEncoded);
 
         [DllImport("crypt32.dll", SetLastError = true)]
         public static extern IntPtr CertDuplicateCertificateContext(IntPtr pCertContext);
@@ -204,6 +204,37 @@ namespace NortaVio.DSS.Common.Cryptography.Native
         [DllImport("crypt32.dll", CharSet = CharSet.Unicode, SetLastError = true)]
         public static extern uint CertNameToStr(uint dwCertEncodingType, ref CRYPTOAPI_BLOB pName, uint dwStrType, StringBuilder psz, uint csz);
 
+        [DllImport("crypt32.dll", SetLastError = true)]
+        public static extern SafeCryptMsgHandle CryptMsgOpenToDecode(uint dwMsgEncodingType, uint dwFlags, uint dwMsgType,
+            IntPtr hCryptProv, IntPtr pRecipientInfo, IntPtr pStreamInfo);
+
+        [DllImport("crypt32.dll", SetLastError = true)]
+        [return: MarshalAs(UnmanagedType.Bool)]
+        public static extern bool CryptMsgUpdate(SafeCryptMsgHandle hCryptMsg, byte[] pbData, uint cbData, [MarshalAs(UnmanagedType.Bool)] bool fFinal);
+
+        [DllImport("crypt32.dll", SetLastError = true)]
+        [return: MarshalAs(UnmanagedType.Bool)]
+        public static extern bool CryptMsgGetParam(SafeCryptMsgHandle hCryptMsg, uint dwParamType, uint dwIndex, byte[] pvData, ref uint pcbData);
+
+        [DllImport("crypt32.dll", SetLastError = true)]
+        [return: MarshalAs(UnmanagedType.Bool)]
+        public static extern bool CryptMsgGetParam(SafeCryptMsgHandle hCryptMsg, uint dwParamType, uint dwIndex, IntPtr pvData, ref uint pcbData);
+
+        [DllImport("crypt32.dll", SetLastError = true)]
+        [return: MarshalAs(UnmanagedType.Bool)]
+        public static extern bool CryptMsgControl(SafeCryptMsgHandle hCryptMsg, uint dwFlags, uint dwCtrlType, IntPtr pvCtrlPara);
+
+        [DllImport("crypt32.dll", SetLastError = true)]
+        [return: MarshalAs(UnmanagedType.Bool)]
+        public static extern bool CryptMsgControl(SafeCryptMsgHandle hCryptMsg, uint dwFlags, uint dwCtrlType, ref uint pvCtrlPara);
+
+        [DllImport("crypt32.dll", SetLastError = true)]
+        [return: MarshalAs(UnmanagedType.Bool)]
+        public static extern bool CryptMsgClose(IntPtr hCryptMsg);
+
+        [DllImport("crypt32.dll", SetLastError = true)]
+        public static extern IntPtr CryptFindOIDInfo(uint dwKeyType, [MarshalAs(UnmanagedType.LPStr)] string pvKey, uint dwGroupId);
+
         #endregion
 
         #region bcrypt
@@ -220,6 +251,30 @@ namespace NortaVio.DSS.Common.Cryptography.Native
         #endregion
 
         #region Вспомогательные методы
+
+        /// <summary>ALG_ID алгоритма по его OID или 0, если OID неизвестен.</summary>
+        public static uint OidToAlgId(string oid)
+        {
+            IntPtr pInfo = CryptFindOIDInfo(1 /* CRYPT_OID_INFO_OID_KEY */, oid, 0);
+            if (pInfo == IntPtr.Zero)
+                return 0;
+            // CRYPT_OID_INFO: cbSize, pszOID, pwszName, dwGroupId, затем ALG_ID.
+            return (uint)Marshal.ReadInt32(pInfo, 4 * IntPtr.Size);
+        }
+
+        /// <summary>Структура T, прочитанная из начала буфера (указатели в ней - в этот же буфер).</summary>
+        public static T ByteArrayToStructure<T>(byte[] data) where T : struct
+        {
+            var handle = GCHandle.Alloc(data, GCHandleType.Pinned);
+            try
+            {
+                return Marshal.PtrToStructure<T>(handle.AddrOfPinnedObject());
+            }
+            finally
+            {
+                handle.Free();
+            }
+        }
 
         /// <summary>Копирует cb байт из неуправляемой памяти.</summary>
         public static byte[] PtrToArray(IntPtr pb, uint cb)
