@@ -21,6 +21,20 @@ namespace NortaVio.DSS.Common.Utils
 
         private static readonly string HttpsTokenXpath = "//*[local-name()='HttpsToken']";
 
+        // Mono's MetadataExporter has no PolicyVersion (it exports no policies): the value reaches the
+        // base property only where the runtime has one.
+        private static readonly System.Reflection.PropertyInfo BasePolicyVersion = typeof(MetadataExporter).GetProperty("PolicyVersion");
+        private PolicyVersion policyVersion;
+
+        /// <summary>
+        /// Версия WS-Policy экспортируемых политик.
+        /// </summary>
+        public new PolicyVersion PolicyVersion
+        {
+            get { return policyVersion; }
+            set { policyVersion = value; BasePolicyVersion?.SetValue(this, value); }
+        }
+
         /// <summary>
         /// Экспортирует сгенерированные WSDL документы в форме MetadataSet.
         /// </summary>

@@ -88,8 +88,7 @@ namespace NortaVio.DSS.Common.Utils.Host.ServiceModel
 
             public object GetInstance(InstanceContext instanceContext, Message message)
             {
-                host.CompositionRoot.BeginScope();
-                return host.CompositionRoot.GetInstance(host.Description.ServiceType);
+                return host.CompositionRoot.BeginScope().GetInstance(host.Description.ServiceType);
             }
 
             public object GetInstance(InstanceContext instanceContext) => GetInstance(instanceContext, null);

@@ -19,7 +19,10 @@ namespace NortaVio.DSS.Common.Utils.Host.ServiceModel
     {
         protected override ServiceHost CreateServiceHost(Type serviceType, Uri[] baseAddresses)
         {
-            THost host = CreateServiceHost(new ServiceContainer(), serviceType, baseAddresses);
+            // Scoped services are resolved from the scope of a call (see DssServiceHostBase), so
+            // resolving outside a call (e.g. while the host opens) does not ask for the current scope.
+            var compositionRoot = new ServiceContainer(new ContainerOptions { EnableCurrentScope = false });
+            THost host = CreateServiceHost(compositionRoot, serviceType, baseAddresses);
             CreateServiceHostBuilder(host).Start();
             return host;
         }
