@@ -47,13 +47,25 @@ namespace NortaVio.DSS.SmsProxy.Service.Tests
     {
         private readonly string dir = Path.Combine(Path.GetTempPath(), "sms-proxy-" + Guid.NewGuid().ToString("N"));
 
-        public void Dispose() => Directory.Delete(dir, true);
+        public void Dispose()
+        {
+            if (Directory.Exists(dir))
+                Directory.Delete(dir, true);
+        }
 
         /// <summary>Writes the service configuration file the way the proxy's manager saves it, and loads it back.</summary>
         private SmsServiceConfigurationManager CreateConfiguration(string eventName)
         {
             Directory.CreateDirectory(dir);
             string file = Path.Combine(dir, eventName + ".xml");
+            WriteConfiguration(file, eventName);
+            var configuration = new SmsServiceConfigurationManager(file, true);
+            Assert.True(configuration.LoadConfiguration(), configuration.AggregatedErrorMessage);
+            return configuration;
+        }
+
+        internal void WriteConfiguration(string file, string eventName)
+        {
             var writer = new SmsServiceConfigurationManager(file, true);
             Assert.True(writer.LoadConfiguration());
             SmsServiceConfiguration data = writer.Data;
@@ -67,10 +79,6 @@ namespace NortaVio.DSS.SmsProxy.Service.Tests
             data.Event = new NotificationEvent { Id = 1, Name = eventName };
             data.Template = new NotificationTemplate { Id = 1, EventId = 1, Recipient = 1, Destination = (int)DestinationTypeEnum.SMS, Template = "{SourceDetails}: {DocumentInfo}" };
             Assert.True(writer.SaveConfiguration());
-
-            var configuration = new SmsServiceConfigurationManager(file, true);
-            Assert.True(configuration.LoadConfiguration(), configuration.AggregatedErrorMessage);
-            return configuration;
         }
 
         private static SmsService CreateService(SmsServiceConfigurationManager configuration)
