@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Security.Claims;
+using System.Security.Principal;
 
 namespace NortaVio.DSS.Common.Utils.Extensions
 {
@@ -13,9 +14,9 @@ namespace NortaVio.DSS.Common.Utils.Extensions
         /// <summary>
         /// Возвращает значение первого утверждения указанного типа или null.
         /// </summary>
-        public static string GetClaimValue(this ClaimsIdentity identity, string claimType)
+        public static string GetClaimValue(this IIdentity identity, string claimType)
         {
-            return identity?.FindFirst(claimType)?.Value;
+            return (identity as ClaimsIdentity)?.FindFirst(claimType)?.Value;
         }
 
         /// <summary>
