@@ -13,7 +13,7 @@ namespace NortaVio.DSS.MonitoringTool.Migrator
     internal class Migrator
     {
         /// <summary>
-        /// Migrates AppName mode first and DisplayName mode second, stopping at the first failure.
+        /// Migrates Default mode first and Min mode second, stopping at the first failure.
         /// Exit code 0 means both succeeded and 1 means one failed; the log file holds the reason.
         /// </summary>
         static int Main(string[] args)
@@ -25,11 +25,11 @@ namespace NortaVio.DSS.MonitoringTool.Migrator
                                              ExeConfigFilename = Path.Combine(appLocation, "NortaVio.DSS.MonitoringTool.exe.config")
                                          }, ConfigurationUserLevel.None);
 
-            if (!PerformMigrationForMode(appLocation, currentConfiguration, MonitoringMode.AppName))
+            if (!PerformMigrationForMode(appLocation, currentConfiguration, nameof(MonitoringMode.Default)))
             {
                 return 1;
             }
-            if (!PerformMigrationForMode(appLocation, currentConfiguration, MonitoringMode.DisplayName))
+            if (!PerformMigrationForMode(appLocation, currentConfiguration, nameof(MonitoringMode.Min)))
             {
                 return 1;
             }
@@ -37,7 +37,7 @@ namespace NortaVio.DSS.MonitoringTool.Migrator
             return 0;
         }
 
-        private static bool PerformMigrationForMode(string directory, System.Configuration.Configuration configuration, MonitoringMode mode)
+        private static bool PerformMigrationForMode(string directory, System.Configuration.Configuration configuration, string mode)
         {
             try
             {
@@ -189,9 +189,9 @@ namespace NortaVio.DSS.MonitoringTool.Migrator
                 ContainerType = typeof(NortaVio.DSS.MonitoringTool.Controller.Controls.DssControl).FullName,
                 ContainerParams = new Dictionary<string, string>()
             };
-            // Compares string forms of a bool; "True" maps to DisplayName mode and anything else
-            // to AppName.
-            testContainerConfig.ContainerParams["MonitoringMode"] = dss.UseDisplayNameAsUriPath.ToString() == true.ToString() ? MonitoringMode.DisplayName.ToString() : MonitoringMode.AppName.ToString();
+            // Compares string forms of a bool; "True" maps to Min mode and anything else
+            // to Default.
+            testContainerConfig.ContainerParams["MonitoringMode"] = dss.UseDisplayNameAsUriPath.ToString() == true.ToString() ? nameof(MonitoringMode.Min) : nameof(MonitoringMode.Default);
             testContainerConfig.ContainerParams["DssName"] = dss.DssName;
             testContainerConfig.ContainerParams["TestUserName"] = dss.TestUserName;
             // The stored password is encrypted with machine scope, so the migrated file only works
