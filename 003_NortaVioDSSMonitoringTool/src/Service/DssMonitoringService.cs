@@ -2,6 +2,7 @@ namespace NortaVio.DSS.MonitoringTool.Service
 {
     using System;
     using System.Collections.Generic;
+    using System.ComponentModel;
     using System.Configuration;
     using System.Configuration.Install;
     using System.IO;
