@@ -6,6 +6,7 @@
 #   HM/HealthMonitor/   the install folder: exe, NortaVio.DSS.MonitoringTool.exe.config, DefaultModeConfig.xml,
 #                       MinModeConfig.xml, Tests/, Plugins/, Cache/, Dss/ and libadvapi32.so (stubs/advapi32)
 #   DSS/                the signature server's install folder ({SignServer,STS,Frontend,AnalyticsService,MyDssServerInternal}/bin)
+#   EventLog/           the event log store (EVENTLOG_STORE, stubs/System.Diagnostics.Eventing.Reader)
 #   registry/           Mono's registry (MONO_REGISTRY_PATH) with the Windows Installer registrations of
 #                       HealthMonitor (InstallLocation HM/) and SignatureServer (InstallLocation DSS/) that MsiManager reads
 set -euo pipefail
@@ -14,7 +15,7 @@ root="${HM_ROOT:-/tmp/dss-healthmonitor}"
 hm="$root/HM/HealthMonitor"
 
 dotnet build "$here/NortaVio.DSS.MonitoringTool.csproj" -nologo -v q
-mkdir -p "$hm"/{Tests,Plugins,Cache,Dss}
+mkdir -p "$hm"/{Tests,Plugins,Cache,Dss} "$root/EventLog"
 for d in SignServer STS Frontend AnalyticsService MyDssServerInternal; do mkdir -p "$root/DSS/$d/bin"; done
 # Configs are copied once: the service writes InstallDate into its exe.config on the first run.
 for f in NortaVio.DSS.MonitoringTool.exe.config DefaultModeConfig.xml MinModeConfig.xml; do
@@ -37,6 +38,6 @@ XML
 register HealthMonitor "{6a1c8f3e-0f0e-4d43-9a57-2b8d1f0c5e11}" "$root/HM"
 register SignatureServer "{0b7d2e64-5c3a-4f1e-8e9d-7a6b5c4d3e22}" "$root/DSS"
 
-export MONO_REGISTRY_PATH="$root/registry"
+export MONO_REGISTRY_PATH="$root/registry" EVENTLOG_STORE="$root/EventLog"
 cd "$hm"
 exec xvfb-run -a mono-service --no-daemon -l:"$root/DssHealthMonitor.lock" -n:DssHealthMonitor NortaVio.DSS.MonitoringTool.exe

@@ -49,5 +49,9 @@ namespace NortaVio.DSS.Common.Notification
         /// Загрузка модуля оповещения.
         /// </summary>
         LoadNotifier,
+        /// <summary>
+        /// Ошибка плагина оповещения.
+        /// </summary>
+        Parser,
     }
 }

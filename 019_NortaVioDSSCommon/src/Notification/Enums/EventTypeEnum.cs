@@ -1687,5 +1687,10 @@ namespace NortaVio.DSS.Common.Notification.Enums
         UserVerificationPassed = 406,
 
         UserVerificationFailed = 407,
+
+        /// <summary>
+        /// Тип события не задан.
+        /// </summary>
+        None = 550,
     }
 }
