@@ -16,6 +16,8 @@ hm="$root/HM/HealthMonitor"
 
 dotnet build "$here/NortaVio.DSS.MonitoringTool.csproj" -nologo -v q
 mkdir -p "$hm"/{Tests,Plugins,Cache,Dss} "$root/EventLog"
+# The logs that exist on a Windows machine with the Health Monitor's manifest registered.
+for log in Application System NortaVio-DSS-HealthMonitor_Admin NortaVio-DSS-HealthMonitor_Operational; do touch "$root/EventLog/$log.xml"; done
 for d in SignServer STS Frontend AnalyticsService MyDssServerInternal; do mkdir -p "$root/DSS/$d/bin"; done
 # Configs are copied once: the service writes InstallDate into its exe.config on the first run.
 for f in NortaVio.DSS.MonitoringTool.exe.config DefaultModeConfig.xml MinModeConfig.xml; do
