@@ -54,7 +54,7 @@ namespace NortaVio.DSS.MonitoringTool.Tests
             TestParams = new Dictionary<string, string> { { "Address", url }, { "TimeOut", "10" } }
         };
 
-        internal static int FreePort()
+        private static int FreePort()
         {
             var l = new TcpListener(IPAddress.Loopback, 0);
             l.Start();
