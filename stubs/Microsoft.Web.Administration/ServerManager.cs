@@ -38,7 +38,10 @@ namespace Microsoft.Web.Administration
             Id = (long?)site.Attribute("id") ?? 0;
             string defaultPool = (string)site.Element("applicationDefaults")?.Attribute("applicationPool") ?? "DefaultAppPool";
             Applications = new ApplicationCollection(site.Elements("application").Select(a => new Application(a, defaultPool)));
+            Bindings = site.Element("bindings")?.Elements("binding").Select(b => new Binding(b)).ToList() ?? new List<Binding>();
         }
+
+        public IList<Binding> Bindings { get; }
 
         public long Id { get; }
 
@@ -71,5 +74,18 @@ namespace Microsoft.Web.Administration
         public string Path { get; }
 
         public string ApplicationPoolName { get; }
+    }
+
+    /// <summary>Site binding; the certificate of an https binding is kept by http.sys, not in the file, so CertificateHash is null here.</summary>
+    public sealed class Binding
+    {
+        internal Binding(XElement binding)
+        {
+            Protocol = (string)binding.Attribute("protocol");
+        }
+
+        public string Protocol { get; }
+
+        public byte[] CertificateHash { get; }
     }
 }

@@ -5,6 +5,7 @@ namespace NortaVio.DSS.Common.Notification.Enums
     /// </summary>
     public enum RecipientTypeEnum
     {
+        Default=0,
         User=1,
         Admin,
         Service

@@ -145,7 +145,7 @@ namespace NortaVio.DSS.PowerShell.Common.CmdLets
                 // credentials have been applied.
                 this.CheckAdministratorPermissions();
                 this.EnsureServiceContainer();
-                this.factory.BeginScope();
+                this.scope = this.factory.BeginScope();
                 this.FetchUserSqlConnectionString();
                 this.BeginProcessingOverride();
             }

@@ -14,6 +14,9 @@ namespace NortaVio.DSS.PowerShell.Common.Objects
         public bool IsEnabled { get; set; }
         public Plugin TransportPlugin { get; set; }
         public Plugin MessagePlugin { get; set; }
+        public bool IsForReserve { get; set; }
+        public int? ReserveNotifierID { get; set; }
+        public bool IsReserved { get; set; }
     }
 
     /// <summary>

@@ -1,4 +1,4 @@
-using NortaVio.DSS.Common.Utils.MsiManager;
+using static NortaVio.DSS.Common.Utils.MsiManager;
 using System;
 
 namespace NortaVio.DSS.PowerShell.Common.Objects

@@ -1687,5 +1687,20 @@ namespace NortaVio.DSS.Common.Notification.Enums
         UserVerificationPassed = 406,
 
         UserVerificationFailed = 407,
+
+        /// <summary>
+        /// Изменение конфигурации командой PowerShell (запись аудита).
+        /// </summary>
+        GenericPSManagementConfig = 580,
+
+        /// <summary>
+        /// Тестовое сообщение модуля оповещения.
+        /// </summary>
+        TestNotifyMessage = 581,
+
+        /// <summary>
+        /// Код подтверждения.
+        /// </summary>
+        VerificationCode = 582,
     }
 }
