@@ -32,13 +32,22 @@ namespace NortaVio.DSS.PowerShell.Common
 
 		/// <summary>
 		/// Контейнер менеджеров экземпляра службы с отображаемым именем <paramref name="displayName"/>
-		/// (null - экземпляр по умолчанию).
+		/// (null - экземпляр по умолчанию): <see cref="DssRegistryManager"/> в нём уже прочитан из реестра.
 		/// </summary>
 		public IServiceContainer GetServiceContainerForInstance(string displayName)
 		{
-			IServiceContainer container = GetAnonymusServiceContainer();
-			var registryManager = container.GetInstance<DssRegistryManager>();
+			DssRegistryManager registryManager;
+			using (IServiceContainer anonymus = GetAnonymusServiceContainer())
+			{
+				registryManager = anonymus.GetInstance<DssRegistryManager>();
+			}
+
 			registryManager.Init(displayName);
+
+			var container = new ServiceContainer();
+			RegisterServices(container);
+			container.RegisterInstance(registryManager.GetType(), registryManager);
+			container.RegisterInstance(registryManager);
 			RegisterInstanceServices(container, registryManager);
 			return container;
 		}

@@ -1,0 +1,139 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Management.Automation;
+using LightInject;
+using Microsoft.Win32;
+using NortaVio.DSS.Common.Utils.RegistryManagers;
+using NortaVio.DSS.PowerShell.Common;
+using NortaVio.DSS.PowerShell.Common.CmdLets;
+using NortaVio.DSS.PowerShell.Example;
+using Xunit;
+
+[assembly: ManagerFactory(typeof(NortaVio.DSS.PowerShell.Tests.TestManagerFactory))]
+
+namespace NortaVio.DSS.PowerShell.Tests
+{
+    using PowerShell = System.Management.Automation.PowerShell;
+
+    public class TestManagerFactory : PSManagerFactoryBase
+    {
+        protected override void RegisterServices(IServiceContainer container)
+        {
+            container.Register<DssRegistryManager>(f => new DatabaseRegistryManager { ApplicationType = DssApplicationType.SigningService });
+        }
+
+        protected override void RegisterInstanceServices(IServiceContainer container, DssRegistryManager registryManager)
+        {
+        }
+    }
+
+    /// <summary>Cmdlet of the instance: writes the identifier of the instance its managers belong to.</summary>
+    public abstract class InstanceCmd : PSCmdletBase
+    {
+        protected override void ProcessRecordOverride() => WriteObject(GetManager<DssRegistryManager>().InstanceUniqueId);
+    }
+
+    [Cmdlet("Get", "DssTestInstance")] public class GetCmd : InstanceCmd { }
+    [Cmdlet("Test", "DssTestInstance")] public class TestCmd : InstanceCmd { }
+    [Cmdlet("Restart", "DssTestInstance")] public class RestartCmd : InstanceCmd { }
+    [Cmdlet("Set", "DssTestInstance")] public class SetCmd : InstanceCmd { }
+    [Cmdlet("Connect", "DssTestInstance")] public class ConnectCmd : InstanceCmd { }
+
+    /// <summary>
+    /// Mono keeps the registry in files: the tests use their own folder and write a Signing Service instance
+    /// "Main" (1/SignService) as an installer does.
+    /// </summary>
+    public sealed class PSCmdletBaseTests : IDisposable
+    {
+        private const string BaseKey = @"SOFTWARE\Wow6432Node\NortaVio\DSS\SigningService";
+
+        private static readonly string RegistryPath = Path.Combine(Path.GetTempPath(), "nortavio-dss-ps-tests-registry");
+
+        static PSCmdletBaseTests()
+        {
+            Environment.SetEnvironmentVariable("MONO_REGISTRY_PATH", RegistryPath);
+        }
+
+        public PSCmdletBaseTests()
+        {
+            using (var root = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry32))
+            using (var key = root.CreateSubKey(BaseKey))
+            {
+                using (var instance = key.CreateSubKey("1/SignService"))
+                {
+                    instance.SetValue("DisplayName", "Main");
+                }
+
+                key.SetValue("InstanceCount", 1, RegistryValueKind.DWord);
+                key.SetValue(string.Empty, "1/SignService");
+            }
+        }
+
+        public void Dispose()
+        {
+            using (var root = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry32))
+            {
+                root.DeleteSubKeyTree(BaseKey, false);
+            }
+
+            if (Directory.Exists(RegistryPath))
+            {
+                Directory.Delete(RegistryPath, true);
+            }
+        }
+
+        private static PowerShell Command<T>() => PowerShell.Create().AddCommand(new CmdletInfo(typeof(T).Name, typeof(T)));
+
+        [Fact]
+        public void ExampleModuleSetsAndReadsTheInstanceConnectionStringProtected()
+        {
+            const string connection = "Data Source=127.0.0.1;Initial Catalog=DssSigning;Integrated Security=True";
+            Command<SetDssRegistryPropertiesCmd>().AddParameter("DBConnection", connection).Invoke();
+
+            Assert.Equal(connection, Command<GetDssRegistryPropertiesCmd>().Invoke().Single().BaseObject);
+            using (var root = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry32))
+            using (var instance = root.OpenSubKey(BaseKey + @"\1/SignService"))
+            {
+                Assert.IsType<byte[]>(instance.GetValue("DbConnectionString"));
+            }
+        }
+
+        [Fact]
+        public void WithoutDisplayNameTheDefaultInstanceIsBound()
+        {
+            Assert.Equal("1/SignService", Command<GetCmd>().Invoke().Single().BaseObject);
+        }
+
+        [Fact]
+        public void DisplayNameMustNameAnInstanceAndAnInstanceMustExist()
+        {
+            Assert.Throws<ParameterBindingException>(() => Command<GetCmd>().AddParameter("DisplayName", "Other").Invoke());
+
+            using (var root = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry32))
+            using (var key = root.OpenSubKey(BaseKey, true))
+            {
+                key.SetValue("InstanceCount", 0, RegistryValueKind.DWord);
+            }
+
+            var e = Assert.Throws<InvalidOperationException>(() => Command<GetCmd>().Invoke());
+            Assert.Contains("SigningService", e.Message);
+        }
+
+        [Theory]
+        [InlineData(typeof(GetCmd), false)]
+        [InlineData(typeof(TestCmd), false)]
+        [InlineData(typeof(RestartCmd), false)]
+        [InlineData(typeof(SetCmd), true)]
+        [InlineData(typeof(ConnectCmd), true)]
+        public void EveryVerbButGetTestAndRestartIsAudited(Type cmdlet, bool audited)
+        {
+            // No notification manager factory is registered here, so an audit attempt ends in a warning
+            // naming it, while the command itself completes.
+            var ps = PowerShell.Create().AddCommand(new CmdletInfo(cmdlet.Name, cmdlet));
+
+            Assert.Equal("1/SignService", ps.Invoke().Single().BaseObject);
+            Assert.Equal(audited, ps.Warnings.Any(w => w.Contains("NotificationManagerFactory")));
+        }
+    }
+}
