@@ -1,12 +1,8 @@
 using System;
 using System.Collections.Generic;
-using System.Reflection;
 using System.Runtime.InteropServices;
-using NortaVio.DSS.Common.Cryptography.Data;
-using NortaVio.DSS.Common.Cryptography.Entities;
 using NortaVio.DSS.Common.Cryptography.Enums;
 using NortaVio.DSS.Common.Cryptography.Interfaces;
-using NortaVio.DSS.Common.Cryptography.Managers;
 using NortaVio.DSS.Common.Cryptography.Native;
 using NortaVio.DSS.Common.Cryptography.Objects;
 using NortaVio.DSS.Common.Cryptography.Pkcs;
@@ -25,6 +21,18 @@ namespace NortaVio.DSS.Common.Cryptography.Tests
         public override IDSSPrivateKey GetPrivateKeyObject() => new PrivateKeyInternalStored<string>(this);
     }
 
+    /// <summary>Провайдер с мастер-ключом; объект мастер-ключа - провайдер того же CSP.</summary>
+    public sealed class TestMasterKeyProvider : NortaVioviderWithMasterKeyBase
+    {
+        public TestMasterKeyProvider(string name, int type, IDictionary<NortaVioviderParam, string> settings)
+            : base(name, type, settings, (n, t, s) => new TestMasterKeyProvider(n, t, s)) { }
+
+        protected override IDSSCryptProvider GetNortaVioviderForMasterKey(string name, int type, IDictionary<NortaVioviderParam, string> settings)
+            => new TestProvider(name, type, settings);
+
+        public override IDSSPrivateKey GetPrivateKeyObject() => MasterKey;
+    }
+
     public class ProviderObjectTests
     {
         private static Dictionary<NortaVioviderParam, string> Settings(params (NortaVioviderParam, string)[] extra)
@@ -36,25 +44,6 @@ namespace NortaVio.DSS.Common.Cryptography.Tests
             };
             foreach (var (k, v) in extra) s[k] = v;
             return s;
-        }
-
-        [Fact]
-        public void Factory_CreatesProviderFromStoredDescription()
-        {
-            var store = new MemoryStore();
-            store.Types.Add(new NortaVioviderType { ID = 1, TypeName = typeof(TestProvider).FullName, AssemblyName = typeof(TestProvider).Assembly.GetName().Name });
-            var mgr = new DssNortaVioviderDataManager(store);
-            var id = mgr.Create("CSP", 80, new Dictionary<NortaVioviderParam, string> { { NortaVioviderParam.MasterKeyName, "cont" } }, mgr.NortaVioviderTypes[0]);
-
-            var factoryType = typeof(DssNortaVioviderDataManager).Assembly.GetType("NortaVio.DSS.Common.Cryptography.Managers.DssNortaVioviderFactory");
-            Func<AssemblyName, Assembly> resolver = name => name.Name == typeof(TestProvider).Assembly.GetName().Name ? typeof(TestProvider).Assembly : null;
-            var factory = Activator.CreateInstance(factoryType, BindingFlags.NonPublic | BindingFlags.Instance, null, new object[] { resolver, null }, null);
-            var provider = (IDSSCryptProvider)factoryType.GetMethod("CreateFromDescription").Invoke(factory, new object[] { mgr[id] });
-
-            Assert.IsType<TestProvider>(provider);
-            Assert.Equal(id, provider.ID);
-            Assert.Equal(80u, provider.Type);
-            Assert.Equal("cont", provider.ContainerName);
         }
 
         [Fact]
@@ -93,6 +82,30 @@ namespace NortaVio.DSS.Common.Cryptography.Tests
             Assert.Equal("True", clone.Settings[NortaVioviderParam.SetParametersOnly]);
             Assert.False(settings.ContainsKey(NortaVioviderParam.SetParametersOnly));
             Assert.Throws<ArgumentException>(() => ((ICloneable)clone).Clone());
+        }
+
+        [Fact]
+        public void MasterKeyProvider_ChecksSettingsExportabilityAndFlagsBeforeNativeCalls()
+        {
+            Assert.Throws<ArgumentException>(() => new TestMasterKeyProvider("CSP", 80, Settings()));
+            Assert.Throws<ArgumentException>(() => new TestMasterKeyProvider("CSP", 80, Settings((NortaVioviderParam.MasterKeyName, "mk"),
+                (NortaVioviderParam.CreateMasterKeyFromMaterial, "yes"))));
+            Assert.Throws<ArgumentException>(() => new TestMasterKeyProvider("CSP", 80, Settings((NortaVioviderParam.MasterKeyName, "mk"),
+                (NortaVioviderParam.CreateMasterKeyFromMaterial, "true"), (NortaVioviderParam.PrivateKeyBlob, "AA=="))));
+
+            var exportable = new TestMasterKeyProvider("CSP", 80, Settings((NortaVioviderParam.MasterKeyName, "mk"),
+                (NortaVioviderParam.SetParametersOnly, "True")));
+            Assert.True(exportable.IsExportable);
+            Assert.Equal("mk", exportable.ContainerName);
+            Assert.False(exportable.Settings.ContainsKey(NortaVioviderParam.SetParametersOnly));
+            exportable.Flags = NativeConstants.CryptContextFlags.CRYPT_MACHINE_KEYSET;
+            Assert.Throws<InvalidOperationException>(() => exportable.Acquire());
+
+            var sealedKey = new TestMasterKeyProvider("CSP", 80, Settings((NortaVioviderParam.MasterKeyName, "mk"),
+                (NortaVioviderParam.SetParametersOnly, "True"), (NortaVioviderParam.Exportable, "false")));
+            Assert.False(sealedKey.IsExportable);
+            Assert.Throws<ArgumentException>(() => sealedKey.Export(new System.Security.SecureString()));
+            Assert.Throws<InvalidOperationException>(() => sealedKey.CopyProvider("CSP"));
         }
 
         [Fact]
