@@ -1,7 +1,7 @@
 // Stand-in for Microsoft.ManagementConsole.ScopeNode (MMC 3.0): a node of the console tree.
 namespace Microsoft.ManagementConsole
 {
-    public class ScopeNode
+    public partial class ScopeNode
     {
         public int ImageIndex { get; set; }
 

@@ -7,7 +7,7 @@ namespace Microsoft.ManagementConsole
         public ScopeNode ScopeNode { get; set; }
     }
 
-    public class FormView : View
+    public partial class FormView : View
     {
     }
 

@@ -10,5 +10,10 @@ namespace NortaVio.DSS.MonitoringTool.Configuration
         /// </summary>
         Default = 0,
         Min = 1,
+        // Names the console (004) uses for the same two modes.
+        Full = Default,
+        Plumbing = Default,
+        Minimum = Min,
+        MinimumRequired = Min,
     }
 }

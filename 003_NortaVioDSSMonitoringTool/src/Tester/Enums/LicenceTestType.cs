@@ -34,6 +34,7 @@ namespace NortaVio.DSS.MonitoringTool.Tester.Enums
         Ota = 2 + 256,
         [Description("Центр мониторинга для NGATE")]
         Ngate = 2 + 512, //только NGate
+        NOLIC_TEST = Base, // экземпляр, не требующий отдельной лицензии
 
     }
 }

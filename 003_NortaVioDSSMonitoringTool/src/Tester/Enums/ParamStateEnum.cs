@@ -8,7 +8,14 @@ namespace NortaVio.DSS.MonitoringTool.Tester.Enums
         Loaded = 0,
         Saved,
         Changed,
-        Incomplite
+        Incomplite,
+        // States of the console's container view (TestContainerControlBase).
+        NotSet,
+        Default,
+        // States of the console's configuration view (ConfigurationControl).
+        NotLoaded,
+        Changedp,
+        NotFilled
     }
 
 }

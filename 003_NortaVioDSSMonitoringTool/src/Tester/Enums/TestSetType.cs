@@ -13,5 +13,7 @@ namespace NortaVio.DSS.MonitoringTool.Tester.Enums
         Default = 1, //Базовый набор хоть какой-то функциональности
         Dss = 2, //дополнительные функции стендов DSS
         Ca = 4, //дополнительные функции стендов УЦ
+        SETUP_TEST = None, // нетипизированный экземпляр: любые тесты
+        Common = Default,
     }
 }
