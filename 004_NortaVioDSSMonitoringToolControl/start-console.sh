@@ -11,11 +11,15 @@ svc="$here/../003_NortaVioDSSMonitoringTool"
 
 dotnet build "$here/NortaVio.DSS.MonitoringTool.Controller.csproj" -nologo -v q
 dotnet build "$here/../stubs/mmc/mmc.csproj" -nologo -v q
+dotnet build "$here/../stubs/SmsPlugins/NortaVio.Stubs.SmsPlugins.csproj" -nologo -v q
 mkdir -p "$hm"/{Tests,Plugins,Cache,Dss,Containers}
 for d in SignServer STS Frontend AnalyticsService MyDssServerInternal; do mkdir -p "$root/DSS/$d/bin"; done
 for f in NortaVio.DSS.MonitoringTool.exe.config DefaultModeConfig.xml MinModeConfig.xml; do
     [ -e "$hm/$f" ] || cp "$svc/bin/Debug/$f" "$hm/"
 done
+# SMS settings: the SMS proxy's plain configuration (file plugin of stubs/SmsPlugins, in Plugins/).
+[ -e "$hm/SmsConfig.xml" ] || cp "$here/../008_NortaVioDSSSmsProxyService/SmsServiceConfiguration.xml" "$hm/SmsConfig.xml"
+cp "$here/../stubs/SmsPlugins/bin/Debug/NortaVio.Stubs.SmsPlugins.dll" "$hm/Plugins/"
 for d in "$svc/bin/Debug" "$here/bin/Debug" "$here/../stubs/mmc/bin/Debug"; do
     find "$d" -maxdepth 1 -type f ! -name '*.config' ! -name '*ModeConfig.xml' -exec cp {} "$hm/" \;
 done

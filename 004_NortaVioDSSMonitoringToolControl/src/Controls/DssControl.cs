@@ -35,7 +35,7 @@ namespace NortaVio.DSS.MonitoringTool.Controller.Controls
 
         public DssControl()
         {
-            var table = new TableLayoutPanel { Dock = DockStyle.Fill, ColumnCount = 2, AutoScroll = true };
+            var table = new TableLayoutPanel { Dock = DockStyle.Top, ColumnCount = 2, AutoSize = true };
             table.ColumnStyles.Add(new ColumnStyle(SizeType.Absolute, 220));
             table.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 100));
             foreach (var param in Params)
