@@ -7,6 +7,7 @@ using System.Runtime.CompilerServices;
 using System.Windows.Forms;
 
 [assembly: InternalsVisibleTo("mmc")]
+[assembly: InternalsVisibleTo("NortaVio.DSS.MonitoringTool.Controller.Tests")]
 
 namespace Microsoft.ManagementConsole
 {
