@@ -10,6 +10,7 @@ using NortaVio.DSS.MonitoringTool.Configuration;
 using NortaVio.DSS.MonitoringTool.Controller;
 using NortaVio.DSS.MonitoringTool.Controller.Actions;
 using NortaVio.DSS.MonitoringTool.Controller.Controls;
+using NortaVio.DSS.MonitoringTool.Controller.Forms;
 using NortaVio.DSS.MonitoringTool.Controller.Nodes;
 using NortaVio.DSS.MonitoringTool.Configuration.Helpers;
 using NortaVio.DSS.MonitoringTool.Tester.Test;
@@ -192,7 +193,7 @@ namespace NortaVio.DSS.MonitoringTool.Controller.Tests
         }
 
         [Fact]
-        public void RunTestActionRunsTheContainersTestsThroughTheEngine()
+        public void RunTestActionRunsTheContainersTestsAndTheFormListsTheResults()
         {
             var container = rootNode.TestContainerListNode.GetContainerCollection().Single();
             container.Tests.Add("b");
@@ -207,6 +208,10 @@ namespace NortaVio.DSS.MonitoringTool.Controller.Tests
             var results = action.TestResults["DSS1"];
             Assert.Equal(new[] { "a", "b", "closed" }, results.Select(x => x.GetTestName()));
             Assert.Equal(new[] { true, true, false }, results.Select(x => x.GetResult().Completed));
+            using (var form = new TestingForm("DSS1", action.TestResults))
+            {
+                Assert.Equal(3, form.Controls.OfType<System.Windows.Forms.ListView>().Single().Items.Count);
+            }
         }
     }
 }

@@ -92,6 +92,9 @@ namespace NortaVio.DSS.MonitoringTool.Controller.Controls
 
         protected override void SaveContainerConfiguration()
         {
+            // A copied container shares its parameters with the original (TestContainerConfiguration.Clone
+            // is a shallow copy), so the saved values go to a dictionary of its own.
+            this.СonfigurationData.ContainerParams = new Dictionary<string, string>(this.СonfigurationData.ContainerParams);
             this.СonfigurationData.ContainerParams["DssName"] = this.NodeName;
             foreach (var param in Params)
             {
