@@ -106,6 +106,22 @@ namespace NortaVio.DSS.Common.Notification {
         }
 
         /// <summary>
+        /// Создание словаря Push-адресов, получаемых из описания получателя (PushAddressInfo в JSON)
+        /// </summary>
+        public static DestinationDictionary FromPush(string recipientJson) {
+            var destinationDictionary = new DestinationDictionary();
+            if (!string.IsNullOrEmpty(recipientJson))
+            {
+                AddressCollection addressCollection = new AddressCollection(DestinationTypeEnum.Push)
+                {
+                    new Address { RecipientType = RecipientTypeEnum.User, SendTo = recipientJson }
+                };
+                destinationDictionary.Add(DestinationTypeEnum.Push, addressCollection);
+            }
+            return destinationDictionary;
+        }
+
+        /// <summary>
         /// Создание словаря адресов для мобильных устройств
         /// </summary>
         /// <param name="deviceType">Тип мобильного устройства (1 - Android, 2 - iOS)</param>

@@ -2,6 +2,7 @@
 // ServerManager reads the sites and applications of an IIS applicationHost.config file: the path in the
 // environment variable APPLICATIONHOST_CONFIG, else %windir%\System32\inetsrv\config\applicationHost.config; its application pools;
 // and the sections of an application's web.config (in the application's physical folder), saved by CommitChanges.
+// Recycling a pool is a plain no-op (no worker processes run here).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -142,6 +143,11 @@ namespace Microsoft.Web.Administration
         public string Name { get; }
 
         public ApplicationPoolProcessModel ProcessModel { get; }
+
+        /// <summary>In IIS, replaces the pool's worker process; no worker process runs here, so the pool simply stays as it is.</summary>
+        public void Recycle()
+        {
+        }
     }
 
     public sealed class ApplicationPoolProcessModel

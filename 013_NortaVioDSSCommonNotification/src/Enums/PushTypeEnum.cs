@@ -10,5 +10,8 @@ namespace NortaVio.DSS.Common.Notification.Enums
         FCM = 2,
         HMS = 3,
         MFM = 4,
+        Http = 5,
+        Grpc = 6,
+        ExternalPush = 7,
     }
 }
