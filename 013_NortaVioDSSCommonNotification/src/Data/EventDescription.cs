@@ -80,6 +80,7 @@ namespace NortaVio.DSS.Common.Notification.Data
                 throw new ArgumentException(string.Format(Resources.ErrMsgInvalidEventName, evt.Name, evt.Id));
             }
             EventType = eventType;
+            UsageTypes = (EventUsageEnum)evt.UsageType;
         }
 
         /// <summary>
@@ -199,6 +200,12 @@ namespace NortaVio.DSS.Common.Notification.Data
         /// </summary>
         [XmlIgnore]
         public DestinationTypeEnum AllowedDestinations { get; set; }
+
+        /// <summary>
+        /// Назначение события (пользовательское, операторское и т.д.)
+        /// </summary>
+        [XmlIgnore]
+        public EventUsageEnum UsageTypes { get; set; }
 
         /// <summary>
         /// Id события

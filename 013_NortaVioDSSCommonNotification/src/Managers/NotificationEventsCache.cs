@@ -24,7 +24,7 @@ namespace NortaVio.DSS.Common.Notification.Managers
             UserEventsInfo = new UserEventsInfo
             {
                 Events = notificationInternalManagerFactory.Events
-                    .Where(e => e.UsageTypes.HasFlag(EventUsageEnum.UserEvent))
+                    .Where(e => e.UsageTypes.HasFlag(EventUsageEnum.User))
                     .Select(e =>
                     {
                         // The category comes from the UI description rather than the event record,
@@ -54,7 +54,7 @@ namespace NortaVio.DSS.Common.Notification.Managers
             OperatorEventsinfo = new UserEventsInfo
             {
                 Events = notificationInternalManagerFactory.Events
-                    .Where(e => e.UsageTypes.HasFlag(EventUsageEnum.OperatorEvent))
+                    .Where(e => e.UsageTypes.HasFlag(EventUsageEnum.Operator))
                     .Select(e =>
                     {
                         var info = e.EventType.GetUiEventDescription();
