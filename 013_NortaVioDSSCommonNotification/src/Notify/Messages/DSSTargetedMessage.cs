@@ -72,6 +72,11 @@ namespace NortaVio.DSS.Common.Notification.Notify.Messages
         /// Возвращает/устанавливает TTL (Time To Live - время жизни сообщения).
         /// </summary>
         public int TTL { get; set; }
+
+        /// <summary>
+        /// Возвращает/устанавливает признак сообщения, уже переданного обработчику недоставленных сообщений.
+        /// </summary>
+        public bool IsDeadMessage { get; set; }
         #endregion
 
         #region Public methods

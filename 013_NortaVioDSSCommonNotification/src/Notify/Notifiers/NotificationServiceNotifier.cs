@@ -77,7 +77,7 @@ namespace NortaVio.DSS.Common.Notification.Notify.Notifiers
                     // Попытка сохранение в Dead Message Collection
                     if (!targetedMessage.IsDeadMessage)
                     {
-                        DeadLetterCallback(targetedMessage, threadId);
+                        DeadLetterCallback(targetedMessage);
                     }
                     else
                     {
