@@ -18,5 +18,10 @@ namespace NortaVio.DSS.Common.Utils.Host.ServiceModel
       Host.Opened += (sender, args) => OnOpened();
       Host.Closed += (sender, args) => OnClosed();
     }
+
+    /// <summary>
+    /// Запуск конструктора сервера (вызывается фабрикой хостов); задается в наследниках.
+    /// </summary>
+    public abstract void Start();
   }
 }
