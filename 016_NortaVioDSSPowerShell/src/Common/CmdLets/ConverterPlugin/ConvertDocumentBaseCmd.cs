@@ -63,14 +63,11 @@ namespace NortaVio.DSS.PowerShell.Common.CmdLets.ConverterPlugin
                 { "OutputFormat", OutputFileExtension },
                 { "Template", "&Document" }
             };
+            // Convert throws when every converter refuses the document.
             var convertResult = manager.Convert( fileContent, inputExtension, parameters );
-            if( convertResult.IsError )
-            {
-                throw convertResult.Error;
-            }
             // The output name is the input name plus the new extension, so "a.pdf" with "docx"
             // becomes "a.pdf.docx". The input is kept, and an existing output file is overwritten.
-            File.WriteAllBytes( InputFile + "." + OutputFileExtension, convertResult.Result );
+            File.WriteAllBytes( InputFile + "." + OutputFileExtension, convertResult );
         }
     }
 }
