@@ -7,7 +7,10 @@
 //   <TimeCreated SystemTime='yyyy-MM-ddTHH:mm:ss.fffffffZ'/><EventRecordID>..</EventRecordID>
 //   <Channel>log</Channel><Computer>..</Computer></System><EventData><Data Name='..'>..</Data></EventData>
 //   <RenderingInfo><Message>..</Message><Level>..</Level></RenderingInfo></Event>
-// A query is the XPath the code builds; @SystemTime is compared as a time (to the second).
+// A query is the XPath the code builds; @SystemTime is compared as a time (to the second). A reader opened at
+// a bookmark starts with the bookmarked event (MailSender reads and discards it as already checked).
+// The events come from stubs/System.Diagnostics.Tracing (the service's EventSource) or from any program that
+// appends such a line (EventRecordID one above the last).
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -136,7 +139,7 @@ namespace System.Diagnostics.Eventing.Reader
                 .Select(line => XElement.Parse(line))
                 .Where(x => new XDocument(x).CreateNavigator().Select(xpath).MoveNext())
                 .Select(x => new EventRecord(x, eventQuery.Path))
-                .Where(x => bookmark == null || x.RecordId > bookmark.RecordId)
+                .Where(x => bookmark == null || x.RecordId >= bookmark.RecordId)
                 .OrderBy(x => x.RecordId)
                 .ToList();
             if (eventQuery.ReverseDirection)

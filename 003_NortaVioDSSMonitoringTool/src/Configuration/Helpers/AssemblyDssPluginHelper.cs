@@ -121,8 +121,7 @@ namespace NortaVio.DSS.MonitoringTool.Configuration.Helpers
             //Не удалось найти сборку плагина в текущем домене, попробуем загрузить напрямую по имени
             var installationPath = HealthMonitorInstallationPathHelper.GetInstallationPath();
             string pluginsPath = Path.Combine(installationPath, "Plugins");
-            // Builds the path with a backslash, so it only works with Windows paths.
-            var fileName = string.Format(@"{0}\{1}.dll", pluginsPath, assemblyName.Name);
+            var fileName = Path.Combine(pluginsPath, assemblyName.Name + ".dll");
 
             if (File.Exists(fileName))
             {

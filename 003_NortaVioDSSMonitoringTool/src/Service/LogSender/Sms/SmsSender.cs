@@ -203,7 +203,8 @@ namespace NortaVio.DSS.MonitoringTool.Service.LogSender.Sms
 
             using (SafeEventLogReader logReader = new SafeEventLogReader(query, bookmark))
             {
-                // Unlike the mail sender, the first record after the bookmark is not skipped here.
+                // As in the mail sender, the first record is the bookmarked one, checked on the previous pass.
+                logReader.ReadEventSafe();
                 EventRecord record = logReader.ReadEventSafe();
                 while (record != null)
                 {
