@@ -28,26 +28,36 @@ namespace System.Diagnostics.Tracing
                 ?? Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "EventLog"),
                 log.Replace('/', '_') + ".xml");
             var names = method.GetParameters().Select(p => p.Name).ToArray();
+            // As with ETW, a write that fails is lost without an error for the caller.
             lock (StoreLock)
             {
-                Directory.CreateDirectory(Path.GetDirectoryName(file));
-                long recordId = File.Exists(file) ? File.ReadLines(file).Count(l => l.Trim().Length != 0) + 1 : 1;
-                var xml = new XElement("Event",
-                    new XElement("System",
-                        new XElement("Provider", new XAttribute("Name", source)),
-                        new XElement("EventID", eventId),
-                        new XElement("Level", (int)attribute.Level),
-                        new XElement("TimeCreated", new XAttribute("SystemTime", DateTime.UtcNow.ToString("yyyy-MM-ddTHH:mm:ss.fffffff") + "Z")),
-                        new XElement("EventRecordID", recordId),
-                        new XElement("Channel", log),
-                        new XElement("Computer", Environment.MachineName)),
-                    new XElement("EventData", args.Select((a, i) => new XElement("Data", new XAttribute("Name", names[i]), a))),
-                    new XElement("RenderingInfo",
-                        new XElement("Message", attribute.Message == null ? string.Join(" ", args) : string.Format(attribute.Message, args)),
-                        new XElement("Level", attribute.Level == EventLevel.Informational ? "Information" : attribute.Level.ToString())));
-                // One line per event: line breaks in the texts are written as character references.
-                var line = xml.ToString(SaveOptions.DisableFormatting).Replace("\r", "&#xD;").Replace("\n", "&#xA;");
-                File.AppendAllText(file, line + Environment.NewLine);
+                try
+                {
+                    Directory.CreateDirectory(Path.GetDirectoryName(file));
+                    long recordId = File.Exists(file) ? File.ReadLines(file).Count(l => l.Trim().Length != 0) + 1 : 1;
+                    var xml = new XElement("Event",
+                        new XElement("System",
+                            new XElement("Provider", new XAttribute("Name", source)),
+                            new XElement("EventID", eventId),
+                            new XElement("Level", (int)attribute.Level),
+                            new XElement("TimeCreated", new XAttribute("SystemTime", DateTime.UtcNow.ToString("yyyy-MM-ddTHH:mm:ss.fffffff") + "Z")),
+                            new XElement("EventRecordID", recordId),
+                            new XElement("Channel", log),
+                            new XElement("Computer", Environment.MachineName)),
+                        new XElement("EventData", args.Select((a, i) => new XElement("Data", new XAttribute("Name", names[i]), a))),
+                        new XElement("RenderingInfo",
+                            new XElement("Message", attribute.Message == null ? string.Join(" ", args) : string.Format(attribute.Message, args)),
+                            new XElement("Level", attribute.Level == EventLevel.Informational ? "Information" : attribute.Level.ToString())));
+                    // One line per event: line breaks in the texts are written as character references.
+                    var line = xml.ToString(SaveOptions.DisableFormatting).Replace("\r", "&#xD;").Replace("\n", "&#xA;");
+                    File.AppendAllText(file, line + Environment.NewLine);
+                }
+                catch (IOException)
+                {
+                }
+                catch (UnauthorizedAccessException)
+                {
+                }
             }
         }
     }
