@@ -1692,5 +1692,20 @@ namespace NortaVio.DSS.Common.Notification.Enums
         /// Тип события не задан.
         /// </summary>
         None = 550,
+
+        /// <summary>
+        /// Изменение конфигурации командой PowerShell (запись аудита).
+        /// </summary>
+        GenericPSManagementConfig = 580,
+
+        /// <summary>
+        /// Тестовое сообщение модуля оповещения.
+        /// </summary>
+        TestNotifyMessage = 581,
+
+        /// <summary>
+        /// Код подтверждения.
+        /// </summary>
+        VerificationCode = 582,
     }
 }
