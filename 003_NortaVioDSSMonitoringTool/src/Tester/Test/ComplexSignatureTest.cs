@@ -14,6 +14,7 @@ using NortaVio.DSS.MonitoringTool.Tester.Enums;
 using NortaVio.DSS.MonitoringTool.Tester.Interfaces;
 using NortaVio.DSS.SignatureServer.Clients;
 using Microsoft.ManagementConsole;
+using View = Microsoft.ManagementConsole.View;
 
 namespace NortaVio.DSS.MonitoringTool.Tester.Test
 {
@@ -243,8 +244,8 @@ namespace NortaVio.DSS.MonitoringTool.Tester.Test
             switch (this.signatureType)
             {
                 case SignatureType.CAdES:
-                    signatureParamsList.Add(SignatureParams.CAdESSignatureType, this.signatureParams);
-                    signatureParamsList.Add(SignatureParams.TSAUri, this.tspAddress);
+                    signatureParamsList.Add(SignatureParams.CADESType, this.signatureParams);
+                    signatureParamsList.Add(SignatureParams.TSPAddress, this.tspAddress);
 
                     // Each run signs 10240 fresh random bytes. The data therefore differs on every
                     // check.
@@ -267,18 +268,18 @@ namespace NortaVio.DSS.MonitoringTool.Tester.Test
                     signCert = this.GetCertificate(certificates);
                     break;
                 case SignatureType.PDF:
-                    // The "CAdES XLT1" choice is sent as PdfSignatureType "CAdES". Every other
-                    // choice, such as "CAdEST" or "CMS", is passed through unchanged. TSAUri is
+                    // The "CAdES XLT1" choice is sent as PDFFormat "CAdES". Every other
+                    // choice, such as "CAdEST" or "CMS", is passed through unchanged. TSPAddress is
                     // sent in both branches, even when it is empty.
                     if (signatureParams == "CAdES XLT1")
                     {
-                        signatureParamsList.Add(SignatureParams.PdfSignatureType, "CAdES");
-                        signatureParamsList.Add(SignatureParams.TSAUri, this.tspAddress);
+                        signatureParamsList.Add(SignatureParams.PDFFormat, "CAdES");
+                        signatureParamsList.Add(SignatureParams.TSPAddress, this.tspAddress);
                     }
                     else
                     {
-                        signatureParamsList.Add(SignatureParams.PdfSignatureType, this.signatureParams);
-                        signatureParamsList.Add(SignatureParams.TSAUri, this.tspAddress);
+                        signatureParamsList.Add(SignatureParams.PDFFormat, this.signatureParams);
+                        signatureParamsList.Add(SignatureParams.TSPAddress, this.tspAddress);
                     }
 
                     dataToSign = Resources.GooglePDF;
@@ -287,26 +288,26 @@ namespace NortaVio.DSS.MonitoringTool.Tester.Test
                 case SignatureType.XMLDSig:
                     switch (this.signatureParams)
                     {
-                        // All three template choices send XmlSignatureType "XMLTemplate". They
+                        // All three template choices send XMLDSigType "XMLTemplate". They
                         // differ only in the test document and in the public key algorithm OID the
                         // certificate must have.
                         case "XMLTemplate":
                             dataToSign = System.Text.Encoding.UTF8.GetBytes(Resources.GoogleXML);
                             signCert = this.GetCertificate(certificates, "1.2.643.2.2.19");
-                            signatureParamsList.Add(SignatureParams.XmlSignatureType, "XMLTemplate");
+                            signatureParamsList.Add(SignatureParams.XMLDSigType, "XMLTemplate");
                             break;
 
                         case "XMLTemplate 2012_256":
                             dataToSign = System.Text.Encoding.UTF8.GetBytes(Resources.GoogleXML2012_256);
                             signCert = this.GetCertificate(certificates, "1.2.643.7.1.1.1.1");
-                            signatureParamsList.Add(SignatureParams.XmlSignatureType, "XMLTemplate");
+                            signatureParamsList.Add(SignatureParams.XMLDSigType, "XMLTemplate");
 
                             break;
 
                         case "XMLTemplate 2012_512":
                             dataToSign = System.Text.Encoding.UTF8.GetBytes(Resources.GoogleXML2012_512);
                             signCert = this.GetCertificate(certificates, "1.2.643.7.1.1.1.2");
-                            signatureParamsList.Add(SignatureParams.XmlSignatureType, "XMLTemplate");
+                            signatureParamsList.Add(SignatureParams.XMLDSigType, "XMLTemplate");
 
                             break;
 
@@ -315,7 +316,7 @@ namespace NortaVio.DSS.MonitoringTool.Tester.Test
                         default:
                             dataToSign = System.Text.Encoding.UTF8.GetBytes(Resources.GoogleXML);
                             signCert = this.GetCertificate(certificates);
-                            signatureParamsList.Add(SignatureParams.XmlSignatureType, this.signatureParams);
+                            signatureParamsList.Add(SignatureParams.XMLDSigType, this.signatureParams);
                             break;
                     }
 

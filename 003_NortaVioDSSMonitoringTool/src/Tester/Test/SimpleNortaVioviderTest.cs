@@ -8,6 +8,7 @@ using NortaVio.DSS.MonitoringTool.Properties;
 using NortaVio.DSS.MonitoringTool.Tester.Enums;
 using NortaVio.DSS.MonitoringTool.Tester.Interfaces;
 using Microsoft.ManagementConsole;
+using View = Microsoft.ManagementConsole.View;
 
 namespace NortaVio.DSS.MonitoringTool.Tester.Test {
 	/// <summary>

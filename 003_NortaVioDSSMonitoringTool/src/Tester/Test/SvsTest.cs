@@ -1,14 +1,9 @@
-using NortaVio.DSS.MonitoringTool.Server.Configuration;
 using NortaVio.DSS.MonitoringTool.Configuration;
-using NortaVio.DSS.MonitoringTool.Tester.Helpers;
 using NortaVio.DSS.MonitoringTool.Tester.Results;
 using System.Web;
 using System.Windows.Forms;
 using NortaVio.DSS.MonitoringTool.Tester.Enums;
 using NortaVio.DSS.MonitoringTool.Properties;
-using NortaVio.DSS.MonitoringTool.Tester.Schemas;
-using NortaVio.DSS.MonitoringTool.Tester.TestsUserParams;
-using NortaVio.DSS.MonitoringTool.Cmd.Verb.Result;
 
 namespace NortaVio.DSS.MonitoringTool.Tester.Test
 {
