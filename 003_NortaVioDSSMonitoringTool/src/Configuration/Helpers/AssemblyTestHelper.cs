@@ -109,11 +109,9 @@ namespace NortaVio.DSS.MonitoringTool.Configuration.Helpers
         private static void AddTestFromAssembly(Assembly assembly)
         {
             // Types that fail to construct or report their names are skipped without notice.
-            // IsSubclassOf walks base types only: Mono cannot lay out a class whose field type it
-            // lacks (DssWsHttpChannel's WSTrustChannelFactory), and IsAssignableFrom would throw on it.
             foreach (var mytype in assembly.GetTypes().Where((x) => x.IsClass &&
                     !x.IsAbstract && x != typeof(TestBase) &&
-                    x.IsSubclassOf(typeof(TestBase))))
+                    typeof(TestBase).IsAssignableFrom(x)))
             {
                 try
                 {

@@ -28,7 +28,11 @@ namespace NortaVio.DSS.MonitoringTool.Tester.Channels
 
         protected ISignService Channel { get; set; }
 
-        protected DSSWSTrustChannelFactory StsChannelFactory { get; set; }
+        // Kept in a field of its base type: a runtime without WIF (Mono) can then still load this class and
+        // its subclasses, and fails only where the WCF path uses the factory.
+        private ChannelFactory stsChannelFactory;
+
+        protected DSSWSTrustChannelFactory StsChannelFactory { get { return (DSSWSTrustChannelFactory)stsChannelFactory; } set { stsChannelFactory = value; } }
 
         protected ServiceEndpointCollection SsEndpoints { get; set; }
 
