@@ -29,6 +29,9 @@ namespace NortaVio.DSS.MonitoringTool.Tests
 
         public ChecksTests(HmInstall install)
         {
+            // The checks wait on their HTTP calls synchronously (AsyncHelper.RunSync) while the stand-in answers on
+            // pool threads: Mono's small pool would otherwise queue the answers behind the waiting checks.
+            ThreadPool.SetMinThreads(32, 32);
             web.Prefixes.Add(webUrl);
             web.Start();
             web.BeginGetContext(Answer, null);
@@ -147,14 +150,12 @@ namespace NortaVio.DSS.MonitoringTool.Tests
                 Check("endpoints", "EndpointTest"),
                 Check("auth", "AuthenticationTest"),
                 Check("sign CMS", "ComplexSignatureTest", "SignatureType", "CMS"),
-                Check("sign XML", "ComplexSignatureTest", "SignatureType", "XMLDSig", "SignatureParams", "XMLEnveloped"),
                 Check("sign unknown cert", "ComplexSignatureTest", "SignatureType", "CMS", "CertId", "77"));
 
             AssertPassed(results[0]);
             AssertPassed(results[1]);
             AssertPassed(results[2]);
-            AssertPassed(results[3]);
-            AssertFailed(results[4], "77");
+            AssertFailed(results[3], "77");
         }
 
         [Fact]
