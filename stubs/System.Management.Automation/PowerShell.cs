@@ -1,96 +1,218 @@
-// Stand-in for the Windows PowerShell engine (System.Management.Automation), which Mono does not have:
-// only the members the Health Monitor's checks call (SimplePowershellTest, PingCaTest). Commands and scripts
-// are collected as the engine would; opening a runspace reports that no engine is installed here.
+// Stand-in for the PowerShell engine: runs one cmdlet the way the pipeline does (binds named parameters,
+// static and dynamic, checks their validation attributes and mandatory ones, then BeginProcessing,
+// ProcessRecord, EndProcessing) and collects its output and warnings.
+using System.Collections;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
-using System.Management.Automation.Runspaces;
+using System.Linq;
+using System.Reflection;
 
 namespace System.Management.Automation
 {
-    public class PSObject
+    public sealed class CmdletInfo
     {
-        private readonly object baseObject;
+        public CmdletInfo(string name, Type implementingType)
+        {
+            Name = name;
+            ImplementingType = implementingType;
+        }
 
-        public PSObject(object obj) { baseObject = obj; }
+        public string Name { get; }
 
-        public override string ToString() => baseObject?.ToString() ?? string.Empty;
+        public Type ImplementingType { get; }
+    }
+
+    public sealed class PSObject
+    {
+        public PSObject(object obj)
+        {
+            BaseObject = obj;
+        }
+
+        public object BaseObject { get; }
+
+        public override string ToString() => Convert.ToString(BaseObject);
     }
 
     public sealed class PowerShell : IDisposable
     {
-        private readonly CommandCollection commands = new CommandCollection();
+        private readonly List<KeyValuePair<string, object>> parameters = new List<KeyValuePair<string, object>>();
 
-        private PowerShell() { }
+        private CmdletInfo command;
 
-        public Runspace Runspace { get; set; }
+        private string commandName;
+
+        /// <summary>Runspace of a host (the Health Monitor's checks); a command named without its CmdletInfo runs there.</summary>
+        public Runspaces.Runspace Runspace { get; set; }
+
+        public List<string> Warnings { get; } = new List<string>();
+
+        public List<string> Verbose { get; } = new List<string>();
+
+        /// <summary>Session variables ($DssAdmin, ...).</summary>
+        public Dictionary<string, object> Variables { get; } = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase);
 
         public static PowerShell Create() => new PowerShell();
 
-        public PowerShell AddCommand(string cmdlet) { commands.Add(cmdlet); return this; }
+        public PowerShell AddCommand(CmdletInfo cmdlet)
+        {
+            command = cmdlet;
+            return this;
+        }
 
-        public PowerShell AddParameter(string parameterName, object value) { commands.AddParameter(parameterName, value); return this; }
+        public PowerShell AddCommand(string cmdlet)
+        {
+            commandName = cmdlet;
+            return this;
+        }
 
-        public Collection<PSObject> Invoke() => (Runspace ?? throw new InvalidOperationException("No runspace.")).Invoke(commands);
+        public PowerShell AddParameter(string name, object value)
+        {
+            parameters.Add(new KeyValuePair<string, object>(name, value));
+            return this;
+        }
 
-        public void Dispose() { }
-    }
-}
+        public PowerShell AddParameter(string name) => AddParameter(name, new SwitchParameter(true));
 
-namespace System.Management.Automation.Runspaces
-{
-    public sealed class CommandCollection
-    {
-        internal readonly List<KeyValuePair<string, List<KeyValuePair<string, object>>>> Items = new List<KeyValuePair<string, List<KeyValuePair<string, object>>>>();
+        public Collection<PSObject> Invoke()
+        {
+            if (command == null)
+            {
+                return (Runspace ?? throw new InvalidOperationException("No runspace.")).Invoke(commandName);
+            }
 
-        public void Add(string command) => Items.Add(new KeyValuePair<string, List<KeyValuePair<string, object>>>(command, new List<KeyValuePair<string, object>>()));
+            var output = new Collection<PSObject>();
+            var cmdlet = (Cmdlet)Activator.CreateInstance(command.ImplementingType);
+            cmdlet.Output = o => output.Add(new PSObject(o));
+            cmdlet.Warning = Warnings.Add;
+            cmdlet.Verbose = Verbose.Add;
+            var psCmdlet = cmdlet as PSCmdlet;
+            foreach (var variable in Variables)
+            {
+                psCmdlet?.SessionState.PSVariable.Set(variable.Key, variable.Value);
+            }
 
-        public void AddScript(string scriptContents) => Add(scriptContents);
+            Bind(cmdlet, psCmdlet?.MyInvocation.BoundParameters ?? new Dictionary<string, object>());
+            cmdlet.Begin();
+            cmdlet.Process();
+            cmdlet.End();
+            return output;
+        }
 
-        internal void AddParameter(string name, object value) => Items[Items.Count - 1].Value.Add(new KeyValuePair<string, object>(name, value));
-    }
+        public void Dispose()
+        {
+        }
 
-    public sealed class InitialSessionState
-    {
-        internal readonly List<string> Modules = new List<string>();
+        private void Bind(Cmdlet cmdlet, Dictionary<string, object> bound)
+        {
+            var properties = cmdlet.GetType().GetProperties(BindingFlags.Public | BindingFlags.Instance)
+                .Where(p => p.IsDefined(typeof(ParameterAttribute), true)).ToList();
+            var rest = new List<KeyValuePair<string, object>>();
+            var sets = new HashSet<string>();
+            foreach (var parameter in parameters)
+            {
+                var property = properties.FirstOrDefault(p => Names(p.Name, p.GetCustomAttribute<AliasAttribute>()).Contains(parameter.Key, StringComparer.OrdinalIgnoreCase));
+                if (property == null)
+                {
+                    rest.Add(parameter);
+                    continue;
+                }
 
-        public static InitialSessionState CreateDefault() => new InitialSessionState();
+                object value = ConvertTo(parameter.Value, property.PropertyType, parameter.Key);
+                Validate(property.Name, value, property.GetCustomAttributes());
+                property.SetValue(cmdlet, value);
+                bound[property.Name] = value;
+                foreach (var set in property.GetCustomAttributes<ParameterAttribute>().Select(a => a.ParameterSetName).Where(s => s != "__AllParameterSets"))
+                {
+                    sets.Add(set);
+                }
+            }
 
-        public void ImportPSModule(string[] name) => Modules.AddRange(name);
-    }
+            // Dynamic parameters are asked for after the static ones are bound, as the engine does.
+            var dynamic = (cmdlet as IDynamicParameters)?.GetDynamicParameters() as RuntimeDefinedParameterDictionary;
+            foreach (var parameter in rest)
+            {
+                if (dynamic == null || !dynamic.TryGetValue(parameter.Key, out var runtime))
+                {
+                    throw new ParameterBindingException($"A parameter cannot be found that matches parameter name '{parameter.Key}'.");
+                }
 
-    public sealed class Pipeline
-    {
-        private readonly Runspace runspace;
+                object value = ConvertTo(parameter.Value, runtime.ParameterType, parameter.Key);
+                Validate(runtime.Name, value, runtime.Attributes);
+                runtime.Value = value;
+                runtime.IsSet = true;
+                bound[runtime.Name] = value;
+            }
 
-        internal Pipeline(Runspace runspace) { this.runspace = runspace; }
+            string setName = sets.Count == 1 ? sets.First()
+                : cmdlet.GetType().GetCustomAttribute<CmdletAttribute>(true)?.DefaultParameterSetName ?? "__AllParameterSets";
+            cmdlet.ParameterSetName = setName;
+            var mandatory = properties.Where(p => p.GetCustomAttributes<ParameterAttribute>(true)
+                    .Any(a => a.Mandatory && (a.ParameterSetName == "__AllParameterSets" || a.ParameterSetName == setName)))
+                .Select(p => p.Name)
+                .Concat((dynamic?.Values ?? Enumerable.Empty<RuntimeDefinedParameter>())
+                    .Where(r => r.Attributes.OfType<ParameterAttribute>().Any(a => a.Mandatory)).Select(r => r.Name));
+            string missing = mandatory.FirstOrDefault(m => !bound.ContainsKey(m));
+            if (missing != null)
+            {
+                throw new ParameterBindingException($"Missing an argument for mandatory parameter '{missing}'.");
+            }
+        }
 
-        public CommandCollection Commands { get; } = new CommandCollection();
+        private static IEnumerable<string> Names(string name, AliasAttribute alias) =>
+            new[] { name }.Concat(alias?.AliasNames ?? Enumerable.Empty<string>());
 
-        public Collection<PSObject> Invoke() => runspace.Invoke(Commands);
-    }
+        private static void Validate(string name, object value, IEnumerable<Attribute> attributes)
+        {
+            foreach (var attribute in attributes.OfType<ValidateArgumentsAttribute>())
+            {
+                attribute.Validate(name, value);
+            }
+        }
 
-    public sealed class Runspace : IDisposable
-    {
-        internal Runspace(InitialSessionState initialSessionState) { InitialSessionState = initialSessionState; }
+        private static object ConvertTo(object value, Type type, string name)
+        {
+            try
+            {
+                if (value == null || type.IsInstanceOfType(value))
+                {
+                    return value;
+                }
 
-        public InitialSessionState InitialSessionState { get; }
+                Type target = Nullable.GetUnderlyingType(type) ?? type;
+                if (target == typeof(SwitchParameter))
+                {
+                    return new SwitchParameter(value is bool b ? b : bool.Parse(value.ToString()));
+                }
 
-        /// <summary>Starting the engine is the host's part: there is no PowerShell engine on this machine.</summary>
-        public void Open() => throw new PlatformNotSupportedException("The Windows PowerShell engine is not installed on this machine.");
+                if (target.IsArray)
+                {
+                    var items = value is string s ? s.Split(',') : ((IEnumerable)value).Cast<object>().ToArray();
+                    var array = Array.CreateInstance(target.GetElementType(), items.Length);
+                    for (int i = 0; i < items.Length; i++)
+                    {
+                        array.SetValue(ConvertTo(items[i], target.GetElementType(), name), i);
+                    }
 
-        public Pipeline CreatePipeline() => new Pipeline(this);
+                    return array;
+                }
 
-        public void Close() { }
+                if (target.IsEnum)
+                {
+                    return Enum.Parse(target, value.ToString(), true);
+                }
 
-        public void Dispose() { }
+                if (target == typeof(Guid))
+                {
+                    return Guid.Parse(value.ToString());
+                }
 
-        internal Collection<PSObject> Invoke(CommandCollection commands) => throw new InvalidOperationException("The runspace is not opened.");
-    }
-
-    public static class RunspaceFactory
-    {
-        public static Runspace CreateRunspace() => new Runspace(InitialSessionState.CreateDefault());
-
-        public static Runspace CreateRunspace(InitialSessionState initialSessionState) => new Runspace(initialSessionState);
+                return Convert.ChangeType(value, target, Globalization.CultureInfo.InvariantCulture);
+            }
+            catch (Exception e) when (!(e is ParameterBindingException))
+            {
+                throw new ParameterBindingException($"Cannot convert value \"{value}\" of parameter '{name}' to type \"{type}\": {e.Message}");
+            }
+        }
     }
 }
