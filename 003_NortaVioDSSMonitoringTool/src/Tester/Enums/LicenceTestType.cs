@@ -17,6 +17,9 @@ namespace NortaVio.DSS.MonitoringTool.Tester.Enums
         [Description("Сервер мониторинга")]
         MonitoringCenter = -2, //безлимитная лицензия для клиента
         None = 0,
+        // Names the checks of 006 give the DSS licence.
+        All = Dss, AnalyticsService = Dss, AuditNortaVioviderTest = Dss, Cadaster = Dss, CryptoCloudTests = Dss, INFO_SERVICE = Dss,
+        LicenceSigningPack = Dss, Manager = Dss, MonitoringDssDependent = Dss, SignService = Dss, StsLicense = Dss,
         Base = 2, //обязательный для просмотра длс, таких как ocsp\tsp\ota\dss\svs\нгейт
         [Description("Центр мониторинга для DSS")]
         Dss = 2 + 4,

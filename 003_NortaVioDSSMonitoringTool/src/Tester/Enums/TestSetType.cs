@@ -10,6 +10,9 @@ namespace NortaVio.DSS.MonitoringTool.Tester.Enums
     {
         General = -1, //все включено
         None = 0,
+        // Names the checks of 006 give the DSS set.
+        Cadaster = Dss, DSSvsSignsService = Dss, DssDependantTestSet = Dss, DssDependantTests = Dss, Measured = Dss, Resources = Dss,
+        SignService = Dss, SignatureServer = Dss, Skd = Dss, Sts = Dss, TestSetTypeDssAll = Dss,
         Default = 1, //Базовый набор хоть какой-то функциональности
         Dss = 2, //дополнительные функции стендов DSS
         Ca = 4, //дополнительные функции стендов УЦ

@@ -1,4 +1,5 @@
 using System;
+using System.ComponentModel;
 using System.Data.Entity;
 using System.Linq;
 using NortaVio.DSS.Common.Enrollment.Enums;

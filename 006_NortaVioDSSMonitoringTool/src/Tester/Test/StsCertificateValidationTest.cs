@@ -1,4 +1,5 @@
 using System;
+using System.ComponentModel;
 using System.Linq;
 using System.ServiceModel;
 using System.Security.Cryptography.X509Certificates;

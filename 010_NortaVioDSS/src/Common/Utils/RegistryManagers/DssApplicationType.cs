@@ -20,6 +20,9 @@ namespace NortaVio.DSS.Common.Utils.RegistryManagers
         TspWS,
         ValidPath,
         ValidPathAdmin,
-        OCSPResponseService
+        OCSPResponseService,
+        // Identity service (STS) and frontend instances of the signature server.
+        Sts,
+        Frontend
     }
 }

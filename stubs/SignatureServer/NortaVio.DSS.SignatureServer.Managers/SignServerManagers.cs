@@ -1,0 +1,51 @@
+// Stand-in for the signature server's registry and configuration managers (NortaVio.DSS.SignatureServer.Managers).
+using System;
+using System.Collections.Generic;
+using NortaVio.DSS.Common.Utils.RegistryManagers;
+using NortaVio.DSS.Common.Utils.WIF;
+using NortaVio.DSS.Stubs.SignatureServer;
+
+namespace NortaVio.DSS.SignatureServer.Managers.Configuration
+{
+    /// <summary>Экземпляр Сервиса Подписи в реестре: строка подключения к его БД.</summary>
+    public class SignServerRegManager : DatabaseRegistryManager
+    {
+        public SignServerRegManager()
+        {
+            ApplicationType = DssApplicationType.SigningService;
+        }
+    }
+
+    /// <summary>Конфигурация Сервиса Подписи из его БД (таблица Configuration).</summary>
+    public class SignServerConfigurationManager
+    {
+        private readonly string connectionString;
+
+        public SignServerConfigurationManager(string connectionString, bool createIfNotExists)
+        {
+            this.connectionString = connectionString;
+        }
+
+        public List<Exception> Errors { get; } = new List<Exception>();
+
+        public string ServiceCertificateThumbprint { get; private set; }
+
+        public List<DssClaimsProviderTrust> TrustedIssuers { get; private set; } = new List<DssClaimsProviderTrust>();
+
+        public bool LoadConfiguration()
+        {
+            try
+            {
+                var configuration = StandInDatabase.Open(connectionString)["Configuration"];
+                ServiceCertificateThumbprint = (string)configuration?["ServiceCertificateThumbprint"];
+                TrustedIssuers = configuration?["TrustedIssuers"]?.ToObject<List<DssClaimsProviderTrust>>() ?? new List<DssClaimsProviderTrust>();
+                return true;
+            }
+            catch (Exception e)
+            {
+                Errors.Add(e);
+                return false;
+            }
+        }
+    }
+}
