@@ -49,3 +49,14 @@ namespace NortaVio.DSS.SignatureServer.Managers.Configuration
         }
     }
 }
+
+namespace NortaVio.DSS.SignatureServer.Diagnostics
+{
+    /// <summary>Журналы Сервиса Подписи.</summary>
+    public static class SignServerLogManager
+    {
+        public static System.Diagnostics.TraceSource GetEnrollManagerTraceLog() => new System.Diagnostics.TraceSource("EnrollManager");
+
+        public static System.Diagnostics.TraceSource GetEnrollManagerEventLog() => new System.Diagnostics.TraceSource("EnrollManagerEvents");
+    }
+}
