@@ -1,6 +1,7 @@
 // Stand-in for IIS's Microsoft.Web.Administration (IIS configuration API), which is not served here.
 // ServerManager reads the sites and applications of an IIS applicationHost.config file: the path in the
 // environment variable APPLICATIONHOST_CONFIG, else %windir%\System32\inetsrv\config\applicationHost.config.
+// A binding's certificate (kept by HTTP.sys on Windows) is read from its "certificateHash" attribute (hex).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -38,7 +39,10 @@ namespace Microsoft.Web.Administration
             Id = (long?)site.Attribute("id") ?? 0;
             string defaultPool = (string)site.Element("applicationDefaults")?.Attribute("applicationPool") ?? "DefaultAppPool";
             Applications = new ApplicationCollection(site.Elements("application").Select(a => new Application(a, defaultPool)));
+            Bindings = (site.Element("bindings")?.Elements("binding") ?? Enumerable.Empty<XElement>()).Select(b => new Binding(b)).ToList();
         }
+
+        public IList<Binding> Bindings { get; }
 
         public long Id { get; }
 
@@ -71,5 +75,19 @@ namespace Microsoft.Web.Administration
         public string Path { get; }
 
         public string ApplicationPoolName { get; }
+    }
+
+    public sealed class Binding
+    {
+        internal Binding(XElement binding)
+        {
+            Protocol = (string)binding.Attribute("protocol");
+            string hash = (string)binding.Attribute("certificateHash");
+            CertificateHash = hash == null ? null : Enumerable.Range(0, hash.Length / 2).Select(i => Convert.ToByte(hash.Substring(i * 2, 2), 16)).ToArray();
+        }
+
+        public string Protocol { get; }
+
+        public byte[] CertificateHash { get; }
     }
 }

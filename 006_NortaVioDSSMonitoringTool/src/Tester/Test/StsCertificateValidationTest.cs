@@ -145,7 +145,7 @@ namespace NortaVio.DSS.MonitoringTool.Tester.Test
                     throw new Exception(string.Format(Resources.StsCertificateMissingError, stsThumbprint, stsApplicationName));
                 try
                 {
-                    if (!CertificateHelper.ValidateCertificate(stsCertificate, TestServiceCertificateRevocation))
+                    if (!CertificateHelper.ValidateCertificate(stsCertificate, TestServiceCertificateRevocation, true))
                         throw new Exception(string.Format(Resources.StsCertificateValidationFailedError,
                                 stsThumbprint, stsApplicationName));
 
@@ -251,7 +251,7 @@ namespace NortaVio.DSS.MonitoringTool.Tester.Test
 
                                 try
                                 {
-                                    if (!CertificateHelper.ValidateCertificate(idpCertificate, TestSpecificCertificateRevocation1))
+                                    if (!CertificateHelper.ValidateCertificate(idpCertificate, TestSpecificCertificateRevocation1, true))
                                         throw new Exception(string.Format(Resources.StsIdentityProviderCertificateValidationFailError,
                                             identityProvider.DisplayName, identity.IdentityKey, stsApplicationName));
 
@@ -339,7 +339,7 @@ namespace NortaVio.DSS.MonitoringTool.Tester.Test
                                 // This certificate is decoded directly from base64 and is never
                                 // disposed here, unlike the ones in the other two validators.
                                 var cert = new X509Certificate2(Convert.FromBase64String(relyingParty.EncryptionCertificate));
-                                if (!CertificateHelper.ValidateCertificate(cert, TestSpecificCertificateRevocation2))
+                                if (!CertificateHelper.ValidateCertificate(cert, TestSpecificCertificateRevocation2, true))
                                     throw new Exception(string.Format(Resources.StsRelyingPartyCertificateValidationFailError,
                                         relyingParty.DisplayName, cert.Thumbprint));
 
