@@ -62,7 +62,7 @@ namespace NortaVio.DSS.Identity.EntityFramework.Store
     {
         public DssIdentityDbContext(string connectionString)
         {
-            var database = StandInDatabase.Open(connectionString);
+            var database = Tables = StandInDatabase.Open(connectionString);
             IdentityProviders = StandInDatabase.Table<IdentityProvider>(database, "IdentityProviders");
             RelyingParties = StandInDatabase.Table<RelyingParty>(database, "RelyingParties");
         }
@@ -70,6 +70,8 @@ namespace NortaVio.DSS.Identity.EntityFramework.Store
         public List<IdentityProvider> IdentityProviders { get; }
 
         public List<RelyingParty> RelyingParties { get; }
+
+        internal Newtonsoft.Json.Linq.JObject Tables { get; }
 
         public void Dispose()
         {
@@ -123,6 +125,14 @@ namespace NortaVio.DSS.Identity.EntityFramework.Store
         public Task<IList<string>> GetTrustIdentifiersAsync(RelyingParty relyingParty) => throw new NotSupportedException();
         public Task RemoveTrustIdentifierAsync(RelyingParty relyingParty, string trustIdentifier) => throw new NotSupportedException();
         public void Dispose()
+        {
+        }
+    }
+
+    /// <summary>Хранилище криптопровайдеров Центра Идентификации.</summary>
+    public class StsNortaVioviderStore : NortaVioviderTablesStore
+    {
+        public StsNortaVioviderStore(DssIdentityDbContext context) : base(context.Tables)
         {
         }
     }

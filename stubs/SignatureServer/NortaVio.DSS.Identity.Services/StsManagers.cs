@@ -22,3 +22,15 @@ namespace NortaVio.DSS.Identity.Services.Configuration
         public string ServiceCertificate { get; set; }
     }
 }
+
+namespace NortaVio.DSS.Identity.Services.Managers
+{
+    /// <summary>Менеджер криптопровайдеров Центра Идентификации.</summary>
+    public class StsNortaVioviderManager : NortaVio.DSS.Common.Cryptography.Managers.DssNortaVioviderManager
+    {
+        public StsNortaVioviderManager(NortaVio.DSS.Common.Cryptography.Interfaces.IDssNortaVioviderStore store, NortaVio.DSS.Common.Cryptography.Interfaces.INortaVioviderManagerLogger logger)
+            : base(store, logger)
+        {
+        }
+    }
+}

@@ -12,8 +12,11 @@ namespace NortaVio.DSS.SignatureServer.Data.Entities
     {
         public SignatureServerDB(string connectionString)
         {
-            Enrolls = StandInDatabase.Table<EnrollDescription>(StandInDatabase.Open(connectionString), "Enrolls");
+            Tables = StandInDatabase.Open(connectionString);
+            Enrolls = StandInDatabase.Table<EnrollDescription>(Tables, "Enrolls");
         }
+
+        internal Newtonsoft.Json.Linq.JObject Tables { get; }
 
         public List<EnrollDescription> Enrolls { get; }
 
@@ -38,5 +41,13 @@ namespace NortaVio.DSS.SignatureServer.Data.Store
         public IEnumerable<EnrollDescription> GetEnrollDescriptions() => database.Enrolls;
 
         public void Dispose() => database.Dispose();
+    }
+
+    /// <summary>Хранилище криптопровайдеров Сервиса Подписи.</summary>
+    public class DssNortaVioviderStore : NortaVioviderTablesStore
+    {
+        public DssNortaVioviderStore(SignatureServerDB database) : base(database.Tables)
+        {
+        }
     }
 }

@@ -60,3 +60,18 @@ namespace NortaVio.DSS.SignatureServer.Diagnostics
         public static System.Diagnostics.TraceSource GetEnrollManagerEventLog() => new System.Diagnostics.TraceSource("EnrollManagerEvents");
     }
 }
+
+namespace NortaVio.DSS.SignatureServer.Managers.Cryptography
+{
+    /// <summary>Менеджер криптопровайдеров Сервиса Подписи.</summary>
+    public class SignServerNortaVioviderManager : NortaVio.DSS.Common.Cryptography.Managers.DssNortaVioviderManager
+    {
+        public SignServerNortaVioviderManager(NortaVio.DSS.Common.Cryptography.Interfaces.IDssNortaVioviderStore store, NortaVio.DSS.Common.Cryptography.Interfaces.INortaVioviderManagerLogger logger)
+            : base(store, logger)
+        {
+        }
+
+        /// <summary>Загружает провайдеры для проверки (последовательно).</summary>
+        public bool InitializeNortaVioviders(bool forTest) => InitializeNortaVioviders(initParallel: false);
+    }
+}
