@@ -1,5 +1,6 @@
 using System;
 using System.ComponentModel;
+using System.Linq;
 using System.Reflection;
 
 namespace NortaVio.DSS.MonitoringTool.Tester.Enums
@@ -18,9 +19,8 @@ namespace NortaVio.DSS.MonitoringTool.Tester.Enums
 
             if (name != null)
             {
-                var field = type.GetField(name);
-
-                if (field != null)
+                // Several names can share a value (the names the checks of 006 use): the one with the attribute gives it.
+                foreach (var field in type.GetFields(BindingFlags.Public | BindingFlags.Static).Where(f => Equals(f.GetValue(null), value)))
                 {
                     if (Attribute.GetCustomAttribute(field, typeof(DescriptionAttribute)) is DescriptionAttribute attr)
                     {
