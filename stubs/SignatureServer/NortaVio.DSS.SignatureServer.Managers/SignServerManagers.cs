@@ -1,6 +1,7 @@
 // Stand-in for the signature server's registry and configuration managers (NortaVio.DSS.SignatureServer.Managers).
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using NortaVio.DSS.Common.Utils.RegistryManagers;
 using NortaVio.DSS.Common.Utils.WIF;
 using NortaVio.DSS.Stubs.SignatureServer;
@@ -73,5 +74,49 @@ namespace NortaVio.DSS.SignatureServer.Managers.Cryptography
 
         /// <summary>Загружает провайдеры для проверки (последовательно).</summary>
         public bool InitializeNortaVioviders(bool forTest) => InitializeNortaVioviders(initParallel: false);
+    }
+}
+
+namespace NortaVio.DSS.SignatureServer.Managers.License
+{
+    /// <summary>
+    /// Лицензии Сервиса Подписи: серийные номера из его БД (таблица Licenses, организация - Configuration.CompanyName),
+    /// принимаются только проходящие проверку; число пользователей - строки таблицы Users.
+    /// </summary>
+    public class DSSLicenseManager : IDisposable
+    {
+        private readonly DatabaseRegistryManager registryManager;
+
+        public DSSLicenseManager(DatabaseRegistryManager registryManager)
+        {
+            this.registryManager = registryManager;
+        }
+
+        public List<NortaVio.DSS.Common.Utils.License.SignatureServer.SignServerLicenseInfo> LicensesInfos { get; } =
+            new List<NortaVio.DSS.Common.Utils.License.SignatureServer.SignServerLicenseInfo>();
+
+        public int AssignedUsersNumber { get; private set; }
+
+        public int MaxTotalUsersNumber { get; private set; }
+
+        public void Initialize()
+        {
+            var database = StandInDatabase.Open(registryManager.ConnectionString);
+            var company = (string)database["Configuration"]?["CompanyName"];
+            foreach (var serial in StandInDatabase.Table<string>(database, "Licenses"))
+            {
+                if (NortaVio.DSS.Common.Utils.License.SignatureServer.SignServerLicenseInfo.TryParseAndVerifyLicense(serial, company, out var info))
+                {
+                    LicensesInfos.Add(info);
+                }
+            }
+
+            AssignedUsersNumber = StandInDatabase.Table<object>(database, "Users").Count;
+            MaxTotalUsersNumber = LicensesInfos.Count == 0 ? 0 : LicensesInfos.Max(l => l.MaxUsersNumber);
+        }
+
+        public void Dispose()
+        {
+        }
     }
 }

@@ -9,8 +9,6 @@ using NortaVio.DSS.MonitoringTool.Configuration;
 using NortaVio.DSS.MonitoringTool.Properties;
 using NortaVio.DSS.MonitoringTool.Tester.Enums;
 using NortaVio.DSS.MonitoringTool.Tester.Interfaces;
-using NortaVio.DSS.SignatureServer.Clients.Interfaces;
-using NortaVio.DSS.SignatureServer.Clients.Rest;
 using NortaVio.DSS.SignatureServer.Managers.License;
 using NortaVio.DSS.SignatureServer.Managers.Configuration;
 using Microsoft.ManagementConsole;
