@@ -1,5 +1,5 @@
 // Stand-in for the signature server's crypto-provider stores (EF6 tables NortaVioviders, Groups, NortaVioviderTypes),
-// shared by the stand-ins of its assemblies: the tables of the stand-in database, changed in memory.
+// shared by the stand-ins of its assemblies: the tables of the context's stand-in database, changed in memory.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -15,8 +15,9 @@ namespace NortaVio.DSS.Stubs.SignatureServer
         private readonly List<Group> groups;
         private readonly List<NortaViovider> providers;
 
-        internal NortaVioviderTablesStore(JObject database)
+        protected NortaVioviderTablesStore(System.Data.Entity.DbContext context)
         {
+            JObject database = StandInDatabase.Open(context.Database.Connection.ConnectionString);
             types = StandInDatabase.Table<NortaVioviderType>(database, "NortaVioviderTypes");
             groups = StandInDatabase.Table<Group>(database, "Groups");
             providers = StandInDatabase.Table<NortaViovider>(database, "NortaVioviders");

@@ -29,17 +29,13 @@ namespace NortaVio.DSS.Identity.EntityFramework.Entities
 namespace NortaVio.DSS.Identity.EntityFramework.Store
 {
     /// <summary>БД OAuth Центра Идентификации.</summary>
-    public class OauthIdentityServiceDbContext : IDisposable
+    public class OauthIdentityServiceDbContext : System.Data.Entity.DbContext
     {
-        public OauthIdentityServiceDbContext(string connectionString)
+        public OauthIdentityServiceDbContext(string connectionString) : base(connectionString)
         {
             Clients = StandInDatabase.Table<OauthClient>(StandInDatabase.Open(connectionString), "Clients");
         }
 
         public List<OauthClient> Clients { get; }
-
-        public void Dispose()
-        {
-        }
     }
 }

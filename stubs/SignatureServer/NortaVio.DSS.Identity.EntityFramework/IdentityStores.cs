@@ -58,11 +58,11 @@ namespace NortaVio.DSS.Identity.EntityFramework.Entities
 namespace NortaVio.DSS.Identity.EntityFramework.Store
 {
     /// <summary>БД Центра Идентификации.</summary>
-    public class DssIdentityDbContext : IDisposable
+    public class DssIdentityDbContext : System.Data.Entity.DbContext
     {
-        public DssIdentityDbContext(string connectionString)
+        public DssIdentityDbContext(string connectionString) : base(connectionString)
         {
-            var database = Tables = StandInDatabase.Open(connectionString);
+            var database = StandInDatabase.Open(connectionString);
             IdentityProviders = StandInDatabase.Table<IdentityProvider>(database, "IdentityProviders");
             RelyingParties = StandInDatabase.Table<RelyingParty>(database, "RelyingParties");
         }
@@ -70,12 +70,6 @@ namespace NortaVio.DSS.Identity.EntityFramework.Store
         public List<IdentityProvider> IdentityProviders { get; }
 
         public List<RelyingParty> RelyingParties { get; }
-
-        internal Newtonsoft.Json.Linq.JObject Tables { get; }
-
-        public void Dispose()
-        {
-        }
     }
 
     public class IdentityProviderStore : IIdentityProviderStore<IdentityProvider>
@@ -132,7 +126,7 @@ namespace NortaVio.DSS.Identity.EntityFramework.Store
     /// <summary>Хранилище криптопровайдеров Центра Идентификации.</summary>
     public class StsNortaVioviderStore : NortaVioviderTablesStore
     {
-        public StsNortaVioviderStore(DssIdentityDbContext context) : base(context.Tables)
+        public StsNortaVioviderStore(DssIdentityDbContext context) : base(context)
         {
         }
     }

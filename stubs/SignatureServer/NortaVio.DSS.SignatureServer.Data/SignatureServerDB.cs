@@ -8,21 +8,14 @@ using NortaVio.DSS.Stubs.SignatureServer;
 namespace NortaVio.DSS.SignatureServer.Data.Entities
 {
     /// <summary>БД Сервиса Подписи.</summary>
-    public class SignatureServerDB : IDisposable
+    public class SignatureServerDB : System.Data.Entity.DbContext
     {
-        public SignatureServerDB(string connectionString)
+        public SignatureServerDB(string connectionString) : base(connectionString)
         {
-            Tables = StandInDatabase.Open(connectionString);
-            Enrolls = StandInDatabase.Table<EnrollDescription>(Tables, "Enrolls");
+            Enrolls = StandInDatabase.Table<EnrollDescription>(StandInDatabase.Open(connectionString), "Enrolls");
         }
-
-        internal Newtonsoft.Json.Linq.JObject Tables { get; }
 
         public List<EnrollDescription> Enrolls { get; }
-
-        public void Dispose()
-        {
-        }
     }
 }
 
@@ -46,7 +39,7 @@ namespace NortaVio.DSS.SignatureServer.Data.Store
     /// <summary>Хранилище криптопровайдеров Сервиса Подписи.</summary>
     public class DssNortaVioviderStore : NortaVioviderTablesStore
     {
-        public DssNortaVioviderStore(SignatureServerDB database) : base(database.Tables)
+        public DssNortaVioviderStore(System.Data.Entity.DbContext context) : base(context)
         {
         }
     }

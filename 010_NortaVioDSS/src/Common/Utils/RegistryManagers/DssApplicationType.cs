@@ -21,8 +21,10 @@ namespace NortaVio.DSS.Common.Utils.RegistryManagers
         ValidPath,
         ValidPathAdmin,
         OCSPResponseService,
-        // Identity service (STS) and frontend instances of the signature server.
+        // Identity service (STS), frontend, audit (analytics) service and myDSS server instances of the signature server.
         Sts,
-        Frontend
+        Frontend,
+        AnalyticsService,
+        MyDssServer
     }
 }
