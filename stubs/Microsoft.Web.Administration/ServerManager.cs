@@ -3,6 +3,7 @@
 // environment variable APPLICATIONHOST_CONFIG, else %windir%\System32\inetsrv\config\applicationHost.config; its application pools;
 // and the sections of an application's web.config (in the application's physical folder), saved by CommitChanges.
 // Recycling a pool is a plain no-op (no worker processes run here).
+// A binding's certificate (kept by HTTP.sys on Windows) is read from its "certificateHash" attribute (hex).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -102,12 +103,13 @@ namespace Microsoft.Web.Administration
         public string ApplicationPoolName { get; }
     }
 
-    /// <summary>Site binding; the certificate of an https binding is kept by http.sys, not in the file, so CertificateHash is null here.</summary>
     public sealed class Binding
     {
         internal Binding(XElement binding)
         {
             Protocol = (string)binding.Attribute("protocol");
+            string hash = (string)binding.Attribute("certificateHash");
+            CertificateHash = hash == null ? null : Enumerable.Range(0, hash.Length / 2).Select(i => Convert.ToByte(hash.Substring(i * 2, 2), 16)).ToArray();
         }
 
         public string Protocol { get; }

@@ -20,6 +20,11 @@ namespace NortaVio.DSS.Common.Utils.RegistryManagers
         TspWS,
         ValidPath,
         ValidPathAdmin,
-        OCSPResponseService
+        OCSPResponseService,
+        // Identity service (STS), frontend, audit (analytics) service and myDSS server instances of the signature server.
+        Sts,
+        Frontend,
+        AnalyticsService,
+        MyDssServer
     }
 }
