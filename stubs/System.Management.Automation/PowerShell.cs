@@ -34,11 +34,16 @@ namespace System.Management.Automation
         public override string ToString() => Convert.ToString(BaseObject);
     }
 
-    public sealed class PowerShell
+    public sealed class PowerShell : IDisposable
     {
         private readonly List<KeyValuePair<string, object>> parameters = new List<KeyValuePair<string, object>>();
 
         private CmdletInfo command;
+
+        private string commandName;
+
+        /// <summary>Runspace of a host (the Health Monitor's checks); a command named without its CmdletInfo runs there.</summary>
+        public Runspaces.Runspace Runspace { get; set; }
 
         public List<string> Warnings { get; } = new List<string>();
 
@@ -55,6 +60,12 @@ namespace System.Management.Automation
             return this;
         }
 
+        public PowerShell AddCommand(string cmdlet)
+        {
+            commandName = cmdlet;
+            return this;
+        }
+
         public PowerShell AddParameter(string name, object value)
         {
             parameters.Add(new KeyValuePair<string, object>(name, value));
@@ -65,6 +76,11 @@ namespace System.Management.Automation
 
         public Collection<PSObject> Invoke()
         {
+            if (command == null)
+            {
+                return (Runspace ?? throw new InvalidOperationException("No runspace.")).Invoke(commandName);
+            }
+
             var output = new Collection<PSObject>();
             var cmdlet = (Cmdlet)Activator.CreateInstance(command.ImplementingType);
             cmdlet.Output = o => output.Add(new PSObject(o));
@@ -81,6 +97,10 @@ namespace System.Management.Automation
             cmdlet.Process();
             cmdlet.End();
             return output;
+        }
+
+        public void Dispose()
+        {
         }
 
         private void Bind(Cmdlet cmdlet, Dictionary<string, object> bound)
