@@ -65,11 +65,29 @@ namespace NortaVio.DSS.Identity.EntityFramework.Store
             var database = StandInDatabase.Open(connectionString);
             IdentityProviders = StandInDatabase.Table<IdentityProvider>(database, "IdentityProviders");
             RelyingParties = StandInDatabase.Table<RelyingParty>(database, "RelyingParties");
+            Users = StandInDatabase.Table<NortaVio.DSS.Identity.Users.DssUser>(database, "Users");
+            AuthnMethods = StandInDatabase.Table<AuthnMethod>(database, "AuthnMethods");
+            AuthnMethodSubscriptions = StandInDatabase.Table<AuthnMethodSubscription>(database, "AuthnMethodSubscriptions");
+            Licenses = StandInDatabase.Table<License>(database, "Licenses");
+            AuthnTokens = StandInDatabase.Table<AuthnToken>(database, "AuthnTokens");
+            IdentityPolicies = StandInDatabase.Table<IdentityPolicyEntity>(database, "IdentityPolicies");
         }
 
         public List<IdentityProvider> IdentityProviders { get; }
 
         public List<RelyingParty> RelyingParties { get; }
+
+        public List<NortaVio.DSS.Identity.Users.DssUser> Users { get; }
+
+        public List<AuthnMethod> AuthnMethods { get; }
+
+        public List<AuthnMethodSubscription> AuthnMethodSubscriptions { get; }
+
+        public List<License> Licenses { get; }
+
+        public List<AuthnToken> AuthnTokens { get; }
+
+        public List<IdentityPolicyEntity> IdentityPolicies { get; }
     }
 
     public class IdentityProviderStore : IIdentityProviderStore<IdentityProvider>

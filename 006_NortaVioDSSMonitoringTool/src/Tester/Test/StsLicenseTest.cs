@@ -8,7 +8,6 @@ using NortaVio.DSS.Common.Utils.Collections;
 using NortaVio.DSS.Common.Utils.License;
 using NortaVio.DSS.Common.Utils.License.IdentityService;
 using NortaVio.DSS.Common.Utils.RegistryManagers;
-using NortaVio.DSS.Common.Utils.TestTools;
 using NortaVio.DSS.Identity.EntityFramework.Entities;
 using NortaVio.DSS.Identity.EntityFramework.Store;
 using NortaVio.DSS.Identity.Managers;
@@ -21,6 +20,9 @@ using NortaVio.DSS.MonitoringTool.Tester.Interfaces;
 using NortaVio.DSS.MonitoringTool.Tester.Test;
 using NortaVio.DSS.MonitoringTool.Tester.Test.Attributes;
 using NortaVio.DSS.MonitoringTool.Properties;
+using IdentityLicenseInfo = NortaVio.DSS.Common.Utils.License.IdentityService.IdentityLicenseInfo;
+using License = NortaVio.DSS.Identity.EntityFramework.Entities.License;
+using LicenseIdentityMethodTypes = NortaVio.DSS.Common.Utils.License.IdentityService.LicenseIdentityMethodTypes;
 
 namespace NortaVio.DSS.MonitoringTool.Tester.Test
 {

@@ -26,6 +26,10 @@ namespace NortaVio.DSS.Common.Utils.License.IdentityService
         MobileAuth = 2,
         MyDssAuth = 3,
         Mobile = MobileAuth,
-        MyDss = MyDssAuth
+        MyDss = MyDssAuth,
+        CloudCspLicense = CloudCsp,
+        SimAuthLicense = SimAuth,
+        MobileAuthLicense = MobileAuth,
+        MyDssAuthType = MyDssAuth
     }
 }
