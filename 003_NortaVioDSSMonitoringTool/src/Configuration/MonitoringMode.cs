@@ -10,10 +10,6 @@ namespace NortaVio.DSS.MonitoringTool.Configuration
         /// </summary>
         Default = 0,
         Min = 1,
-        // Names the console (004) uses for the same two modes (Plumbing, MinimumRequired are saved as the mode).
-        Plumbing = Default,
-        Minimum = Min,
-        MinimumRequired = Min,
         // Written by the console only as a container's parameter, never as the mode of the app config.
         Full = 2,
     }

@@ -108,11 +108,11 @@ namespace NortaVio.DSS.MonitoringTool.Configuration
             switch (ConfigMonitoringMode)
             {
                 case MonitoringMode.Default:
-                    configName = TryGetStringValue(configuration.AppSettings, $"{nameof(MonitoringMode.Default)}ModeConfigFileName");
+                    configName = TryGetStringValue(configuration.AppSettings, $"{MonitoringMode.Default}ModeConfigFileName");
                     ModeConfigFilePath = Path.Combine(installationPath, configName);
                     break;
                 case MonitoringMode.Min:
-                    configName = TryGetStringValue(configuration.AppSettings, $"{nameof(MonitoringMode.Min)}ModeConfigFileName");
+                    configName = TryGetStringValue(configuration.AppSettings, $"{MonitoringMode.Min}ModeConfigFileName");
                     ModeConfigFilePath = Path.Combine(installationPath, configName);
                     break;
                 default:

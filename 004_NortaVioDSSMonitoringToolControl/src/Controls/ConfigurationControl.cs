@@ -246,17 +246,17 @@ namespace NortaVio.DSS.MonitoringTool.Controller.Controls
             this.heartBeatTextBox.Text = manager.MailConfiguration.HeartBeatPeriod?.ToString();
             this.enableWebServiceCheckBox.Checked = manager.EnableWebService;
             this.webServiceAddressTextBox.Text = manager.WebServiceAddress;
-            this.monitoringModeComboBox.Items.Add(MonitoringMode.Plumbing);
-            this.monitoringModeComboBox.Items.Add(MonitoringMode.MinimumRequired);
+            this.monitoringModeComboBox.Items.Add(MonitoringMode.Default);
+            this.monitoringModeComboBox.Items.Add(MonitoringMode.Min);
             // The displayed mode comes from the root node rather than the manager. Saving compares
             // against the same source.
             if (this.rootNode.IsMinimumMode)
             {
-                this.monitoringModeComboBox.SelectedItem = MonitoringMode.MinimumRequired;
+                this.monitoringModeComboBox.SelectedItem = MonitoringMode.Min;
             }
             else
             {
-                this.monitoringModeComboBox.SelectedItem = MonitoringMode.Plumbing;
+                this.monitoringModeComboBox.SelectedItem = MonitoringMode.Default;
             }
 
             foreach (var logName in this.parentNode.GetAppConfigManager().ConfigLicences)
@@ -666,8 +666,8 @@ namespace NortaVio.DSS.MonitoringTool.Controller.Controls
             bool needRestart = false;
             // A mode change is detected by comparing the combo selection with the mode the root
             // node is currently running in, not with the stored value.
-            if ((this.rootNode.IsMinimumMode && (MonitoringMode)this.monitoringModeComboBox.SelectedItem == MonitoringMode.Plumbing) ||
-                  !this.rootNode.IsMinimumMode && (MonitoringMode)this.monitoringModeComboBox.SelectedItem == MonitoringMode.MinimumRequired)
+            if ((this.rootNode.IsMinimumMode && (MonitoringMode)this.monitoringModeComboBox.SelectedItem == MonitoringMode.Default) ||
+                  !this.rootNode.IsMinimumMode && (MonitoringMode)this.monitoringModeComboBox.SelectedItem == MonitoringMode.Min)
             {
                 // Answering No still saves the new mode below. It takes effect only after a later
                 // restart.

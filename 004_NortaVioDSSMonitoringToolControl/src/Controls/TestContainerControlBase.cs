@@ -275,7 +275,7 @@ namespace NortaVio.DSS.MonitoringTool.Controller.Controls
             // hook put there. ContainerParams must not be null.
             this.СonfigurationData.ContainerParams["MonitoringMode"] =
                 this.rootNode.IsMinimumMode
-                    ? MonitoringMode.Minimum.ToString()
+                    ? MonitoringMode.Min.ToString()
                     : MonitoringMode.Full.ToString();
 
             // Saved marks the node ready before it is reloaded with the new data and renamed.

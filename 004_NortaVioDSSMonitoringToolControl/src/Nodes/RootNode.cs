@@ -253,7 +253,7 @@ namespace NortaVio.DSS.MonitoringTool.Controller.Nodes
             this.appConfigManager.Initialize();
 
             this.LicenceType = this.appConfigManager.Licence;
-            this.IsMinimumMode = this.appConfigManager.ConfigMonitoringMode == MonitoringMode.Minimum;
+            this.IsMinimumMode = this.appConfigManager.ConfigMonitoringMode == MonitoringMode.Min;
             // The displayed path and the file loaded below are the same value.
             this.CofigFilePath = this.appConfigManager.ModeConfigFilePath;
 
