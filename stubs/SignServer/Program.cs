@@ -21,6 +21,10 @@ namespace NortaVio.DSS.Stubs.SignServer
                 {
                     Console.WriteLine("Gateway:     http://127.0.0.1:" + settings.GatewayPort + "/healthcheck");
                 }
+                if (settings.HsmPort != 0)
+                {
+                    Console.WriteLine("HSM:         http://127.0.0.1:" + settings.HsmPort + "/");
+                }
                 Console.WriteLine("Ctrl+C stops the server.");
                 Thread.Sleep(Timeout.Infinite);
             }

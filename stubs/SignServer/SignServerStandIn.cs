@@ -1,10 +1,11 @@
 // Stand-in for the signature server's web services that the REST clients (015, 018, 002) and the Health Monitor's
 // checks call: the STS (OAuth 2.0 token endpoint, federation metadata), the signing REST API (api version, policy,
-// certificates, document signing) and the gateway health check. Tokens are issued and checked, every user has a
+// certificates, document signing), the gateway health check and the HSM (admin SOAP GetSysInfo, log download). Tokens are issued and checked, every user has a
 // test key and certificate made at start, and documents are really signed with that key.
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -37,6 +38,10 @@ namespace NortaVio.DSS.Stubs.SignServer
             if (settings.GatewayPort != 0)
             {
                 listener.Prefixes.Add("http://127.0.0.1:" + settings.GatewayPort + "/");
+            }
+            if (settings.HsmPort != 0)
+            {
+                listener.Prefixes.Add("http://127.0.0.1:" + settings.HsmPort + "/");
             }
             stsKey = TestKey.Create(0, null, "CN=" + settings.StsPath + " token signing");
             var id = 1;
@@ -119,6 +124,11 @@ namespace NortaVio.DSS.Stubs.SignServer
                 throw NotFound(request);
             }
 
+            if (settings.HsmPort != 0 && request.Url.Port == settings.HsmPort)
+            {
+                return Hsm(request, path, body);
+            }
+
             var sts = settings.StsPath + "/";
             if (path.StartsWith(sts, StringComparison.OrdinalIgnoreCase))
             {
@@ -148,6 +158,44 @@ namespace NortaVio.DSS.Stubs.SignServer
 
         private static HttpError NotFound(HttpListenerRequest request) =>
             new HttpError(404, new { Message = "No HTTP resource was found that matches the request URI '" + request.Url + "'." });
+
+        /// <summary>The HSM: GetSysInfo over SOAP (soap/admin) and the logs since a time, as "{log}?fromdate=yyyyMMddHHmmss"
+        /// (version 1.0) or "{log}_yyyyMMddHHmmss" (version 2.0).</summary>
+        private (string, string) Hsm(HttpListenerRequest request, string path, string body)
+        {
+            var hsm = settings.Hsm;
+            if (request.IsSecureConnection && !string.IsNullOrEmpty(hsm.AuditorThumbprint)
+                && !string.Equals(request.GetClientCertificate()?.Thumbprint, hsm.AuditorThumbprint, StringComparison.OrdinalIgnoreCase))
+            {
+                throw new HttpError(403, new { Message = "The auditor certificate is required." });
+            }
+            if (request.HttpMethod == "POST" && path == "soap/admin")
+            {
+                if (request.Headers["SOAPAction"] != "urn:admin/GetSysInfo" || !body.Contains("GetSysInfo"))
+                {
+                    throw new HttpError(400, new { Message = "Unknown SOAP action " + request.Headers["SOAPAction"] + "." });
+                }
+                XNamespace soap = "http://schemas.xmlsoap.org/soap/envelope/", admin = "urn:admin";
+                return ("text/xml", new XElement(soap + "Envelope", new XAttribute(XNamespace.Xmlns + "SOAP-ENV", soap),
+                    new XAttribute(XNamespace.Xmlns + "admin", admin),
+                    new XElement(soap + "Body", new XElement(admin + "GetSysInfoResponse",
+                        new XElement("AvailableGamma", hsm.AvailableGamma), new XElement("AvailableSpace", hsm.AvailableSpace)))).ToString());
+            }
+            var split = path.LastIndexOf('_');
+            var stamp = request.QueryString["fromdate"];
+            var name = stamp != null || split < 0 ? path : path.Substring(0, split);
+            stamp = stamp ?? (split < 0 ? null : path.Substring(split + 1));
+            if (request.HttpMethod == "GET" && hsm.Logs.TryGetValue(name, out var log))
+            {
+                if (!DateTime.TryParseExact(stamp, "yyyyMMddHHmmss", CultureInfo.InvariantCulture, DateTimeStyles.AssumeUniversal | DateTimeStyles.AdjustToUniversal, out var from))
+                {
+                    throw new HttpError(400, new { Message = "fromdate must be yyyyMMddHHmmss." });
+                }
+                return ("text/plain", string.Concat(log.Where(e => e.Time >= from).OrderBy(e => e.Time)
+                    .Select(e => e.Time.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture) + " " + e.Text + "\n")));
+            }
+            throw NotFound(request);
+        }
 
         private Dictionary<string, object> IssueToken(System.Collections.Specialized.NameValueCollection form)
         {

@@ -110,18 +110,18 @@ namespace NortaVio.DSS.MonitoringTool.Tests
             }
         }
 
-        private static List<TestEngineResult> Run(Dictionary<string, string> containerParams, params TestConfiguration[] tests) =>
+        internal static List<TestEngineResult> Run(Dictionary<string, string> containerParams, params TestConfiguration[] tests) =>
             Run(containerParams, TimeSpan.Zero, tests);
 
-        private static string Errors(TestEngineResult result) => string.Join(" | ", result.GetExceptions().Select(x => x.Message));
+        internal static string Errors(TestEngineResult result) => string.Join(" | ", result.GetExceptions().Select(x => x.Message));
 
-        private static void AssertPassed(TestEngineResult result)
+        internal static void AssertPassed(TestEngineResult result)
         {
             Assert.True(result.GetResult().Completed, result.GetTestName() + ": " + Errors(result));
             Assert.Empty(result.GetExceptions());
         }
 
-        private static void AssertFailed(TestEngineResult result, string message)
+        internal static void AssertFailed(TestEngineResult result, string message)
         {
             Assert.False(result.GetResult().Completed, result.GetTestName());
             Assert.Contains(message, Errors(result));
