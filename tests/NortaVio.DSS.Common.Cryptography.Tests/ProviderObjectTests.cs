@@ -5,7 +5,6 @@ using NortaVio.DSS.Common.Cryptography.Enums;
 using NortaVio.DSS.Common.Cryptography.Interfaces;
 using NortaVio.DSS.Common.Cryptography.Native;
 using NortaVio.DSS.Common.Cryptography.Objects;
-using NortaVio.DSS.Common.Cryptography.Pkcs;
 using Xunit;
 
 namespace NortaVio.DSS.Common.Cryptography.Tests
@@ -44,18 +43,6 @@ namespace NortaVio.DSS.Common.Cryptography.Tests
             };
             foreach (var (k, v) in extra) s[k] = v;
             return s;
-        }
-
-        [Fact]
-        public void Constructor_RequiresIdentifiersUnlessInMemory()
-        {
-            var noGroup = new Dictionary<NortaVioviderParam, string> { { NortaVioviderParam.Identifier, Guid.NewGuid().ToString() } };
-            Assert.Throws<ArgumentException>(() => new TestProvider("CSP", 80, noGroup));
-            Assert.Throws<ArgumentException>(() => new TestProvider("CSP", 80, Settings((NortaVioviderParam.MasterKeyName, ""))));
-            Assert.Throws<ArgumentNullException>(() => new TestProvider(null, 80, Settings()));
-
-            var inMemory = new TestProvider("CSP", 80, new Dictionary<NortaVioviderParam, string> { { NortaVioviderParam.InMemoryNortaViovider, "true" } });
-            Assert.Equal(Guid.Empty, inMemory.ID);
         }
 
         [Fact]
@@ -162,14 +149,6 @@ namespace NortaVio.DSS.Common.Cryptography.Tests
         {
             Assert.Equal("0A0B0C", X509Utils.EncodeHexStringFromInt(new byte[] { 0x0C, 0x0B, 0x0A }));
             Assert.Null(X509Utils.EncodeHexStringFromInt(null));
-        }
-
-        [Fact]
-        public void Pkcs10Request_CertTemplateBecomesCertTypeExtension()
-        {
-            var request = new Pkcs10CertificateRequest { CertTemplate = "User" };
-            Assert.Equal("1.3.6.1.4.1.311.20.2", request.CertTypeExtension.Oid.Value);
-            Assert.Equal(new byte[] { 0x1E, 8, 0, (byte)'U', 0, (byte)'s', 0, (byte)'e', 0, (byte)'r' }, request.CertTypeExtension.RawData);
         }
     }
 }

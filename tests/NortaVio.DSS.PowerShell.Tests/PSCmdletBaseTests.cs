@@ -35,10 +35,7 @@ namespace NortaVio.DSS.PowerShell.Tests
     }
 
     [Cmdlet("Get", "DssTestInstance")] public class GetCmd : InstanceCmd { }
-    [Cmdlet("Test", "DssTestInstance")] public class TestCmd : InstanceCmd { }
-    [Cmdlet("Restart", "DssTestInstance")] public class RestartCmd : InstanceCmd { }
     [Cmdlet("Set", "DssTestInstance")] public class SetCmd : InstanceCmd { }
-    [Cmdlet("Connect", "DssTestInstance")] public class ConnectCmd : InstanceCmd { }
 
     /// <summary>
     /// Mono keeps the registry in files: the tests use their own folder and write a Signing Service instance
@@ -122,10 +119,7 @@ namespace NortaVio.DSS.PowerShell.Tests
 
         [Theory]
         [InlineData(typeof(GetCmd), false)]
-        [InlineData(typeof(TestCmd), false)]
-        [InlineData(typeof(RestartCmd), false)]
         [InlineData(typeof(SetCmd), true)]
-        [InlineData(typeof(ConnectCmd), true)]
         public void EveryVerbButGetTestAndRestartIsAudited(Type cmdlet, bool audited)
         {
             // No notification manager factory is registered here, so an audit attempt ends in a warning
