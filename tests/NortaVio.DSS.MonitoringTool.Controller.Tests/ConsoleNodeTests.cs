@@ -178,6 +178,25 @@ namespace NortaVio.DSS.MonitoringTool.Controller.Tests
         }
 
         [Fact]
+        public void ViewedTestIsSavedOnlyWithItsParameters()
+        {
+            var tests = rootNode.TestListNode;
+            tests.AddTest(new TestConfiguration { TestType = HttpTest }.GetTestObject());
+            foreach (var node in tests.Children.OfType<TestNode>().Where(x => x.DisplayName != "b"))
+            {
+                // Opens the node's view as the MMC host does when the node is selected.
+                var description = (Microsoft.ManagementConsole.FormViewDescription)node.ViewDescriptions[node.ViewDescriptions.DefaultIndex];
+                var view = (Microsoft.ManagementConsole.FormView)Activator.CreateInstance(description.ViewType, true);
+                view.ScopeNode = node;
+                view.Description = description;
+                view.DoInitialize();
+            }
+
+            rootNode.WriteConfig();
+            Assert.Equal(new[] { "a", "b" }, Saved().Tests);
+        }
+
+        [Fact]
         public void AddedContainerIsSavedWithTheDssParameters()
         {
             using (var control = new DssControl())

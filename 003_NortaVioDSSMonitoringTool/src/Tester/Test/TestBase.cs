@@ -132,9 +132,7 @@ namespace NortaVio.DSS.MonitoringTool.Tester.Test
 
         public void UpdateNodeStatus()
         {
-            // Incomplite, Saved and Changed report ready true, anything else false, including
-            // Loaded.
-            if (ParamState == ParamStateEnum.Incomplite || ParamState == ParamStateEnum.Saved || ParamState == ParamStateEnum.Changed)
+            if (ParamState == ParamStateEnum.Loaded || ParamState == ParamStateEnum.Saved || ParamState == ParamStateEnum.Changed)
             {
                 ((ITestNode)ParentFormView.ScopeNode).ChangeReadyStatus(true);
             }
