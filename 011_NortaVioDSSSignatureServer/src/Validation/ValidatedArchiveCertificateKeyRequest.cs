@@ -1,7 +1,5 @@
 using System.ComponentModel.DataAnnotations;
 using System.Security.Cryptography.X509Certificates;
-using NortaVio.DSS.Common.Validation;
-using NortaVio.DSS.SignatureServer.Engine;
 using NortaVio.DSS.SignatureServer.Models;
 using NortaVio.DSS.SignatureServer.Requests;
 

@@ -1,5 +1,4 @@
 using NortaVio.DSS.Common.Service;
-using NortaVio.DSS.Common.Validation;
 using NortaVio.DSS.SignatureServer.Models.Dtos;
 
 namespace NortaVio.DSS.SignatureServer.Validation

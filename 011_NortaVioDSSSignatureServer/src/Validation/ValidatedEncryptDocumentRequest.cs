@@ -1,9 +1,7 @@
 using System.Collections.Generic;
 using NortaVio.DSS.Common.Service;
-using NortaVio.DSS.Common.Validation;
 using NortaVio.DSS.SignatureServer.Models;
 using NortaVio.DSS.SignatureServer.Models.Dtos;
-using NortaVio.DSS.SignatureServer.Validation.Signing;
 
 namespace NortaVio.DSS.SignatureServer.Validation
 {

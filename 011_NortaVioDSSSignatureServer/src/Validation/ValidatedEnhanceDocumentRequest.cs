@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 using NortaVio.DSS.Common.Service;
-using NortaVio.DSS.Common.Validation;
-using NortaVio.DSS.SignatureServer.Engine;
 using NortaVio.DSS.SignatureServer.Models;
 using NortaVio.DSS.SignatureServer.Models.Dtos;
 

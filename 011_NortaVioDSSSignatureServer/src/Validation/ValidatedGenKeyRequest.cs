@@ -2,7 +2,6 @@ using System.Security;
 using System.Security.Cryptography;
 using NortaVio.DSS.Common.Cryptography.Data;
 using NortaVio.DSS.Common.Cryptography.Interfaces;
-using NortaVio.DSS.Common.Validation;
 using NortaVio.DSS.SignatureServer.Models.Dtos;
 
 namespace NortaVio.DSS.SignatureServer.Validation

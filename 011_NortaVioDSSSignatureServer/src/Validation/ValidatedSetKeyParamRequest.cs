@@ -1,4 +1,3 @@
-using NortaVio.DSS.Common.Validation;
 using NortaVio.DSS.SignatureServer.Models;
 using NortaVio.DSS.SignatureServer.Models.Dtos;
 

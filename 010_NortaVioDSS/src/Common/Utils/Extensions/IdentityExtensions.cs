@@ -31,6 +31,15 @@ namespace NortaVio.DSS.Common.Utils.Extensions
         }
 
         /// <summary>
+        /// Идентификатор пользователя, от имени которого выполняется запрос: делегированный пользователь, иначе сам субъект.
+        /// </summary>
+        public static string GetDssEffectiveUserId(this ClaimsPrincipal principal)
+        {
+            return principal.FindFirst(DelegateUserIdClaimType)?.Value
+                ?? principal.FindFirst(UserIdClaimType)?.Value;
+        }
+
+        /// <summary>
         /// Глобальный идентификатор субъекта (NameIdentifier).
         /// </summary>
         public static string GetUid(this IIdentity identity)
