@@ -2,7 +2,7 @@
 //   IisHost <application folder> <site id> <application name> <port>
 // Like IIS/ASP.NET it creates an application domain for the folder with web.config as its
 // configuration file and the application ID /LM/W3SVC/<site id>/ROOT/<application name>, loads the
-// assemblies of the folder, and for each *.svc creates the service host through the Factory its
+// managed assemblies of the folder, and for each *.svc creates the service host through the Factory its
 // ServiceHost directive names, with base address http://127.0.0.1:<port>/<application>/<file>.svc,
 // and opens it. The working directory is the application folder, so relative paths in web.config
 // resolve there. Runs until Enter or end of input.
@@ -55,7 +55,7 @@ namespace NortaVio.Stubs.IisHost
         public string[] Start(string appPath, string appName, int port)
         {
             Environment.CurrentDirectory = appPath;
-            foreach (string dll in Directory.GetFiles(appPath, "*.dll"))
+            foreach (string dll in Directory.GetFiles(appPath, "*.dll").Where(IsManaged))
                 Assembly.LoadFrom(dll);
 
             hosts = Directory.GetFiles(appPath, "*.svc").Select(svc =>
@@ -79,6 +79,13 @@ namespace NortaVio.Stubs.IisHost
         {
             foreach (var host in hosts)
                 host.Close();
+        }
+
+        // Like IIS, native DLLs of the folder (e.g. Microsoft.Data.SqlClient.SNI.*.dll) are not loaded.
+        private static bool IsManaged(string dll)
+        {
+            try { return AssemblyName.GetAssemblyName(dll) != null; }
+            catch (BadImageFormatException) { return false; }
         }
 
         private static Type FindType(string name) =>
