@@ -60,7 +60,7 @@ namespace NortaVio.DSS.MonitoringTool.Tests
             var check = Check("remote", "GetLastTestStatusTest", "address", address, "containerName", "DSS2");
 
             // The other monitor answers 500 until its container has run, 200 after a run without errors and 500
-            // again after one with errors. (Under Mono its fault body carries no ErrorData: WebFaultException.)
+            // again after one with errors, with its ErrorData as the body of the 500.
             Assert.False(Run(check).GetResult().Completed);
 
             SetStatus("DSS2", null);
@@ -72,6 +72,7 @@ namespace NortaVio.DSS.MonitoringTool.Tests
             var failed = Run(check);
             Assert.False(failed.GetResult().Completed);
             Assert.Contains("500", failed.GetExceptions().Single().Message);
+            Assert.Contains("Сервис подписи недоступен", failed.GetExceptions().Single().Message);
         }
 
         [Fact]
