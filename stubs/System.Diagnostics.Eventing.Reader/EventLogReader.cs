@@ -1,7 +1,7 @@
 // Stand-in for System.Diagnostics.Eventing.Reader (the Windows event log reader), which Mono's System.Core
 // lacks. Compiled as source into the assemblies that use it (CS0436 binds them to these types).
 // The event log is a store on disk: the folder EVENTLOG_STORE (default <CommonApplicationData>/EventLog)
-// holds one file per log (the log name with '/' as '_' plus ".xml"), one <Event> element per line in the
+// holds one file per log (the log name with '/' as '_' plus ".xml", in any case), one <Event> element per line in the
 // Windows event XML layout without namespace:
 //   <Event><System><Provider Name='...'/><EventID>..</EventID><Level>..</Level>
 //   <TimeCreated SystemTime='yyyy-MM-ddTHH:mm:ss.fffffffZ'/><EventRecordID>..</EventRecordID>
@@ -48,10 +48,15 @@ namespace System.Diagnostics.Eventing.Reader
 
         public bool ReverseDirection { get; set; }
 
-        internal static string StoreFile(string logName) => System.IO.Path.Combine(
-            Environment.GetEnvironmentVariable("EVENTLOG_STORE")
-                ?? System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "EventLog"),
-            logName.Replace('/', '_') + ".xml");
+        internal static string StoreFile(string logName)
+        {
+            var store = Environment.GetEnvironmentVariable("EVENTLOG_STORE")
+                ?? System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "EventLog");
+            var name = logName.Replace('/', '_') + ".xml";
+            // Log names are case-insensitive, as on Windows: the log's file in another case is the log.
+            return (Directory.Exists(store) ? Directory.EnumerateFiles(store).FirstOrDefault(f => string.Equals(System.IO.Path.GetFileName(f), name, StringComparison.OrdinalIgnoreCase)) : null)
+                ?? System.IO.Path.Combine(store, name);
+        }
     }
 
     public class EventBookmark

@@ -3,7 +3,7 @@
 // that derives from it (CS0436 binds it to this type). Each WriteEvent appends the event, as its [Event]
 // attribute describes it (level, channel, message), to the log "<EventSource name>/<channel>" of the event
 // log store read by stubs/System.Diagnostics.Eventing.Reader: the folder EVENTLOG_STORE (default
-// <CommonApplicationData>/EventLog), one file per log (the log name with '/' as '_' plus ".xml"), one
+// <CommonApplicationData>/EventLog), one file per log (the log name with '/' as '_' plus ".xml", in any case), one
 // <Event> element per line.
 using System.IO;
 using System.Linq;
@@ -24,16 +24,19 @@ namespace System.Diagnostics.Tracing
             var attribute = method.GetCustomAttribute<EventAttribute>();
             var source = GetType().GetCustomAttribute<EventSourceAttribute>()?.Name ?? GetType().Name;
             var log = source + "/" + attribute.Channel;
-            var file = Path.Combine(Environment.GetEnvironmentVariable("EVENTLOG_STORE")
-                ?? Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "EventLog"),
-                log.Replace('/', '_') + ".xml");
+            var store = Environment.GetEnvironmentVariable("EVENTLOG_STORE")
+                ?? Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "EventLog");
+            var name = log.Replace('/', '_') + ".xml";
             var names = method.GetParameters().Select(p => p.Name).ToArray();
             // As with ETW, a write that fails is lost without an error for the caller.
             lock (StoreLock)
             {
                 try
                 {
-                    Directory.CreateDirectory(Path.GetDirectoryName(file));
+                    Directory.CreateDirectory(store);
+                    // Log names are case-insensitive, as on Windows: the log's file in another case is the log.
+                    var file = Directory.EnumerateFiles(store).FirstOrDefault(f => string.Equals(Path.GetFileName(f), name, StringComparison.OrdinalIgnoreCase))
+                        ?? Path.Combine(store, name);
                     long recordId = File.Exists(file) ? File.ReadLines(file).Count(l => l.Trim().Length != 0) + 1 : 1;
                     var xml = new XElement("Event",
                         new XElement("System",

@@ -151,9 +151,10 @@ namespace NortaVio.DSS.MonitoringTool.Notify.Tests
             Write(3003, 3);
             Write(3004, 1);
             var service = new WcfMonitoringService(new List<TestContainerConfiguration>(), new List<TestConfiguration>());
+            // Log names are case-insensitive.
             var contract = new DssGetLogContract
             {
-                LogName = log, StartTime = DateTime.UtcNow.AddHours(-1), EndTime = DateTime.UtcNow.AddHours(1), Exclude = new List<int> { 3004 }
+                LogName = log.ToLowerInvariant(), StartTime = DateTime.UtcNow.AddHours(-1), EndTime = DateTime.UtcNow.AddHours(1), Exclude = new List<int> { 3004 }
             };
 
             Assert.Equal(new[] { "3001", "3002", "3003" }, service.GetLog(contract).LogMessages.Select(e => e.Id));
