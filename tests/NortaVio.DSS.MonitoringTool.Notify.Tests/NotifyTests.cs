@@ -99,6 +99,29 @@ namespace NortaVio.DSS.MonitoringTool.Notify.Tests
             }
         }
 
+        [Fact]
+        public void MailSenderReportsAFailedHeartBeatAndSendsItOnTheNextPass()
+        {
+            var port = FreePort();
+            var sender = new MailSender();
+            sender.Inititialize(new SmtpMonitoringConfiguration
+            {
+                SmtpHost = "127.0.0.1", SmtpPort = port, SmtpFrom = "hm@localhost", SendTo = new List<string> { "admin@localhost" },
+                SmtpSubjectHeader = "HM", TryCount = 1, WarningDelta = 1, WarningScale = TimeScale.Days, HeartBeatPeriod = 15,
+                MailLogDict = new Dictionary<string, List<int>> { { log, new List<int>() } }
+            });
+            sender.Enable();
+
+            sender.MonitorLogs(out var error);
+            Assert.NotNull(error);
+            using (var smtp = SimpleSmtpServer.Start(port))
+            {
+                sender.MonitorLogs(out error);
+                Assert.Null(error);
+                Assert.Equal("HM: HeartBeat", Assert.Single(smtp.ReceivedEmail).Subject);
+            }
+        }
+
         /// <summary>Event ids of the mail's table (the fourth column).</summary>
         private static int[] Ids(string html) => html.Split(new[] { "<tr>" }, StringSplitOptions.None).Skip(2)
             .Select(row => int.Parse(row.Split(new[] { "<td>" }, StringSplitOptions.None)[4].Split('<')[0])).ToArray();

@@ -191,13 +191,12 @@ namespace NortaVio.DSS.MonitoringTool.Service.LogSender
                     outputEx = null;
                 }
 
-                // Runs even when the sender is disabled or the pass failed; an exception from
-                // sending the heartbeat is not caught here.
+                // Runs even when the sender is disabled or the pass failed.
                 HeartBeat();
             }
-            catch (Exception)
+            catch (Exception heartBeatEx)
             {
-                throw;
+                outputEx = new Exception(string.Format(Resources.MailSendError, heartBeatEx.Message), heartBeatEx);
             }
         }
 
