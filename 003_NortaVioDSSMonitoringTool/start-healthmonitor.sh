@@ -4,7 +4,8 @@
 #   kill -TERM $(cat "$HM_ROOT/DssHealthMonitor.lock")
 # HM_ROOT (default /tmp/dss-healthmonitor) holds:
 #   HM/HealthMonitor/   the install folder: exe, NortaVio.DSS.MonitoringTool.exe.config, DefaultModeConfig.xml,
-#                       MinModeConfig.xml, SmsConfig.xml, Tests/, Plugins/ (stubs/SmsPlugins), Cache/, Dss/ and
+#                       MinModeConfig.xml, SmsConfig.xml, the migrator (NortaVio.DSS.MonitoringTool.Migrator.exe),
+#                       Tests/, Plugins/ (stubs/SmsPlugins), Cache/, Dss/ and
 #                       libadvapi32.so (stubs/advapi32); the SMS plugin stand-in writes each SMS to sms-sent.txt here
 #   DSS/                the signature server's install folder ({SignServer,STS,Frontend,AnalyticsService,MyDssServerInternal}/bin)
 #   EventLog/           the event log store (EVENTLOG_STORE, stubs/System.Diagnostics.Eventing.Reader)
@@ -28,6 +29,9 @@ for f in NortaVio.DSS.MonitoringTool.exe.config DefaultModeConfig.xml MinModeCon
     [ -e "$hm/$f" ] || cp "$here/bin/Debug/$f" "$hm/"
 done
 find "$here/bin/Debug" -maxdepth 1 -type f ! -name '*.config' ! -name '*ModeConfig.xml' -exec cp {} "$hm/" \;
+# The config migrator (007) beside the service, as the installer puts it, with the console library it reads.
+dotnet build "$here/../007_NortaVioDSSMonitoringTool/NortaVio.DSS.MonitoringTool.Migrator.csproj" -nologo -v q
+cp "$here/../007_NortaVioDSSMonitoringTool/bin/Debug/"NortaVio.DSS.MonitoringTool.{Migrator.exe,Migrator.exe.config,Controller.dll} "$hm/"
 # The SMS gateway plugin stand-in the SMS sender loads from Plugins/ (SmsConfig.xml names it).
 dotnet build "$here/../stubs/SmsPlugins/NortaVio.Stubs.SmsPlugins.csproj" -nologo -v q
 cp "$here/../stubs/SmsPlugins/bin/Debug/NortaVio.Stubs.SmsPlugins.dll" "$hm/Plugins/"
