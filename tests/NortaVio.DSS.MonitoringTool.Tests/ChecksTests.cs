@@ -3,9 +3,12 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
 using System.Security.Cryptography;
+using System.ServiceModel.Web;
 using System.Text;
 using System.Threading;
+using System.Threading.Tasks;
 using NortaVio.DSS.MonitoringTool.Configuration;
 using NortaVio.DSS.MonitoringTool.Tester;
 using NortaVio.DSS.MonitoringTool.Tester.Enums;
@@ -156,6 +159,38 @@ namespace NortaVio.DSS.MonitoringTool.Tests
             AssertPassed(results[1]);
             AssertPassed(results[2]);
             AssertFailed(results[3], "77");
+        }
+
+        [Fact]
+        public async Task RunTestsOfTheServiceAnswersEveryCallOfTheSigningServerChecks()
+        {
+            // The service's HTTP API as the service opens it: each RunTests builds the checks (WinForms controls) on a
+            // WCF thread of the pool, and the checks wait for the REST clients in AsyncHelper.RunSync on the pool.
+            var address = $"http://127.0.0.1:{FreePort()}/HealthMonitor";
+            var container = new TestContainerConfiguration { ContainerName = "DSS1", Active = true, ContainerParams = dssParams };
+            var tests = new List<TestConfiguration> { Check("auth", "AuthenticationTest"), Check("sign", "ComplexSignatureTest", "SignatureType", "CMS") };
+            var service = Activator.CreateInstance(typeof(TestEngine).Assembly.GetType("NortaVio.DSS.MonitoringTool.Service.WcfMonitoringService"),
+                BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, new object[] { new List<TestContainerConfiguration> { container }, tests }, null);
+            var host = new WebServiceHost(service, new Uri(address));
+            host.Open();
+            try
+            {
+                for (var i = 0; i < 20; i++)
+                {
+                    var name = tests[i % 2].TestName;
+                    using (var client = new WebClient())
+                    {
+                        client.Headers[HttpRequestHeader.ContentType] = "application/json";
+                        var call = client.UploadStringTaskAsync(address + "/RunTests", "{\"DssName\":\"DSS1\",\"TestNames\":[\"" + name + "\"]}");
+                        Assert.True(await Task.WhenAny(call, Task.Delay(TimeSpan.FromSeconds(30))) == call, $"RunTests call {i + 1} ({name}) did not answer");
+                        Assert.Contains(name + ": Успех", await call);
+                    }
+                }
+            }
+            finally
+            {
+                host.Abort();
+            }
         }
 
         [Fact]

@@ -50,6 +50,10 @@ namespace NortaVio.DSS.MonitoringTool.Service
             TestContainerConfiguration = new ReadOnlyCollection<TestContainerConfiguration>(testContainerConfiguration);
             TestCollection = new ReadOnlyCollection<TestConfiguration>(testCollection);
             log = MonitoringToolTrace.Current;
+            //Тесты - элементы управления WinForms, RunTests создаёт их в потоках пула. Цикла сообщений в службе нет:
+            //контекст синхронизации WinForms, поставленный ими, остался бы на потоке пула, и продолжения await,
+            //захватившие его, не выполнились бы никогда.
+            System.Windows.Forms.WindowsFormsSynchronizationContext.AutoInstall = false;
         }
 
         public void SetLogStatusCache(string intanceName, ErrorData error = null)
