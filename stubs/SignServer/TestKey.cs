@@ -1,5 +1,6 @@
 // Stand-in for the signature server's key storage and signing engine: an RSA test key with a self-signed
-// certificate per user (no CSP or HSM here), signing CMS (attached or detached), raw and XMLDSig signatures.
+// certificate per user (no CSP or HSM here), signing CMS (attached or detached), raw and XMLDSig signatures;
+// a PDF or MSOffice document gets a detached CMS signature over it.
 using System;
 using System.Collections.Generic;
 using System.Security.Cryptography.Xml;
@@ -20,7 +21,7 @@ namespace NortaVio.DSS.Stubs.SignServer
 {
     internal sealed class TestKey
     {
-        public static readonly SignatureType[] SignatureTypes = { SignatureType.CAdES, SignatureType.CMS, SignatureType.GOST3410, SignatureType.XMLDSig };
+        public static readonly SignatureType[] SignatureTypes = { SignatureType.CAdES, SignatureType.CMS, SignatureType.GOST3410, SignatureType.XMLDSig, SignatureType.PDF, SignatureType.MSOffice };
 
         private static readonly SecureRandom Random = new SecureRandom();
 
@@ -49,7 +50,7 @@ namespace NortaVio.DSS.Stubs.SignServer
             return new TestKey { Id = id, User = user, Certificate = certificate, privateKey = pair.Private };
         }
 
-        /// <summary>Signs the document; null for a type this stand-in cannot make (PDF, MSOffice).</summary>
+        /// <summary>Signs the document; null for a type this stand-in cannot make.</summary>
         public byte[] Sign(byte[] document, SignatureType type, bool detached)
         {
             switch (type)
@@ -60,6 +61,10 @@ namespace NortaVio.DSS.Stubs.SignServer
                     generator.AddSigner(privateKey, Certificate, CmsSignedGenerator.DigestSha256);
                     generator.AddCertificates(CollectionUtilities.CreateStore(new List<X509Certificate> { Certificate }));
                     return generator.Generate(new CmsProcessableByteArray(document), !detached).GetEncoded();
+
+                case SignatureType.PDF:
+                case SignatureType.MSOffice:
+                    return Sign(document, SignatureType.CMS, true);
 
                 case SignatureType.GOST3410:
                     var signer = SignerUtilities.GetSigner("SHA256WITHRSA");

@@ -150,12 +150,14 @@ namespace NortaVio.DSS.MonitoringTool.Tests
                 Check("endpoints", "EndpointTest"),
                 Check("auth", "AuthenticationTest"),
                 Check("sign CMS", "ComplexSignatureTest", "SignatureType", "CMS"),
-                Check("sign unknown cert", "ComplexSignatureTest", "SignatureType", "CMS", "CertId", "77"));
+                Check("sign unknown cert", "ComplexSignatureTest", "SignatureType", "CMS", "CertId", "77"),
+                Check("sign PDF", "ComplexSignatureTest", "SignatureType", "PDF"));
 
             AssertPassed(results[0]);
             AssertPassed(results[1]);
             AssertPassed(results[2]);
             AssertFailed(results[3], "77");
+            AssertPassed(results[4]);
         }
 
         [Fact]
