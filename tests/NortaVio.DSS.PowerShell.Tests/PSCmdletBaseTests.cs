@@ -4,9 +4,13 @@ using System.Linq;
 using System.Management.Automation;
 using LightInject;
 using Microsoft.Win32;
+using NortaVio.DSS.Common.Utils;
+using NortaVio.DSS.Common.Utils.Configuration;
 using NortaVio.DSS.Common.Utils.RegistryManagers;
+using NortaVio.DSS.Common.Utils.XmlTransforms;
 using NortaVio.DSS.PowerShell.Common;
 using NortaVio.DSS.PowerShell.Common.CmdLets;
+using NortaVio.DSS.PowerShell.Common.CmdLets.Operations;
 using NortaVio.DSS.PowerShell.Example;
 using Xunit;
 
@@ -25,7 +29,18 @@ namespace NortaVio.DSS.PowerShell.Tests
 
         protected override void RegisterInstanceServices(IServiceContainer container, DssRegistryManager registryManager)
         {
+            // Any configuration manager: the operations-store commands only ask that there is one.
+            container.Register<IInstanceConfigurationManager>(f => new XmlTransformConfigurationManager(null, false));
+            container.Register(f => new IISManagerBase(int.Parse(registryManager.SiteId), registryManager.ApplicationName));
         }
+    }
+
+    [Cmdlet("Connect", "DssOperationsStore")]
+    public class ConnectOperationsStoreCmd : ConnectDssOperationStoreCmd
+    {
+        protected override string ServiceType => "SignService";
+
+        protected override void SaveDbConnection(string connectonString) => WriteObject(connectonString);
     }
 
     /// <summary>Cmdlet of the instance: writes the identifier of the instance its managers belong to.</summary>
@@ -115,6 +130,22 @@ namespace NortaVio.DSS.PowerShell.Tests
 
             var e = Assert.Throws<InvalidOperationException>(() => Command<GetCmd>().Invoke());
             Assert.Contains("SigningService", e.Message);
+        }
+
+        [Fact]
+        public void ConnectOperationsStoreWithoutDBNameWarnsOfTheDefaultAndStopsAtSqlServer()
+        {
+            // The instance's application in IIS: the command takes the SQL login of its pool.
+            string config = Path.Combine(Path.GetTempPath(), "nortavio-dss-ps-tests-applicationHost.config");
+            File.WriteAllText(config, "<configuration><system.applicationHost><sites><site name='Default Web Site' id='1'>" +
+                "<application path='/SignService' /></site></sites></system.applicationHost></configuration>");
+            Environment.SetEnvironmentVariable("APPLICATIONHOST_CONFIG", config);
+
+            var ps = Command<ConnectOperationsStoreCmd>().AddParameter("SQLServerName", "127.0.0.1,1");
+
+            Assert.Throws<InvalidOperationException>(() => ps.Invoke());
+            Assert.Contains(ps.Warnings, w => w.EndsWith(": DssOperations"));
+            File.Delete(config);
         }
 
         [Theory]

@@ -1,3 +1,6 @@
+// 016's DssOperationStoreBaseCmd asks netapi32 whether the machine is in a domain through these declarations.
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("NortaVio.DSS.PowerShell.Common")]
+
 namespace NortaVio.DSS.Common.Utils.Native {
     using System;
     using System.Runtime.InteropServices;

@@ -12,6 +12,9 @@ using Microsoft.Web.Administration;
 
 namespace NortaVio.DSS.PowerShell.Common.CmdLets.Operations
 {
+    // NetJoinStatus is 010's native constant; without this alias the enclosing namespace's Constants is found first.
+    using Constants = NortaVio.DSS.Common.Utils.Native.Constants;
+
     /// <summary>Команда PowerShell, определяющая общие операции управления данными asui-сервиса</summary>
     public abstract class DssOperationStoreBaseCmd : PSCmdletBase
     {
@@ -170,7 +173,7 @@ namespace NortaVio.DSS.PowerShell.Common.CmdLets.Operations
             int iRes;
             IntPtr pDomain = IntPtr.Zero;
             Constants.NetJoinStatus nProblem = Constants.NetJoinStatus.NetSetupUnknownStatus;
-            iRes = Methods.NetGetJoinInformation(hostName, ref pDomain, ref nProblem);
+            iRes = Methods.NetGetJoinInformation(hostName, out pDomain, out nProblem);
             // The buffer is released whenever one was returned, even when the call reports an
             // error, so no native memory is left behind.
             if (pDomain != IntPtr.Zero)
