@@ -216,6 +216,10 @@ namespace NortaVio.DSS.Stubs.SignServer
             {
                 throw new HttpError(400, new { error = "invalid_request", error_description = "resource is required." });
             }
+            if (!string.Equals(form["resource"], settings.SsResource, StringComparison.OrdinalIgnoreCase))
+            {
+                throw new HttpError(400, new { error = "invalid_target", error_description = "The resource " + form["resource"] + " is not served." });
+            }
 
             var random = new byte[32];
             using (var rng = RandomNumberGenerator.Create()) { rng.GetBytes(random); }

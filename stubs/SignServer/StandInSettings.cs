@@ -15,7 +15,7 @@ namespace NortaVio.DSS.Stubs.SignServer
         /// <summary>Application path of the signing service (the monitor's SsDisplayName).</summary>
         public string SsPath { get; set; } = "SignServer";
 
-        /// <summary>Resource (AppliesTo) a token must be issued for to be accepted by the signing REST API.</summary>
+        /// <summary>The only resource (AppliesTo) the token endpoint issues tokens for and the signing REST API accepts.</summary>
         public string SsResource { get; set; } = "urn:nortavio:dss:signserver:SignServer";
 
         public string ApiVersion { get; set; } = "2.0";

@@ -84,11 +84,12 @@ namespace NortaVio.DSS.SignatureServer.Client.Tests
             var badGrant = await Assert.ThrowsAsync<DssClientBadRequestException>(() => TokenAsync(password: "wrong"));
             Assert.Contains("error: invalid_grant", badGrant.Message);
 
-            var otherResource = await TokenAsync(resource: "urn:other");
+            var otherResource = await Assert.ThrowsAsync<DssClientBadRequestException>(() => TokenAsync(resource: "urn:other"));
+            Assert.Contains("error: invalid_target", otherResource.Message);
             var token = await TokenAsync();
             using (var client = SignServer())
             {
-                await Assert.ThrowsAsync<DssClientException>(() => client.GetCertificatesAsync(otherResource));
+                await Assert.ThrowsAsync<DssClientException>(() => client.GetCertificatesAsync("unknown-token"));
                 await Assert.ThrowsAsync<DssClientNotFoundException>(() => client.SignDocumentAsync(token, new byte[] { 1 }, SignatureType.CMS, 99, null));
                 var failure = await Assert.ThrowsAsync<DssClientServiceUnavailableBaseException>(
                     () => client.SignDocumentAsync(token, new byte[] { 1 }, SignatureType.XMLDSig, 1, null));
