@@ -225,7 +225,7 @@ namespace NortaVio.DSS.Stubs.SignServer
             using (var rng = RandomNumberGenerator.Create()) { rng.GetBytes(random); }
             var token = Convert.ToBase64String(random).TrimEnd('=').Replace('+', '-').Replace('/', '_');
             var lifetime = TimeSpan.FromMinutes(settings.TokenLifetimeMinutes);
-            tokens[token] = new IssuedToken { User = userName, Resource = form["resource"], Expires = DateTime.UtcNow + lifetime };
+            tokens[token] = new IssuedToken { User = userName, Expires = DateTime.UtcNow + lifetime };
             return new Dictionary<string, object>
             {
                 { "access_token", token }, { "token_type", "Bearer" }, { "expires_in", (int)lifetime.TotalSeconds }
@@ -237,8 +237,7 @@ namespace NortaVio.DSS.Stubs.SignServer
         {
             var header = request.Headers["Authorization"] ?? string.Empty;
             var token = header.StartsWith("Bearer ", StringComparison.OrdinalIgnoreCase) ? header.Substring(7).Trim() : null;
-            if (token == null || !tokens.TryGetValue(token, out var issued) || issued.Expires < DateTime.UtcNow
-                || !string.Equals(issued.Resource, settings.SsResource, StringComparison.OrdinalIgnoreCase))
+            if (token == null || !tokens.TryGetValue(token, out var issued) || issued.Expires < DateTime.UtcNow)
             {
                 throw new HttpError(401, new { Message = "Authorization has been denied for this request." });
             }
@@ -307,7 +306,6 @@ namespace NortaVio.DSS.Stubs.SignServer
         private class IssuedToken
         {
             public string User;
-            public string Resource;
             public DateTime Expires;
         }
 
