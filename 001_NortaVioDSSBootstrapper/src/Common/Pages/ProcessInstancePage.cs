@@ -151,6 +151,14 @@ namespace NortaVio.DSS.Bootstrapper.Common.Pages
     private void ProcessCompletedCallback(object sender, EventArgs e)
     {
       ((MainView)Parent).Cursor = System.Windows.Input.Cursors.Arrow;
+      var completedArgs = e as RunWorkerCompletedEventArgs;
+      if (completedArgs != null && completedArgs.Error != null)
+      {
+        var instHandler = ((MainView)Parent).InstHandler;
+        instHandler.Bootstrapper.Engine.Log(Microsoft.Tools.WindowsInstallerXml.Bootstrapper.LogLevel.Standard, string.Format("UI Event fail: {0}", completedArgs.Error));
+        instHandler.customActionsResult = false;
+        IsSucceeded = false;
+      }
       SwitchButtonToForward();
     }
 
