@@ -47,13 +47,13 @@ namespace NortaVio.DSS.Bootstrapper.HmWixBA.Pages
             Engine engine = mv.InstHandler.Bootstrapper.Engine;
 
             // проверка, не upgrade ли это с первоначальной установки (нужно перемигрировать конфигурацию)
-            var version = mv.PHandler.LastFullBundleInfo.Version;
+            var bundleInfo = mv.PHandler.LastFullBundleInfo;
             bool newConfTypeUpgrade = false;
             // Must match the threshold in CheckBeforeUpgradePage; migration relies on the ".old"
             // copies that page creates.
-            if (version.CompareTo(new System.Version(1, 0, 2468, 0)) < 0) // упгрейд с версии < 2.0 
+            if (bundleInfo != null && bundleInfo.Version.CompareTo(new System.Version(1, 0, 2468, 0)) < 0) // упгрейд с версии < 2.0 
             {
-                engine.Log(LogLevel.Standard,string.Format("UI INFO: detect upgrade before Version 2.0. Version {0}", version));
+                engine.Log(LogLevel.Standard,string.Format("UI INFO: detect upgrade before Version 2.0. Version {0}", bundleInfo.Version));
                 newConfTypeUpgrade = true;
             }
 
