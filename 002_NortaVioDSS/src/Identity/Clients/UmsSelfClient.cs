@@ -48,7 +48,7 @@ namespace NortaVio.DSS.Identity.Clients
         public async Task SetLocalLogin(string newLogin)
         {
             // The new login travels in the query string, not in the body; the body is null.
-            await ApiPostAsync($"login/local?newLogin={newLogin}", null);
+            await ApiPostAsync($"login/local?newLogin={System.Uri.EscapeDataString(newLogin)}", null);
         }
 
         public async Task AddExternalLogin(string subjectToken, string subjectTokenType)
