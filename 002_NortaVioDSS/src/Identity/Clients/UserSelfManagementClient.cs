@@ -60,7 +60,7 @@ namespace NortaVio.DSS.Identity.Clients
             LogRequest(HttpMethod.Get, localUri, null);
 
             // Вызываем REST API
-            var response = await HttpClient.GetAsync(ApiBaseAddress + "/" + localUri);
+            var response = await AnonymousHttpClient.GetAsync(ApiBaseAddress + "/" + localUri);
             // Проверяем был ли вызов успешным
             EnsureSuccessStatusCode(response, localUri);
             return response;
@@ -86,7 +86,7 @@ namespace NortaVio.DSS.Identity.Clients
             LogRequest(HttpMethod.Post, localUri, content);
 
             // Вызываем REST API
-            var response = await HttpClient.PostAsync(ApiBaseAddress + "/" + localUri, content);
+            var response = await AnonymousHttpClient.PostAsync(ApiBaseAddress + "/" + localUri, content);
             // Проверяем был ли вызов успешным
             EnsureSuccessStatusCode(response, localUri);
             return response;
