@@ -45,8 +45,7 @@ namespace NortaVio.DSS.MonitoringTool.Configuration.Helpers
         }
 
         /// <summary>
-        /// The lists are only added to, never cleared; a rescan started while one list is still
-        /// empty adds the other list's entries again as duplicates.
+        /// The lists are cleared at the start of each scan and then filled again.
         /// </summary>
         private static readonly List<string> formatterPluginsList = new List<string>();
 
@@ -54,6 +53,8 @@ namespace NortaVio.DSS.MonitoringTool.Configuration.Helpers
 
         private static void FillTestTypesFromAssemblies()
         {
+            formatterPluginsList.Clear();
+            smsPluginsList.Clear();
             var installationPath = HealthMonitorInstallationPathHelper.GetInstallationPath();
             string pluginsPath = Path.Combine(installationPath, "Plugins");
 
@@ -82,9 +83,8 @@ namespace NortaVio.DSS.MonitoringTool.Configuration.Helpers
         private static List<string> AddPluginFromAssembly<T>(Assembly assembly)
         {
             List<string> typesList = new List<string>();
-            // A GetTypes failure, such as missing dependencies, is not caught here and stops the
-            // whole scan.
-            foreach (var type in assembly.GetTypes().Where((x) => x.IsClass &&
+            // Types that cannot be loaded, such as those with missing dependencies, are skipped.
+            foreach (var type in GetLoadableTypes(assembly).Where((x) => x.IsClass &&
                     !x.IsAbstract &&
                     typeof(T).IsAssignableFrom(x)))
             {
@@ -97,6 +97,18 @@ namespace NortaVio.DSS.MonitoringTool.Configuration.Helpers
             }
 
             return typesList;
+        }
+
+        private static IEnumerable<Type> GetLoadableTypes(Assembly assembly)
+        {
+            try
+            {
+                return assembly.GetTypes();
+            }
+            catch (ReflectionTypeLoadException e)
+            {
+                return e.Types.Where((x) => x != null);
+            }
         }
 
         /// <summary>
