@@ -101,7 +101,11 @@ namespace NortaVio.DSS.MonitoringTool.Configuration.Helpers
                         continue;
                     }
 
-                    AddTestFromAssembly(assembly);
+                    try
+                    {
+                        AddTestFromAssembly(assembly);
+                    }
+                    catch (Exception) { }
                 }
             }
         }
@@ -137,7 +141,7 @@ namespace NortaVio.DSS.MonitoringTool.Configuration.Helpers
             }
 
             //Сначала проверим, вдруг эту сборку проинициализирововал кто-то другой
-            Assembly asm = AppDomain.CurrentDomain.GetAssemblies().FirstOrDefault(x => x.GetName().Equals(assmName));
+            Assembly asm = AppDomain.CurrentDomain.GetAssemblies().FirstOrDefault(x => x.GetName().FullName == assmName.FullName);
             if (asm != null)
             {
                 return asm;
