@@ -239,6 +239,7 @@ namespace NortaVio.DSS.MonitoringTool.Service.LogSender
                 catch (InvalidOperationException)
                 {
                     bookmark = null;
+                    LogsToMonitor[query] = null;
                     throw;
                 }
 
@@ -322,10 +323,12 @@ namespace NortaVio.DSS.MonitoringTool.Service.LogSender
                 using (var smtpClient = new SmtpClient())
                 {
                     smtpClient.UseDefaultCredentials = this.configuration.SmtpDefaultCredentials;
-                    // Credentials are set after UseDefaultCredentials, which in SmtpClient
-                    // replaces the default credentials flag when set; the order matters if both
-                    // are configured.
-                    smtpClient.Credentials = new NetworkCredential(this.configuration.SmtpUsername, this.configuration.SmtpPassword);
+                    // Explicit credentials are set only when default credentials are not used,
+                    // since setting Credentials in SmtpClient replaces the default credentials.
+                    if (!this.configuration.SmtpDefaultCredentials)
+                    {
+                        smtpClient.Credentials = new NetworkCredential(this.configuration.SmtpUsername, this.configuration.SmtpPassword);
+                    }
                     smtpClient.EnableSsl = this.configuration.SmtpEnableSsl;
                     smtpClient.Port = this.configuration.SmtpPort;
                     smtpClient.Host = this.configuration.SmtpHost;
