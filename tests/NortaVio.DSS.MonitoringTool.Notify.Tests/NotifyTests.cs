@@ -39,12 +39,12 @@ namespace NortaVio.DSS.MonitoringTool.Notify.Tests
 
         public void Dispose() => Directory.Delete(store, true);
 
-        private void Write(int id, int level, DateTime? time = null)
+        private void Write(int id, int level, DateTime? time = null, string message = null)
         {
             var file = Path.Combine(store, log + ".xml");
             File.AppendAllText(file, $"<Event><System><Provider Name='Test'/><EventID>{id}</EventID><Level>{level}</Level>" +
                 $"<TimeCreated SystemTime='{(time ?? DateTime.UtcNow):yyyy-MM-ddTHH:mm:ss.fffffff}Z'/><EventRecordID>{File.ReadLines(file).Count() + 1}</EventRecordID>" +
-                $"<Channel>{log}</Channel><Computer>test</Computer></System><RenderingInfo><Message>event {id}</Message></RenderingInfo></Event>\n");
+                $"<Channel>{log}</Channel><Computer>test</Computer></System><RenderingInfo><Message>{message ?? "event " + id}</Message></RenderingInfo></Event>\n");
         }
 
         private static int FreePort()
@@ -119,6 +119,29 @@ namespace NortaVio.DSS.MonitoringTool.Notify.Tests
                 sender.MonitorLogs(out error);
                 Assert.Null(error);
                 Assert.Equal("HM: HeartBeat", Assert.Single(smtp.ReceivedEmail).Subject);
+            }
+        }
+
+        [Fact]
+        public void MailSenderMailsTheEventTextAsTextKeepingItsLineBreaks()
+        {
+            Write(999, 2);
+            var port = FreePort();
+            using (var smtp = SimpleSmtpServer.Start(port))
+            {
+                var sender = new MailSender();
+                sender.Inititialize(new SmtpMonitoringConfiguration
+                {
+                    SmtpHost = "127.0.0.1", SmtpPort = port, SmtpFrom = "hm@localhost", SendTo = new List<string> { "admin@localhost" },
+                    SmtpSubjectHeader = "HM", TryCount = 1, WarningDelta = 1, WarningScale = TimeScale.Days,
+                    MailLogDict = new Dictionary<string, List<int>> { { log, new List<int>() } }
+                });
+                sender.Enable();
+                Write(1000, 2, message: "free space &lt; 10%&#13;&#10;see &lt;Disks&gt;");
+
+                sender.MonitorLogs(out var error);
+                Assert.Null(error);
+                Assert.Contains("free space &lt; 10%<br>see &lt;Disks&gt;", Assert.Single(smtp.ReceivedEmail).MessageParts[0].BodyData);
             }
         }
 

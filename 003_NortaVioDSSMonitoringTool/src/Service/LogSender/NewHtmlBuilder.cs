@@ -2,6 +2,7 @@ using NortaVio.DSS.MonitoringTool.Properties;
 using System;
 using System.Diagnostics.Eventing.Reader;
 using System.IO;
+using System.Web;
 using System.Web.UI;
 using System.Web.UI.HtmlControls;
 
@@ -33,9 +34,9 @@ namespace NortaVio.DSS.MonitoringTool.Service.LogSender
 
             row.Cells.Add(new HtmlTableCell("td") { InnerText = testName ?? string.Empty });
             row.Cells.Add(new HtmlTableCell("td") { InnerText = evt.LevelDisplayName ?? string.Empty });
-            // Written as InnerHtml, not InnerText, so markup returned by GetEventDescriptionSafe
-            // is kept in the mail.
-            row.Cells.Add(new HtmlTableCell("td") { InnerHtml = SenderBase.GetEventDescriptionSafe(evt, true), Align = "left" });
+            // The text is encoded, so markup in it, such as the XML fallback of
+            // GetEventDescriptionSafe, is shown as text; only its line breaks become <br>.
+            row.Cells.Add(new HtmlTableCell("td") { InnerHtml = HttpUtility.HtmlEncode(SenderBase.GetEventDescriptionSafe(evt)).Replace("\r\n", "<br>"), Align = "left" });
             htmlTable.Rows.Add(row);
         }
 
