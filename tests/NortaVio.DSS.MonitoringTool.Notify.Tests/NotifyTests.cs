@@ -208,6 +208,9 @@ namespace NortaVio.DSS.MonitoringTool.Notify.Tests
             var errors = service.GetLog(contract).LogMessages;
             Assert.Equal(new[] { "3001", "3003" }, errors.Select(e => e.Id));
             Assert.Equal("event 3001", errors[0].Message);
+            // Without an exclusion list nothing is left out.
+            contract.Exclude = null;
+            Assert.Equal(new[] { "3001", "3003", "3004" }, service.GetLog(contract).LogMessages.Select(e => e.Id));
         }
     }
 }

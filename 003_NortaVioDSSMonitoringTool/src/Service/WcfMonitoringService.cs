@@ -109,7 +109,7 @@ namespace NortaVio.DSS.MonitoringTool.Service
                     string description = LogSender.SenderBase.GetEventDescriptionSafe(evt);
                     description = description.Replace("\n\n", "\n");
 
-                    if (logContract.Exclude != null && logContract.Exclude.Contains(evt.Id) == false)
+                    if (logContract.Exclude == null || logContract.Exclude.Contains(evt.Id) == false)
                     {
                         output.LogMessages.Add(new MonitoringLogEvent
                         {
