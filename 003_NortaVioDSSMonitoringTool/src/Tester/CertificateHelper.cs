@@ -12,8 +12,8 @@ using NortaVio.DSS.MonitoringTool.Properties;
 namespace NortaVio.DSS.MonitoringTool.Tester
 {
     /// <summary>
-    /// Lookups by thumbprint return a detached copy built from the raw certificate bytes, so the
-    /// caller owns and disposes it apart from the store.
+    /// Lookups by thumbprint return a copy of the stored certificate, with its private key link, so
+    /// the caller owns and disposes it apart from the store.
     /// </summary>
     public static class CertificateHelper
     {
@@ -209,11 +209,11 @@ namespace NortaVio.DSS.MonitoringTool.Tester
                     }
                     else
                     {
-                        // Only the first match is used; the copy made from raw bytes carries no
+                        // Only the first match is used; the copy keeps the stored certificate's
                         // private key link.
                         using (var storedCert = certificates[0])
                         {
-                            certificate = new X509Certificate2(storedCert.GetRawCertData());
+                            certificate = new X509Certificate2(storedCert);
                             return true;
                         }
                     }
@@ -244,7 +244,7 @@ namespace NortaVio.DSS.MonitoringTool.Tester
                     {
                         using (var storedCert = certificates[0])
                         {
-                            certificate = new X509Certificate2(storedCert.GetRawCertData());
+                            certificate = new X509Certificate2(storedCert);
                             return true;
                         }
                     }
