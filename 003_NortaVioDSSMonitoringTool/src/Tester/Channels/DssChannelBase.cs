@@ -54,8 +54,20 @@ namespace NortaVio.DSS.MonitoringTool.Tester.Channels
         /// </summary>
         public virtual void CloseChannel()
         {
-            CloseChannelInternal(Channel as ICommunicationObject);
-            Channel = null;
+            var channelObj = Channel as ICommunicationObject;
+            try
+            {
+                CloseChannelInternal(channelObj);
+            }
+            catch (TimeoutException)
+            {
+                channelObj.Abort();
+                throw;
+            }
+            finally
+            {
+                Channel = null;
+            }
 
         }
         #region .: Internal :.
