@@ -239,9 +239,14 @@ namespace NortaVio.DSS.MonitoringTool.Tester.Test
             }
 
             var selectedItem = logsListView.SelectedItems[0];
+            var countBefore = logsListView.Items.Count;
 
             new AddMonitoringLogForm(selectedItem.SubItems[0].Text, selectedItem.SubItems[1].Text, logsListView.Items, "Исключения", null)
                 .ShowDialog();
+            if (logsListView.Items.Count == countBefore)
+            {
+                return;
+            }
 
             // The edit form is passed the item collection and the old item is removed afterwards,
             // so the row left in the list is whatever the form wrote.
