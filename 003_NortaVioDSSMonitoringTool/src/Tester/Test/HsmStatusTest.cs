@@ -255,7 +255,7 @@ namespace NortaVio.DSS.MonitoringTool.Tester.Test
 
         private HsmInfo GetHsmInfo(X509Certificate2 cert)
         {
-            var request = (HttpWebRequest)(WebRequest.Create(this.hsmAddress + "/soap/admin"));
+            var request = (HttpWebRequest)(WebRequest.Create(this.hsmAddress.TrimEnd('/') + "/soap/admin"));
             // With no proxy, the request goes straight to the HSM address and ignores the system
             // proxy settings.
             request.Proxy = null;
