@@ -617,6 +617,11 @@ namespace NortaVio.DSS.MonitoringTool.Tester.Test
 
         private void CategoryComboBoxSelectedIndexChanged(object sender, EventArgs e)
         {
+            if (categoryComboBox.SelectedItem == null)
+            {
+                return;
+            }
+
             List<string> instances = ((CategoryDescription)categoryComboBox.SelectedItem).Category.GetInstanceNames().ToList();
             instances.Sort();
             instanceComboBox.Items.Clear();
@@ -638,6 +643,11 @@ namespace NortaVio.DSS.MonitoringTool.Tester.Test
 
         private void InstanceComboBoxSelectedIndexChanged(object sender, EventArgs e)
         {
+            if (categoryComboBox.SelectedItem == null)
+            {
+                return;
+            }
+
             PerformanceCounterCategory category = ((CategoryDescription)categoryComboBox.SelectedItem).Category;
             var instance = (string)instanceComboBox.SelectedItem;
             // GetCounters throws if the instance is not valid for the category; nothing here
