@@ -136,6 +136,43 @@ namespace NortaVio.DSS.MonitoringTool.Controller.Tests
         }
 
         [Fact]
+        public void ConfigurationWithMailOffKeepsItsCredentialsAndLogsThroughACancelledEditAndASave()
+        {
+            // Mail is off in the mode config; the credentials are a user's.
+            File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "SmsConfig.xml"), Path.Combine(Folder, "SmsConfig.xml"));
+            var mail = rootNode.ConfigurationNode.GetManager().MailConfiguration;
+            mail.SetDefaultValues();
+            mail.SmtpUsername = "user";
+            mail.SmtpPassword = "pw";
+            mail.MailLogDict = new Dictionary<string, List<int>> { { "application", new List<int> { 1 } } };
+            var description = (Microsoft.ManagementConsole.FormViewDescription)rootNode.ConfigurationNode.ViewDescriptions[0];
+            var view = (Microsoft.ManagementConsole.FormView)Activator.CreateInstance(description.ViewType, true);
+            view.ScopeNode = rootNode.ConfigurationNode;
+            view.Description = description;
+            view.DoInitialize();
+            var control = (ConfigurationControl)view.Control;
+            T field<T>(string name) => (T)typeof(ConfigurationControl).GetField(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(control);
+            void click(string name) => typeof(ConfigurationControl).GetMethod(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(control, new object[] { null, EventArgs.Empty });
+
+            // The edit dialog is closed without "Изменить". Selection needs the list's handle.
+            var logs = field<System.Windows.Forms.ListView>("logsListView");
+            Assert.NotEqual(IntPtr.Zero, logs.Handle);
+            logs.Items[0].Selected = true;
+            EventHandler cancel = (s, e) => System.Windows.Forms.Application.OpenForms.OfType<AddMonitoringLogForm>().FirstOrDefault()?.Close();
+            System.Windows.Forms.Application.Idle += cancel;
+            click("EditLogButoonClick");
+            System.Windows.Forms.Application.Idle -= cancel;
+            // The port box is not checked while mail is off.
+            field<System.Windows.Forms.TextBox>("smtpPortTextBox").Text = "x";
+            click("SaveButtonClick");
+
+            var saved = XDocument.Load(ModeConfig).Descendants().Single(x => x.Name.LocalName == "mailConfiguration");
+            Assert.Equal("user", saved.Elements().Single(x => x.Name.LocalName == "SmtpUsername").Value);
+            Assert.Equal("25", saved.Elements().Single(x => x.Name.LocalName == "SmtpPort").Value);
+            Assert.Equal(new[] { "application" }, saved.Descendants().Where(x => x.Name.LocalName == "Key").Select(x => x.Value));
+        }
+
+        [Fact]
         public void CopyAndDeleteOfContainersRewriteTheConfigAndKeepTestReferences()
         {
             var tests = rootNode.TestListNode;

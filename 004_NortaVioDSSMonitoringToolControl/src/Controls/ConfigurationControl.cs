@@ -310,13 +310,16 @@ namespace NortaVio.DSS.MonitoringTool.Controller.Controls
             // disables the SMS controls.
             this.enableSmsCheckBox.Checked = manager.SmsConfiguration.Enabled;
 
+            // CheckedChanged does not fire when the loaded value equals the current one, so mail
+            // availability is applied explicitly here. Disabling the credential boxes clears them,
+            // so the loaded values are set again afterwards.
+            this.ChangeMailOptionsAvailability(this.enableMailCheckBox.Checked);
+            this.smtpUserNameTextBox.Text = manager.MailConfiguration.SmtpUsername;
+            this.smtpUserPswdTextBox.Text = manager.MailConfiguration.SmtpPassword;
             // Setting the text boxes and combo boxes above fires their change handlers, which mark
             // the form as changed. Resetting to NotLoaded after all fields are filled clears that,
             // so a freshly loaded panel does not count as edited.
             this.UpdateParamsStatus(ParamStateEnum.NotLoaded);
-            // CheckedChanged does not fire when the loaded value equals the current one, so mail
-            // availability is applied explicitly here.
-            this.ChangeMailOptionsAvailability(this.enableMailCheckBox.Checked);
         }
         #endregion
 
@@ -579,7 +582,7 @@ namespace NortaVio.DSS.MonitoringTool.Controller.Controls
             var manager = this.parentNode.GetManager();
             manager.MailConfiguration.SmtpFrom = this.senderTextBox.Text;
             manager.MailConfiguration.SmtpHost = this.smtpHostTextBox.Text;
-            manager.MailConfiguration.SmtpPort = Convert.ToInt32(this.smtpPortTextBox.Text);
+            manager.MailConfiguration.SmtpPort = int.TryParse(this.smtpPortTextBox.Text, out int port) ? port : manager.MailConfiguration.SmtpPort;
             // The auth type decides the stored credentials. Windows sets default credentials and
             // empties the user name and password. UserCreds stores the two boxes. NoCreds empties
             // both.
@@ -610,7 +613,7 @@ namespace NortaVio.DSS.MonitoringTool.Controller.Controls
             manager.TestingDeltaMinutes = int.Parse(this.testingDeltaTextBox.Text);
             manager.EnableMail = this.enableMailCheckBox.Checked;
             manager.MailConfiguration.SendTo = this.SplitEmailAddresses(this.sendToTextBox.Text);
-            manager.MailConfiguration.TryCount = int.Parse(this.mailTryCountTextBox.Text);
+            manager.MailConfiguration.TryCount = int.TryParse(this.mailTryCountTextBox.Text, out int tryCount) ? tryCount : manager.MailConfiguration.TryCount;
             manager.MailConfiguration.SmtpSubjectHeader = this.smtpHeaderTextBox.Text;
             // The dictionary is rebuilt from the rows. Dictionary.Add throws on a repeated key, so
             // each log name must appear only once in this list.
@@ -620,11 +623,11 @@ namespace NortaVio.DSS.MonitoringTool.Controller.Controls
                 manager.MailConfiguration.MailLogDict.Add(item.SubItems[0].Text, this.SplitExceptionIDs(item.SubItems[1].Text));
             }
 
-            manager.MailConfiguration.WarningDelta = int.Parse(this.warningDeltaTextBox.Text);
+            manager.MailConfiguration.WarningDelta = int.TryParse(this.warningDeltaTextBox.Text, out int warningDelta) ? warningDelta : manager.MailConfiguration.WarningDelta;
             manager.MailConfiguration.WarningScale = (TimeScale)this.warningScaleComboBox.SelectedItem;
             // Empty text becomes null, which means no heartbeat messages are sent. Otherwise the
             // value is minutes, for example "15" gives 15.
-            manager.MailConfiguration.HeartBeatPeriod = string.IsNullOrEmpty(this.heartBeatTextBox.Text) ? (int?)null : int.Parse(this.heartBeatTextBox.Text);
+            manager.MailConfiguration.HeartBeatPeriod = string.IsNullOrEmpty(this.heartBeatTextBox.Text) ? (int?)null : (int.TryParse(this.heartBeatTextBox.Text, out int heartBeat) ? heartBeat : manager.MailConfiguration.HeartBeatPeriod);
             manager.EnableWebService = this.enableWebServiceCheckBox.Checked;
             manager.WebServiceAddress = this.webServiceAddressTextBox.Text.Trim();
 
@@ -945,13 +948,19 @@ namespace NortaVio.DSS.MonitoringTool.Controller.Controls
 
             var selectedItem = this.logsListView.SelectedItems[0];
             // The row's values are passed as text, and the original row is removed once the dialog
-            // closes.
+            // has added its replacement.
+            var countBefore = this.logsListView.Items.Count;
             this.parentNode.SnapIn.Console.ShowDialog(new AddMonitoringLogForm(
                         selectedItem.SubItems[0].Text,
                         selectedItem.SubItems[1].Text,
                         this.logsListView.Items,
                         "Исключения",
                         null));
+
+            if (this.logsListView.Items.Count == countBefore)
+            {
+                return;
+            }
 
             this.logsListView.Items.Remove(selectedItem);
             this.UpdateParamsStatus(ParamStateEnum.Changedp);
@@ -1109,6 +1118,7 @@ namespace NortaVio.DSS.MonitoringTool.Controller.Controls
             }
 
             var selectedItem = this.smsLogListView.SelectedItems[0];
+            var countBefore = this.smsLogListView.Items.Count;
             this.parentNode.SnapIn.Console.ShowDialog(new AddMonitoringLogForm(
                         selectedItem.SubItems[0].Text,
                         selectedItem.SubItems[1].Text,
@@ -1116,8 +1126,13 @@ namespace NortaVio.DSS.MonitoringTool.Controller.Controls
                         "События для рассылки",
                         selectedItem.SubItems[2].Text));
 
-            // The original row is removed once the dialog closes. Its description is passed in
-            // along with the log name and codes.
+            if (this.smsLogListView.Items.Count == countBefore)
+            {
+                return;
+            }
+
+            // The original row is removed once the dialog has added its replacement. Its
+            // description is passed in along with the log name and codes.
             this.smsLogListView.Items.Remove(selectedItem);
             this.UpdateParamsStatus(ParamStateEnum.Changedp);
         }
