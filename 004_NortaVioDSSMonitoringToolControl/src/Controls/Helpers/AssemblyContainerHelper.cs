@@ -87,7 +87,7 @@ namespace NortaVio.DSS.MonitoringTool.Controller.Controls.Helpers
                 return null;
             }
 
-            var assembly = AppDomain.CurrentDomain.GetAssemblies().FirstOrDefault(x => x.GetName().Equals(assmName));
+            var assembly = AppDomain.CurrentDomain.GetAssemblies().FirstOrDefault(x => x.GetName().FullName == assmName.FullName);
             
             if (assembly != null)
             {
@@ -149,9 +149,21 @@ namespace NortaVio.DSS.MonitoringTool.Controller.Controls.Helpers
             }
         }
 
+        private static IEnumerable<Type> GetLoadableTypes(Assembly assembly)
+        {
+            try
+            {
+                return assembly.GetTypes();
+            }
+            catch (ReflectionTypeLoadException e)
+            {
+                return e.Types.Where(t => t != null);
+            }
+        }
+
         private static void AddContainerFromAssembly(Assembly assembly)
         {
-            var typesWithContainerConfirugaionAttribute = assembly.GetTypes()
+            var typesWithContainerConfirugaionAttribute = GetLoadableTypes(assembly)
                 .Where(x => x.IsClass  && !x.IsAbstract && x != typeof(TestContainerControlBase) 
                                        && typeof(TestContainerControlBase).IsAssignableFrom(x));
 
