@@ -17,6 +17,7 @@ namespace NortaVio.DSS.MonitoringTool.Controller.Forms
         {
             InitializeComponent();
             this.collection = collection;
+            this.row = row;
             // With no row the form adds an item. Otherwise row must have at least two subitems:
             // key, then value.
             if ( row != null )
@@ -27,6 +28,7 @@ namespace NortaVio.DSS.MonitoringTool.Controller.Forms
         }
 
         private readonly ListView.ListViewItemCollection collection;
+        private readonly ListViewItem.ListViewSubItemCollection row;
         private void ButtonClick( object sender, EventArgs e )
         {
             try
@@ -42,6 +44,12 @@ namespace NortaVio.DSS.MonitoringTool.Controller.Forms
                         item.SubItems[1].Text = lic[1];
                         return;
                     }
+                }
+                if ( row != null )
+                {
+                    row[0].Text = lic[0];
+                    row[1].Text = lic[1];
+                    return;
                 }
                 // The key becomes the item text and the value its second subitem.
                 var listItem = new ListViewItem( lic );
