@@ -81,6 +81,7 @@ namespace NortaVio.DSS.MonitoringTool.Controller.Forms
                             throw new Exception("Неизвестная ошибка при обновлении конфигурации");
                         }
                     }
+                    else throw ex;
                 }
                 else throw ex;
             }
