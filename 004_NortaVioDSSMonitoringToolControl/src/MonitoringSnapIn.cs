@@ -134,7 +134,7 @@ namespace NortaVio.DSS.MonitoringTool.Controller
             }
             Assembly curAssm =
                 AppDomain.CurrentDomain.GetAssemblies().FirstOrDefault(
-                    x => x.GetName().Equals(assmName));
+                    x => x.GetName().FullName == assmName.FullName);
             if(curAssm != null)
             {
                 return curAssm;
