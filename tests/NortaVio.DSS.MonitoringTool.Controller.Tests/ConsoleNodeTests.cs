@@ -196,6 +196,17 @@ namespace NortaVio.DSS.MonitoringTool.Controller.Tests
         }
 
         [Fact]
+        public void RenamedTestIsSavedUnderItsNewNameAlsoInItsContainer()
+        {
+            var node = Child<TestNode>(rootNode.TestListNode, "a");
+            Assert.True(node.EnabledStandardVerbs.HasFlag(Microsoft.ManagementConsole.StandardVerbs.Rename));
+            node.DoRename("c");
+            var saved = Saved();
+            Assert.Equal(new[] { "c", "b" }, saved.Tests);
+            Assert.Equal(new[] { "c" }, saved.Containers["DSS1"]);
+        }
+
+        [Fact]
         public void CopiedTestsAreSavedAndNewTestsOnlyOnceReady()
         {
             var tests = rootNode.TestListNode;

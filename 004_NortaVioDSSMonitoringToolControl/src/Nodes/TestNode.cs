@@ -209,9 +209,9 @@ namespace NortaVio.DSS.MonitoringTool.Controller.Nodes
                 this.ImageIndex = 3;
                 this.SelectedImageIndex = 9;
             }
-            // Refresh is the only standard verb; delete and rename work through custom actions and
-            // OnRename.
-            this.EnabledStandardVerbs = StandardVerbs.Refresh;
+            // Refresh and rename are the standard verbs; delete works through a custom action and
+            // rename through OnRename.
+            this.EnabledStandardVerbs = StandardVerbs.Refresh | StandardVerbs.Rename;
 
             // Тип обрабатываемого интерфейса результата
             var formDescription = new FormViewDescription();
