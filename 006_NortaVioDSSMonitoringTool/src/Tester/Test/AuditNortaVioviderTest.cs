@@ -256,11 +256,16 @@ namespace NortaVio.DSS.MonitoringTool.Tester.Test
 						}
 
 						// This pass checks every enabled description after a fresh initialisation.
-						// It does not apply the host filter used in the first pass.
+						// It applies the same host filter as the first pass.
 						foreach (var description in manager.NortaVioviderDescriptions)
 						{
 							try
 							{
+								if (!IsRequiredProvider(description))
+								{
+									continue;
+								}
+
 								// при группировке от отчета об истечении у неактивного провайдера группа не пострадает.
 								if (!description.IsEnabled)
 								{
