@@ -241,9 +241,9 @@ namespace NortaVio.DSS.MonitoringTool.Tester.Test
 
                         if (TestSpecificCertificate1Sk && (CertificateHelper.CheckPrivateKeyPeriodByDate(cert, DateTime.Now, false) == false))
                         {
-                            // Unlike the service certificate, a private-key period that has
-                            // already ended is only a warning here.
-                            throw new WarningException(string.Format(Resources.FeClaimsCertificatesPrivateKeyValidationFailedError, claimsProvider.IssuerName, claimsProvider.Thumbprint, feApplicationName, DateTime.Now));
+                            // As for the service certificate, a private-key period that has
+                            // already ended is a hard failure here.
+                            throw new Exception(string.Format(Resources.FeClaimsCertificatesPrivateKeyValidationFailedError, claimsProvider.IssuerName, claimsProvider.Thumbprint, feApplicationName, DateTime.Now));
                         }
 
                         if (CertificateHelper.CheckCertificateByDate(cert, DateTime.Now.Add(WarningDelta)) == false)
