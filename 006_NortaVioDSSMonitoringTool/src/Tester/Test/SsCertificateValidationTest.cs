@@ -397,14 +397,13 @@ namespace NortaVio.DSS.MonitoringTool.Tester.Test
                                     claim.IssuerName, claim.Thumbprint, ssApplicationName));
                             }
 
-                            // Here a private key period already over counts only as a warning,
-                            // whereas the service and operator checks treat the same case as an
-                            // error.
+                            // A private key period already over counts as an error, as in the
+                            // service and operator checks.
                             if (TestSpecificCertificate1Sk && !CertificateHelper.CheckPrivateKeyPeriodByDate(
                                 claimsCertificate,
                                 DateTime.Now, false))
                             {
-                                throw new WarningException(string.Format(
+                                throw new Exception(string.Format(
                                     Resources.SsClaimsPrivateKeyValidationFailedError,
                                     claim.IssuerName,
                                     claim.Thumbprint,
