@@ -113,5 +113,15 @@ namespace NortaVio.DSS.SmsProxy.Service.Tests
                 service.SendMessage("text", new Dictionary<string, string> { { "Phone", "+7900" } }));
             Assert.Contains("[NoSuchEvent]", error.Message);
         }
+
+        [Fact]
+        public void AConfigurationWithoutATemplateGivesAnEmptyTemplateSet()
+        {
+            SmsServiceConfigurationManager configuration = CreateConfiguration("TestMessage");
+            configuration.Data.Template = null;
+            Assert.True(configuration.SaveConfiguration());
+
+            Assert.Empty(new SmsServiceNotifierStore(configuration).FormatterTemplates);
+        }
     }
 }

@@ -122,7 +122,9 @@ namespace NortaVio.DSS.SmsProxy.Service.Configuration
             {
                 // Likewise only the one configured template is exposed, wrapped in a fresh set on
                 // each read.
-                EntitySet<NotificationTemplate> entitySet = new EntitySet<NotificationTemplate> { ConfigurationData.Template };
+                EntitySet<NotificationTemplate> entitySet = new EntitySet<NotificationTemplate>();
+                if (ConfigurationData.Template != null)
+                    entitySet.Add(ConfigurationData.Template);
                 return entitySet;
             }
         }
