@@ -262,8 +262,7 @@ namespace NortaVio.DSS.Common.Utils
             // теперь получаем разрешения доступа к содержимому каталога
             var directoryInfo = new DirectoryInfo(fileName);
             // Read-modify-write: existing entries are kept and one allow rule is added. The rule
-            // grants Read with NoPropagateInherit, so it reaches the folder's direct files and
-            // subfolders but not deeper levels.
+            // grants Read that is inherited by the folder's files and subfolders at every depth.
             var directorySecurity = directoryInfo.GetAccessControl();
 
             // добавление Access Rule
@@ -271,7 +270,7 @@ namespace NortaVio.DSS.Common.Utils
                 identity, 
                 FileSystemRights.Read, // Read only access rights
                 InheritanceFlags.ContainerInherit | InheritanceFlags.ObjectInherit, // Inheritance sub folders and files
-                PropagationFlags.NoPropagateInherit, // Propagation flags
+                PropagationFlags.None, // Propagation flags
                 AccessControlType.Allow); 
 
             // добавляем access rule в список
