@@ -234,10 +234,15 @@ namespace NortaVio.DSS.Common.Utils.Configuration
                 p = ":" + port;
             }
 
-            // The relative part already begins with "/" when taken from the split in Init, so the
-            // output can hold a double slash, e.g. ".../Sign.svc//ws".
-            return String.Format("{0}://{1}{2}/{3}/{4}/{5}",
-                scheme, host, p, appName, serviceFullName, relativeEndpointAddress);
+            // The relative part already begins with "/" when taken from the split in Init; a "/" is
+            // added only when it is missing, e.g. ".../Sign.svc/ws".
+            string r = relativeEndpointAddress;
+            if (!string.IsNullOrEmpty(r) && !r.StartsWith("/"))
+            {
+                r = "/" + r;
+            }
+            return String.Format("{0}://{1}{2}/{3}/{4}{5}",
+                scheme, host, p, appName, serviceFullName, r);
         }
 
         /// <summary>
