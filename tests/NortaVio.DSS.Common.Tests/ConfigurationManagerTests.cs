@@ -57,6 +57,14 @@ namespace NortaVio.DSS.Common.Tests
         }
 
         [Fact]
+        public void TiffContentIsDetectedWithoutAnExtension()
+        {
+            var manager = new ConverterPluginManager(MsiManager.ProductType.SignServer, new FileConfigurationProvider(Path.Combine(dir, "converters.xml")), null);
+            Assert.True(manager.TryDetectFileType(new byte[] { 0x49, 0x20, 0x49, 0x2A }, out string extension));
+            Assert.Equal("tiff", extension);
+        }
+
+        [Fact]
         public void InstancesOfOneFileAreKeptApartAndFoundByDisplayName()
         {
             string file = Path.Combine(dir, "instances.xml");

@@ -686,7 +686,7 @@ namespace NortaVio.DSS.Common.Utils
                 fileSignatures.Add(pngSig, "png");
             }
 
-            if (!fileSignatures.ContainsKey(jpegSig))
+            if (!fileSignatures.ContainsKey(tiffSig))
             {
                 fileSignatures.Add(tiffSig, "tiff");
             }
