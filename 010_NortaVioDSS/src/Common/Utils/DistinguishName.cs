@@ -367,8 +367,6 @@ namespace NortaVio.DSS.Common.Utils
 
             try
             {
-                info.rgRDN = System.Runtime.InteropServices.Marshal.AllocHGlobal(rdns.Count * IntPtr.Size);
-
                 // заполняем массив структур CERT_RDN_ATTR и запоминаем указатели на них
                 for (var i = 0; i < rdns.Count; i++)
                 {
@@ -389,7 +387,6 @@ namespace NortaVio.DSS.Common.Utils
 
                 // теперь массив структур CERT_RDN и используем его для закладывания в структуру CERT_NAME_INFO
                 // надо тоже запомнить указатель на память где все это развернется и сделать его пиннед
-                info.rgRDN = System.Runtime.InteropServices.Marshal.AllocHGlobal(IntPtr.Size);
 
                 // The CERT_RDN array is pinned so its address can be handed to native code as
                 // rgRDN during both encode calls.
