@@ -42,7 +42,7 @@ namespace NortaVio.DSS.Common.Utils.Extensions
         quotas.MaxBytesPerRead = (int) size;
         quotas.MaxStringContentLength = (int) size;
         quotas.MaxNameTableCharCount = (int) size;
-        quotas.MaxDepth = (int) size;
+        quotas.MaxDepth = System.Math.Max(quotas.MaxDepth, new XmlDictionaryReaderQuotas().MaxDepth);
       }
 
       // Text and MTOM encoders keep separate quotas, so each element found is raised on its own.
@@ -54,7 +54,7 @@ namespace NortaVio.DSS.Common.Utils.Extensions
         quotas.MaxBytesPerRead = (int) size;
         quotas.MaxStringContentLength = (int) size;
         quotas.MaxNameTableCharCount = (int) size;
-        quotas.MaxDepth = (int) size;
+        quotas.MaxDepth = System.Math.Max(quotas.MaxDepth, new XmlDictionaryReaderQuotas().MaxDepth);
       }
 
       return new CustomBinding(bindingElements);
