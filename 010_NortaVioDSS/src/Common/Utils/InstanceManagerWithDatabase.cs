@@ -201,11 +201,11 @@ namespace NortaVio.DSS.Common.Utils
 			switch (SqlCfgManager.ConnectionInfo.AccountType)
 			{
 				case SQLConnectionInfo.ServiceAccountType.SqlAccount:
-					getUserNameSqlCmd = string.Format(Properties.Resources.SqlCmd_IsSqlUserExists, SqlCfgManager.ConnectionInfo.ServiceAccountName, "S");
+					getUserNameSqlCmd = string.Format(Properties.Resources.SqlCmd_IsSqlUserExists, EscapeLiteral(SqlCfgManager.ConnectionInfo.ServiceAccountName), "S");
 					break;
 				case SQLConnectionInfo.ServiceAccountType.Windows:
 					var nta = new NTAccount(SqlCfgManager.ConnectionInfo.ServiceAccountName);
-					getUserNameSqlCmd = string.Format(Properties.Resources.SqlCmd_IsWindowsUserExists, nta.Value, "U", "G");
+					getUserNameSqlCmd = string.Format(Properties.Resources.SqlCmd_IsWindowsUserExists, EscapeLiteral(nta.Value), "U", "G");
 					break;
 				default:
 					throw new InstanceManagerException(string.Format("Тип учетной записи [{0}] в SQL сервере не поддерживается.",
@@ -329,7 +329,7 @@ namespace NortaVio.DSS.Common.Utils
 				{
 					c.Connection = conn;
 					c.CommandType = CommandType.Text;
-					c.CommandText = string.Format(Properties.Resources.SqlCmd_DropUser, userName);
+					c.CommandText = string.Format(Properties.Resources.SqlCmd_DropUser, EscapeLiteral(userName));
 					c.ExecuteNonQuery();
 				}
 			}
@@ -351,10 +351,10 @@ namespace NortaVio.DSS.Common.Utils
 			switch (SqlCfgManager.ConnectionInfo.AccountType)
 			{
 				case SQLConnectionInfo.ServiceAccountType.SqlAccount:
-					createUserSqlCmd = string.Format(Properties.Resources.SqlCmd_CreateSqlUser, SqlCfgManager.ConnectionInfo.ServiceAccountName, SqlCfgManager.ConnectionInfo.ServiceAccountName);
+					createUserSqlCmd = string.Format(Properties.Resources.SqlCmd_CreateSqlUser, EscapeLiteral(SqlCfgManager.ConnectionInfo.ServiceAccountName), EscapeLiteral(SqlCfgManager.ConnectionInfo.ServiceAccountName));
 					break;
 				case SQLConnectionInfo.ServiceAccountType.Windows:
-					createUserSqlCmd = string.Format(Properties.Resources.SqlCmd_CreateWinUser, SqlCfgManager.ConnectionInfo.ServiceAccountName, SqlCfgManager.ConnectionInfo.ServiceAccountName);
+					createUserSqlCmd = string.Format(Properties.Resources.SqlCmd_CreateWinUser, EscapeLiteral(SqlCfgManager.ConnectionInfo.ServiceAccountName), EscapeLiteral(SqlCfgManager.ConnectionInfo.ServiceAccountName));
 					break;
 				default:
 					throw new InstanceManagerException(string.Format("Тип учетной записи [{0}] в SQL сервере не поддерживается.",
