@@ -12,10 +12,10 @@ namespace NortaVio.DSS.Common.Utils.Native {
 
         /// <summary>
         /// These are flags combined with OR: X509_ASN_ENCODING | PKCS7_ASN_ENCODING gives
-        /// 0x00100001.
+        /// 0x00010001.
         /// </summary>
         internal enum CertEncoding {
-            X509_ASN_ENCODING = 0x00000001, PKCS7_ASN_ENCODING = 0x00100000
+            X509_ASN_ENCODING = 0x00000001, PKCS7_ASN_ENCODING = 0x00010000
         }
 
         internal const int X509_UNICODE_NAME_VALUE = 24;
