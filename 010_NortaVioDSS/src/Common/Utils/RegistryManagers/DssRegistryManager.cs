@@ -84,10 +84,9 @@ namespace NortaVio.DSS.Common.Utils.RegistryManagers
                     throw new RegistryManagerInvalidDataException(string.Format("Неверный формат идентификатора экземпляра: {0}", value));
                 }
 
-                // Only the first two parts are kept: "1/a/b" passes the pattern, yet
-                // ApplicationName becomes "a" and "b" is dropped, so the getter no longer returns
-                // the value that was set.
-                string[] identifierParts = value.Split('/');
+                // Only the first slash separates the parts: "1/a/b" gives SiteId "1" and
+                // ApplicationName "a/b", so the getter returns the value that was set.
+                string[] identifierParts = value.Split(new[] { '/' }, 2);
                 this.SiteId = identifierParts[0];
                 this.ApplicationName = identifierParts[1];
             }
