@@ -53,7 +53,7 @@ namespace NortaVio.DSS.Common.Utils.Security
                 if (TotalLeft == 0)
                     RndCset = 0;
                 else
-                    RndCset = rnd.Next(0, TotalLeft);
+                    RndCset = rnd.Next(0, TotalLeft + 1);
                 
                 // Record the character set and determine the number of valid
                 // password characters remaining.
