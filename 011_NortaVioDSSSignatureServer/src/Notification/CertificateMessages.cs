@@ -196,7 +196,7 @@ namespace NortaVio.DSS.SignatureServer.Notification
 
         /// <summary>
         /// Dates are written with the "u" format, a sortable universal pattern such as "2024-03-01
-        /// 12:00:00Z", applied to the DateTime values X509Certificate2 returns.
+        /// 12:00:00Z", applied to the DateTime values X509Certificate2 returns after conversion to universal time.
         /// </summary>
         private void InitializeFromCertificate(X509Certificate2 certificate)
         {
@@ -207,8 +207,8 @@ namespace NortaVio.DSS.SignatureServer.Notification
             // SimpleName with forIssuer false reads the subject's name, usually its common name;
             // passing true would return the issuer's name instead.
             Set(NotificationParams.CertCommonName, certificate.GetNameInfo(X509NameType.SimpleName, false));
-            Set(NotificationParams.NotBefore, certificate.NotBefore.ToString("u"));
-            Set(NotificationParams.NotAfter, certificate.NotAfter.ToString("u"));
+            Set(NotificationParams.NotBefore, certificate.NotBefore.ToUniversalTime().ToString("u"));
+            Set(NotificationParams.NotAfter, certificate.NotAfter.ToUniversalTime().ToString("u"));
         }
     }
 }
