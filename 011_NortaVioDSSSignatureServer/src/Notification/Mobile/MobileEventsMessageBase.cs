@@ -84,10 +84,10 @@ namespace NortaVio.DSS.SignatureServer.Notification.Mobile
             Set("CertIssuerName", certificate.Issuer);
             Set("CertSubjectName", certificate.Subject);
             Set("CertCommonName", certificate.GetNameInfo(X509NameType.SimpleName, false));
-            // The "u" format gives a sortable time like 2024-01-31 12:00:00Z, though no conversion
-            // to UTC is done first.
-            Set("NotBefore", certificate.NotBefore.ToString("u"));
-            Set("NotAfter", certificate.NotAfter.ToString("u"));
+            // The "u" format gives a sortable time like 2024-01-31 12:00:00Z, after conversion
+            // to UTC.
+            Set("NotBefore", certificate.NotBefore.ToUniversalTime().ToString("u"));
+            Set("NotAfter", certificate.NotAfter.ToUniversalTime().ToString("u"));
         }
     }
 }
