@@ -85,7 +85,7 @@ namespace NortaVio.DSS.SignatureServer.Notification.V2
         /// When results are given, it also writes them as a JSON list. Null or empty input sets
         /// nothing, not even the results.
         /// </summary>
-        protected void AddBinaryDataParameters(IList<BinaryData> binaryData, IList<BinaryResult> binaryResults)
+        protected void AddBinaryDataParameters(IList<BinaryData> binaryData, IList<BinaryResult> binaryResults = null)
         {
             if (binaryData == null || binaryData.Count == 0)
             {
