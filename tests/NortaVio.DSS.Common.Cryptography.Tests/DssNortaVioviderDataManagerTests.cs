@@ -147,6 +147,24 @@ namespace NortaVio.DSS.Common.Cryptography.Tests
         }
 
         [Fact]
+        public void CreateRollbackAndDeleteOfLastProvider_RefreshGroupView()
+        {
+            var mgr = new DssNortaVioviderDataManager(NewStore());
+            using (var trans = new DSSTransactionManager())
+            {
+                mgr.Attach(trans);
+                Create(mgr);
+            }
+            Assert.Empty(mgr.NortaVioviderGroups);
+            Assert.Empty(mgr.NortaVioviderDescriptions);
+
+            var other = new DssNortaVioviderDataManager(NewStore());
+            other.Delete(Create(other));
+            Assert.Empty(other.NortaVioviderGroups);
+            Assert.Empty(other.GroupsDescription);
+        }
+
+        [Fact]
         public void ConfigurationManager_WithValidation_RejectsUnknownParameter()
         {
             var entity = new NortaViovider { Settings = "<Settings><Param Name=\"Pin\">1</Param><Param Name=\"Bogus\">x</Param></Settings>" };

@@ -273,6 +273,11 @@ namespace NortaVio.DSS.Common.Cryptography.Managers
                 throw new InvalidOperationException(configManager.AggregatedErrorMessage);
             }
 
+            // Формируем информацию об отмене транзакций в менеджере. Undo steps run in reverse
+            // order, so these refreshes run after the group and provider created below are deleted.
+            transactionMgr?.Push(InitNortaVioviderDescriptions);
+            transactionMgr?.Push(InitGroupDescriptions);
+
             // Создание группы КП в хранилище 
             dssNortaViovStore.Create(newGroupEntity);
             // Формируем информацию о транзакции добавления сущности создаваемой группы КП
@@ -290,10 +295,6 @@ namespace NortaVio.DSS.Common.Cryptography.Managers
             InitGroupDescriptions();
             // Обновляем информацию о КП в менеджере
             InitNortaVioviderDescriptions();
-            
-            // Формируем информацию об отмене транзакций в менеджере
-            transactionMgr?.Push(InitNortaVioviderDescriptions);
-            transactionMgr?.Push(InitNortaVioviderDescriptions);
 
             return newNortaViovEntity.ID;
         }
@@ -323,6 +324,7 @@ namespace NortaVio.DSS.Common.Cryptography.Managers
             {
                 // Удаляем группу, т.к. из нее был удален единственный КП
                 dssNortaViovStore.Delete(dssNortaViovStore.GetGroupById(item.GroupID));
+                InitGroupDescriptions();
             }
 
             // Обновляем состояние объекта
