@@ -220,7 +220,11 @@ namespace NortaVio.DSS.Common.Cryptography.Managers {
                 // To unregister, the factory builds a full instance from the stored description
                 // and asks it to remove itself. A failure in either step is reported with the
                 // object-creation message.
-                nortaViov.Unregister();
+                try {
+                    nortaViov.Unregister();
+                } finally {
+                    nortaViov.Close();
+                }
 
             } catch (Exception ex) {
                 throw new InvalidOperationException(
