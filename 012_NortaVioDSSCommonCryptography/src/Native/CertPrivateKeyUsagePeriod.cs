@@ -13,8 +13,10 @@ namespace NortaVio.DSS.Common.Cryptography.Native
         {
             // Marshal.ReadInt64 reads the native FILETIME as one 64-bit count of 100-ns ticks
             // since 1601 UTC; FromFileTime converts it to local time.
-            NotBefore = DateTime.FromFileTime(System.Runtime.InteropServices.Marshal.ReadInt64(NativePeriod.NotBefore));
-            NotAfter = DateTime.FromFileTime(System.Runtime.InteropServices.Marshal.ReadInt64(NativePeriod.NotAfter));
+            if (NativePeriod.NotBefore != IntPtr.Zero)
+                NotBefore = DateTime.FromFileTime(System.Runtime.InteropServices.Marshal.ReadInt64(NativePeriod.NotBefore));
+            if (NativePeriod.NotAfter != IntPtr.Zero)
+                NotAfter = DateTime.FromFileTime(System.Runtime.InteropServices.Marshal.ReadInt64(NativePeriod.NotAfter));
         }
         public static CertPrivateKeyUsagePeriod ExtractFromCertificate(string base64Cert)
         {
