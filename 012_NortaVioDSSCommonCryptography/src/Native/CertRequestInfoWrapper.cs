@@ -93,8 +93,8 @@ namespace NortaVio.DSS.Common.Cryptography.Native
 			base.Dispose(disposing);
 			// SubjectBlob and PublicKeyInfo are set only by InitilizeInternal, so they are null
 			// here unless the structure was built.
-			SubjectBlob.Dispose();
-			PublicKeyInfo.Dispose();
+			SubjectBlob?.Dispose();
+			PublicKeyInfo?.Dispose();
 
 			foreach (var attrWrap in this.CryptAttributes)
 			{
