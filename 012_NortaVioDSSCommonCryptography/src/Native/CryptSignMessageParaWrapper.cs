@@ -92,8 +92,8 @@ namespace NortaVio.DSS.Common.Cryptography.Native
 				result.rgpMsgCert = _bufrgpMsgCert;
 			}
 			result.cMsgCrl = cMsgCrl;
-			// CRLs are never passed; cMsgCrl is copied as given while rgpMsgCrl is always null.
-			result.rgpMsgCrl = IntPtr.Zero;
+			// cMsgCrl and rgpMsgCrl are copied as given; the CRL array stays owned by the caller.
+			result.rgpMsgCrl = rgpMsgCrl;
 			result.cAuthAttr = cAuthAttr;
 			if (cAuthAttr > 0)
 			{
