@@ -42,7 +42,7 @@ namespace NortaVio.DSS.Common.Cryptography.Objects
                 AlgId = 0x8004,
                 OID = "1.2.840.113549.1.1.5",
                 Url = "http://www.w3.org/2000/09/xmldsig#sha1",
-                SignatureUrl = "http://www.w3.org/2000/09/xmldsig#sha1"
+                SignatureUrl = "http://www.w3.org/2000/09/xmldsig#rsa-sha1"
             },
             new HashAlgorithmDescription()
             {
