@@ -32,6 +32,17 @@ namespace NortaVio.DSS.Common.Cryptography.Tests
         public override IDSSPrivateKey GetPrivateKeyObject() => MasterKey;
     }
 
+    /// <summary>Провайдер, которому тест задаёт открытый хэндл, не освобождаемый при закрытии.</summary>
+    public sealed class OpenedProvider : NortaVioviderBase
+    {
+        public OpenedProvider(IDictionary<NortaVioviderParam, string> settings)
+            : base("CSP", 80, settings, (n, t, s) => new OpenedProvider(s)) { }
+
+        public void Open() => hProv = new SafeCryptProviderHandle((IntPtr)1, false);
+
+        public override IDSSPrivateKey GetPrivateKeyObject() => null;
+    }
+
     public class ProviderObjectTests
     {
         private static Dictionary<NortaVioviderParam, string> Settings(params (NortaVioviderParam, string)[] extra)
@@ -68,7 +79,19 @@ namespace NortaVio.DSS.Common.Cryptography.Tests
             Assert.Equal("CSP", clone.Name);
             Assert.Equal("True", clone.Settings[NortaVioviderParam.SetParametersOnly]);
             Assert.False(settings.ContainsKey(NortaVioviderParam.SetParametersOnly));
-            Assert.Throws<ArgumentException>(() => ((ICloneable)clone).Clone());
+            Assert.Equal("True", ((IDSSCryptProvider)((ICloneable)clone).Clone()).Settings[NortaVioviderParam.SetParametersOnly]);
+        }
+
+        [Fact]
+        public void Close_LetsSettingsChangeAgain()
+        {
+            var provider = new OpenedProvider(Settings());
+            provider.Open();
+            Assert.Throws<InvalidOperationException>(() => provider.Pin = "1");
+
+            provider.Close();
+            Assert.True(provider.Handle.IsInvalid);
+            provider.Pin = "1";
         }
 
         [Fact]

@@ -561,10 +561,10 @@ namespace NortaVio.DSS.Common.Cryptography.Objects
 
             // The PIN is set after the transaction commands are pushed. If setting the PIN fails,
             // the open handle is already registered for rollback. The PIN is sent as UTF-8 bytes
-            // with no terminator added here.
+            // followed by a null terminator.
             if (!String.IsNullOrEmpty(Pin))
             {
-                byte[] data = Encoding.UTF8.GetBytes(Pin);
+                byte[] data = Encoding.UTF8.GetBytes(Pin + "\0");
                 if (!NativeMethods.CryptSetProvParam(
                         hProv,
                         (uint)NativeConstants.CryptParametersTypes.PP_KEYEXCHANGE_PIN,
@@ -604,6 +604,7 @@ namespace NortaVio.DSS.Common.Cryptography.Objects
             if (!hProv.IsInvalid)
             {
                 hProv.Close();
+                hProv = SafeCryptProviderHandle.InvalidHandle;
             }
         }
 
@@ -620,18 +621,21 @@ namespace NortaVio.DSS.Common.Cryptography.Objects
                 // Сначала следует закрыть хэндл,
                 // чтобы удалить контейнер на диске.
                 hProv.Close();
+                hProv = SafeCryptProviderHandle.InvalidHandle;
             }
             
             // Delete works by switching flags to delete mode and reusing Acquire. After this the
             // object's flags stay in delete mode, and Acquire only runs when the state is
             // INITIALIZED.
-            flags=NativeConstants.CryptContextFlags.CRYPT_DELETE_KEYSET;
+            flags = (flags & NativeConstants.CryptContextFlags.CRYPT_MACHINE_KEYSET)
+                    | NativeConstants.CryptContextFlags.CRYPT_DELETE_KEYSET;
             Acquire();
 
             // DeleteKeySet writes into hProv, so that handle is closed here as well.
             if (!hProv.IsInvalid)
             {   // Также закрываем, т.к. в контейнер из DeleteKeySet были получены права доступа.
                 hProv.Close();
+                hProv = SafeCryptProviderHandle.InvalidHandle;
             }
         }
         /// <summary>
@@ -663,6 +667,7 @@ namespace NortaVio.DSS.Common.Cryptography.Objects
             // Setting Flags throws if a handle is already open. The copy therefore needs a closed
             // object, and a probe context is opened with verify and machine keyset flags before
             // the clone is built.
+            var savedFlags = flags;
             Flags = NativeConstants.CryptContextFlags.CRYPT_VERIFYCONTEXT
                     | NativeConstants.CryptContextFlags.CRYPT_MACHINE_KEYSET;
 
@@ -673,12 +678,12 @@ namespace NortaVio.DSS.Common.Cryptography.Objects
                     t => t.Key,
                     t => t.Value
                 );
-            // The new object is made from this object's own name and type. nameNewProvider is only
-            // validated above and is not passed on. The settings dictionary is a shallow copy, so
-            // later changes to it do not affect the original's settings.
+            // The new object is made from nameNewProvider and this object's type. The settings
+            // dictionary is a shallow copy, so later changes to it do not affect the original's
+            // settings.
             IDSSCryptProvider nortaViovider
                 = createThatDelegate(
-                    providerName, // this.providerName
+                    nameNewProvider,
                     providerType, // this.providerType
                     newSettings
                 );
@@ -693,6 +698,7 @@ namespace NortaVio.DSS.Common.Cryptography.Objects
             // The probe handle opened above is closed before returning. The copy itself never
             // holds this object's handle.
             Close();
+            flags = savedFlags;
 
             return nortaViovider;
         }
@@ -751,12 +757,8 @@ namespace NortaVio.DSS.Common.Cryptography.Objects
                     t => t.Key,
                     t => t.Value
                 );
-            // SetParametersOnly is added to the copied settings. Add throws ArgumentException if
-            // the source settings already contain that key.
-            newSettings.Add(
-                NortaVioviderParam.SetParametersOnly,
-                true.ToString()
-            );
+            // SetParametersOnly is set in the copied settings, replacing any existing value.
+            newSettings[NortaVioviderParam.SetParametersOnly] = true.ToString();
             // The clone is created from the delegate and the copied settings only. It does not
             // share this object's handle, PIN, flags or transaction manager.
             IDSSCryptProvider nortaViovider = createThatDelegate(
