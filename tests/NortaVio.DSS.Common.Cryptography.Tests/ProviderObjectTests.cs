@@ -119,6 +119,18 @@ namespace NortaVio.DSS.Common.Cryptography.Tests
         }
 
         [Fact]
+        public void MasterKeyProvider_ClonesWithoutMasterKeyWhenParametersOnly()
+        {
+            var provider = new TestMasterKeyProvider("CSP", 80, Settings((NortaVioviderParam.MasterKeyName, "mk"),
+                (NortaVioviderParam.SetParametersOnly, "True")));
+
+            var clone = (TestMasterKeyProvider)provider.Clone();
+
+            Assert.Null(clone.MasterKey);
+            Assert.Equal("mk", clone.ContainerName);
+        }
+
+        [Fact]
         public void PrivateKey_ChoosesAlgorithmsByProviderType()
         {
             IDSSPrivateKey Key(int type) => new TestProvider("CSP", type, Settings()).GetPrivateKeyObject();

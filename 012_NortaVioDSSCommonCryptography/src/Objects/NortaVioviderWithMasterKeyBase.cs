@@ -285,7 +285,7 @@ namespace NortaVio.DSS.Common.Cryptography.Objects
             // The clone gets its own MasterKeyInternal, which adds a reference to the shared
             // context and duplicates the key handle, so closing one object does not invalidate the
             // other.
-            clone.masterKey = masterKey.Clone() as MasterKeyInternal;
+            clone.masterKey = masterKey?.Clone() as MasterKeyInternal;
             return clone;
         }
 
@@ -307,6 +307,7 @@ namespace NortaVio.DSS.Common.Cryptography.Objects
 
             ValidateProviderNameAndType(nameNewProvider, Type);
             //для загрузки мастер ключа нужно CRYPT_MACHINE_KEYSET
+            var savedFlags = flags;
             Flags = NativeConstants.CryptContextFlags.CRYPT_VERIFYCONTEXT | NativeConstants.CryptContextFlags.CRYPT_MACHINE_KEYSET;
             Acquire();
             // 1. Генерим случайный пароль.
@@ -355,6 +356,7 @@ namespace NortaVio.DSS.Common.Cryptography.Objects
             // Closing releases the verify context acquired above, and the master key along with
             // it.
             this.Close();
+            flags = savedFlags;
             return copyProvider;
         }
 
