@@ -43,6 +43,14 @@ namespace NortaVio.DSS.Common.Cryptography.Tests
         public override IDSSPrivateKey GetPrivateKeyObject() => null;
     }
 
+    /// <summary>Ключ, который тест переводит в открытое состояние без вызова CryptoAPI.</summary>
+    public sealed class OpenedKey : PrivateKeyInternalStored<string>
+    {
+        public OpenedKey(IDSSCryptProvider provider) : base(provider) { }
+
+        public void MarkOpened() => State = KeyState.OPEN_KEYSET;
+    }
+
     public class ProviderObjectTests
     {
         private static Dictionary<NortaVioviderParam, string> Settings(params (NortaVioviderParam, string)[] extra)
@@ -142,6 +150,16 @@ namespace NortaVio.DSS.Common.Cryptography.Tests
             Assert.Equal(32772u, Key(1).GetAlgorithmForType(CryptoAlgorithmType.HASH));
             Assert.Equal(26128u, Key(16).GetAlgorithmForType(CryptoAlgorithmType.SYMMETRIC_TRANSPORT_PRO));
             Assert.Throws<NotImplementedException>(() => Key(99).GetAlgorithmForType(CryptoAlgorithmType.HASH));
+        }
+
+        [Fact]
+        public void PrivateKey_RejectsOtherNonAsciiPin()
+        {
+            var key = new OpenedKey(new TestProvider("CSP", 80, Settings())) { Pin = "пин" };
+            key.MarkOpened();
+
+            key.Pin = "пин";
+            Assert.Throws<DssNortaVioviderException>(() => key.Pin = "код");
         }
 
         [Fact]

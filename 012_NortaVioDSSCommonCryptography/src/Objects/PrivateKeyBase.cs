@@ -315,7 +315,7 @@ namespace NortaVio.DSS.Common.Cryptography.Objects
         /// <param name="value">Строка, от которой необходимо вычислить хэш</param>
         private static string CalculateSha1(string value)
         {
-            byte[] data = System.Text.Encoding.ASCII.GetBytes(value);
+            byte[] data = System.Text.Encoding.UTF8.GetBytes(value);
             System.Security.Cryptography.SHA1CryptoServiceProvider sha1 = new System.Security.Cryptography.SHA1CryptoServiceProvider();
             return Convert.ToBase64String(sha1.ComputeHash(data));
         }
