@@ -391,8 +391,16 @@ namespace NortaVio.DSS.Common.Cryptography.Pkcs
 			                               CertNameStrTypeAndFlags.CERT_NAME_STR_REVERSE_FLAG);
 			// CertNameToStr returns the character count including the terminator, so a result of 1
 			// means an empty name and 0 means failure. Both are treated as errors.
+			var nameLength = NativeMethods.CertNameToStr((uint) CRYPT_ENCODING.ASN_ENCODING, ref pIssuerAndSerial.Issuer,
+				dwStrType, sb, 0);
+			if (nameLength <= 1)
+			{
+				throw new CryptographicException(Marshal.GetLastWin32Error());
+			}
+
+			sb.EnsureCapacity((int) nameLength);
 			if (NativeMethods.CertNameToStr((uint) CRYPT_ENCODING.ASN_ENCODING, ref pIssuerAndSerial.Issuer,
-				    dwStrType, sb, 0) <= 1)
+				    dwStrType, sb, nameLength) <= 1)
 			{
 				throw new CryptographicException(Marshal.GetLastWin32Error());
 			}
@@ -740,14 +748,13 @@ namespace NortaVio.DSS.Common.Cryptography.Pkcs
 						(CERT_CONTEXT)
 						Marshal.PtrToStructure(X509Utils.GetCertContext(cert).DangerousGetHandle(),
 							typeof(CERT_CONTEXT));
-					var encoded =
-						NativeMethods.PtrToArray(certificate.pbCertEncoded, certificate.cbCertEncoded);
-
-					var cert_blob = new CRYPTOAPI_BLOB {cbData = (uint) encoded.Length};
-					// Each certificate's encoded bytes are copied into a separate unmanaged block
-					// that the blob's pbData points to.
-					cert_blob.pbData = new HGlobalSafeHandle(encoded.Length).DangerousGetHandle();
-					Marshal.Copy(encoded, 0, cert_blob.pbData, encoded.Length);
+					// Each blob refers to the encoded bytes held by the certificate's own context,
+					// as in AddCertsToMessage, so the certificates must stay alive while the blobs
+					// are in use.
+					var cert_blob = new CRYPTOAPI_BLOB
+					{
+						cbData = certificate.cbCertEncoded, pbData = certificate.pbCertEncoded
+					};
 					Marshal.StructureToPtr(cert_blob, p, false);
 
 					p = new IntPtr((long) p + Marshal.SizeOf(typeof(CRYPTOAPI_BLOB)));
@@ -818,7 +825,10 @@ namespace NortaVio.DSS.Common.Cryptography.Pkcs
 						win32Exception.Message, win32Exception.HResult));
 				}
 
-				return Marshal.PtrToStructure<CMSG_CMS_SIGNER_INFO>(buf);
+				var signerInfo = Marshal.PtrToStructure<CMSG_CMS_SIGNER_INFO>(buf);
+				// The returned structure points into the buffer, so it stays allocated.
+				buf.SetHandleAsInvalid();
+				return signerInfo;
 			}
 		}
 
@@ -867,7 +877,10 @@ namespace NortaVio.DSS.Common.Cryptography.Pkcs
 						win32Exception.HResult));
 				}
 
-				return Marshal.PtrToStructure<CMSG_CMS_SIGNER_INFO>(buf);
+				var signerInfo = Marshal.PtrToStructure<CMSG_CMS_SIGNER_INFO>(buf);
+				// The returned structure points into the buffer, so it stays allocated.
+				buf.SetHandleAsInvalid();
+				return signerInfo;
 			}
 		}
 
@@ -914,7 +927,10 @@ namespace NortaVio.DSS.Common.Cryptography.Pkcs
 						win32Exception.NativeErrorCode));
 				}
 
-				return Marshal.PtrToStructure<CRYPT_ATTRIBUTES>(buf);
+				var attributes = Marshal.PtrToStructure<CRYPT_ATTRIBUTES>(buf);
+				// The returned structure points into the buffer, so it stays allocated.
+				buf.SetHandleAsInvalid();
+				return attributes;
 			}
 		}
 		#endregion
