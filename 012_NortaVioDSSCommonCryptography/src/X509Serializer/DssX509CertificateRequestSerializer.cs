@@ -233,6 +233,8 @@ namespace NortaVio.DSS.Common.Cryptography.X509Serializer
 
             // Прочие атрибуты.
             WriteOtherAttributes(writer, request.Attributes);
+
+            writer.WriteEndElement(); // Attributes.
         }
 
         private static void WriteEnrollmentProvider(XmlWriter writer, CspInfo cspInfo)
