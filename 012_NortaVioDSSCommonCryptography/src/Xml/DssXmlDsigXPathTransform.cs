@@ -126,6 +126,7 @@ namespace NortaVio.DSS.Common.Cryptography.Xml
             transform.LoadInput(obj);
             Stream s = transform.GetOutput(typeof(Stream)) as Stream;
             XmlDocument doc = new XmlDocument();
+            doc.PreserveWhitespace = true;
             doc.Load(s);
             document = doc;
         }
