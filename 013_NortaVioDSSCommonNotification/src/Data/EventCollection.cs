@@ -49,6 +49,7 @@ namespace NortaVio.DSS.Common.Notification.Data
         public void ReadXml(XmlReader reader)
         {
             XDocument document = null;
+            var isEmptyElement = reader.IsEmptyElement;
             // ReadSubtree keeps the loader inside this element so the outer reader is not pushed
             // past it.
             using (var subtreeReader = reader.ReadSubtree())
@@ -67,8 +68,16 @@ namespace NortaVio.DSS.Common.Notification.Data
                     Add(eventDescription);
                 }
             }
-            // Moves past the closing Events tag so the caller's reader continues at the next node.
-            reader.ReadEndElement();
+            // Moves past the closing Events tag (or the empty Events element) so the caller's reader
+            // continues at the next node.
+            if (isEmptyElement)
+            {
+                reader.Read();
+            }
+            else
+            {
+                reader.ReadEndElement();
+            }
         }
 
         public void WriteXml(XmlWriter writer)
