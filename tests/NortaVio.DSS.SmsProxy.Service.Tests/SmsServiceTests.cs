@@ -81,12 +81,12 @@ namespace NortaVio.DSS.SmsProxy.Service.Tests
             Assert.True(writer.SaveConfiguration());
         }
 
-        private static SmsService CreateService(SmsServiceConfigurationManager configuration)
-        {
-            var factory = new NotificationInternalManagerFactory(new SmsServiceNotifierStore(configuration), "SMS Proxy Test",
+        private static NotificationInternalManagerFactory CreateFactory(SmsServiceConfigurationManager configuration) =>
+            new NotificationInternalManagerFactory(new SmsServiceNotifierStore(configuration), "SMS Proxy Test",
                 new SmsServiceEventLog("SMS Proxy Test"), new SmsServiceTraceLog());
-            return new SmsService(factory.GetManager(), configuration);
-        }
+
+        private static SmsService CreateService(SmsServiceConfigurationManager configuration) =>
+            new SmsService(CreateFactory(configuration).GetManager(), configuration);
 
         [Fact]
         public void SendMessageDeliversTheFormattedTextToThePhoneThroughTheSmsPlugin()
@@ -98,6 +98,17 @@ namespace NortaVio.DSS.SmsProxy.Service.Tests
             Assert.True(RecordingSmsPlugin.Sent.TryTake(out var sms, TimeSpan.FromSeconds(20)));
             Assert.Equal("+79001234567", sms.Phone);
             Assert.Equal("SMS Proxy Test: Диск C: заполнен", sms.Text);
+        }
+
+        [Fact]
+        public void GetManagerKeepsTheNotifierWithoutAnEnabledSettingEnabled()
+        {
+            NotificationInternalManagerFactory factory = CreateFactory(CreateConfiguration("TestMessage"));
+
+            factory.GetManager();
+
+            // The notifier's settings have no Enabled key; the default ThreadCount is merged into them.
+            Assert.True(factory.NotifierDescriptions.Single().IsEnabled);
         }
 
         [Fact]

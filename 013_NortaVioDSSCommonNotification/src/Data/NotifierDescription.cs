@@ -177,12 +177,15 @@ namespace NortaVio.DSS.Common.Notification.Data
                         mergedSettings.Add(v.Key, v.Value);
                     }
                 }
-                // In merge mode a missing Enabled key gives false here, unlike the constructor
-                // where a missing key gives true.
+                // In merge mode a missing Enabled key gives true, as in the constructor.
                 var isEnbaled = false;
                 if (mergedSettings.ContainsKey("Enabled"))
                 {
                     bool.TryParse(mergedSettings["Enabled"], out isEnbaled);
+                }
+                else
+                {
+                    isEnbaled = true;
                 }
                 IsEnabled = isEnbaled;
                 Settings = new ReadOnlyDictionary<string, string>(mergedSettings);
