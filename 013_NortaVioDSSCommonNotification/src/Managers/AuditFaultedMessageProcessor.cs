@@ -85,10 +85,10 @@ namespace NortaVio.DSS.Common.Notification.Managers
 
             var messageJson = JsonConvert.SerializeObject(auditMessage, jsonSettings);
 
-            // GetFile is called outside the lock. It takes syncRoot itself when it has to rotate.
-            var f = this.GetFile();
+            // GetFile is called inside the lock so no other thread can rotate the writer before the write.
             lock (syncRoot)
             {
+                var f = this.GetFile();
                 f.WriteLine(messageJson);
 
                 // This counter drives rotation in GetFile.
@@ -121,9 +121,9 @@ namespace NortaVio.DSS.Common.Notification.Managers
 
                 var messageJson = JsonConvert.SerializeObject(auditMessage, jsonSettings);
 
-                var f = GetFile();
                 lock (syncRoot)
                 {
+                    var f = GetFile();
                     f.WriteLine(messageJson);
 
                     this.messageCounter++;
@@ -288,9 +288,9 @@ namespace NortaVio.DSS.Common.Notification.Managers
             }
 
             var messages = new List<AuditMessage>();
-            // Reads every file in the folder, in the order Directory.GetFiles returns them.
+            // Reads every file in the folder except broken-message files, in the order Directory.GetFiles returns them.
             var fileEntries = Directory.GetFiles(this.folderPath);
-            foreach (var filePath in fileEntries)
+            foreach (var filePath in fileEntries.Where(p => !p.EndsWith("_broken_msg.cdm", StringComparison.OrdinalIgnoreCase)))
             {
                 var fileMessages = ProcessFile(filePath);
                 messages.AddRange(fileMessages);
