@@ -362,7 +362,7 @@ namespace NortaVio.DSS.Common.Notification.Managers
 			InternalNotifierDescription notifierDesc =
 				NotifierDescriptions.First((InternalNotifierDescription x) => x.ID == notifierId);
 			if (notifierDesc.IsForReserve &&
-			    NotifierDescriptions.Any((InternalNotifierDescription x) => x.ID == notifierDesc.ID))
+			    NotifierDescriptions.Any((InternalNotifierDescription x) => x.ReserveNotifierID == notifierDesc.ID))
 			{
 				throw new DSSNotificationException(string.Format(Resources.ErrMsgUnregisterNotifierFaield, notifierId,
 					"Модуль оповещения настроен как резервный и связан с существующим модулем оповещения."));
