@@ -36,6 +36,17 @@ namespace NortaVio.DSS.SmsProxy.Service.Tests
         }
 
         [Fact]
+        public void MessageProcessorWritesIntoTheFolder()
+        {
+            using (var processor = new MessageProcessor("1/App", ProductType.SignServer, Parameters))
+            {
+                processor.ProcessFaultedMessage(AuditMessage(EventTypeEnum.UserCreated));
+            }
+
+            Assert.Single(Directory.GetFiles(dir, "SignServer_App_Messages_*.cdm"));
+        }
+
+        [Fact]
         public void AuditFaultedMessageProcessorReadsTheFolderAgainAfterABrokenMessage()
         {
             var processor = new AuditFaultedMessageProcessor("1/App", ProductType.SignServer, Parameters);

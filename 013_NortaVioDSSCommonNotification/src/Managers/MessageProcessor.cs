@@ -77,11 +77,11 @@ namespace NortaVio.DSS.Common.Notification.Managers
             // per line. Each write gets a fresh Guid as its UniqueId.
             string rawMessage = JsonConvert.SerializeObject(new AuditMessage(dssMsg) { UniqueId = Guid.NewGuid().ToString() }, Formatting.None);
 
-            // GetFile is called outside the lock. It takes the same lock itself only when it has
-            // to open or rotate the file.
-            StreamWriter currentMsgFile = GetFile();
+            // GetFile is called inside the lock, so no other thread can rotate the file between
+            // the lookup and the write.
             lock (syncRoot)
             {
+                StreamWriter currentMsgFile = GetFile();
                 // Flushing after every line puts each message on disk before the call returns.
                 currentMsgFile.WriteLine(rawMessage);
                 messageCounter++;
@@ -99,9 +99,9 @@ namespace NortaVio.DSS.Common.Notification.Managers
 
                 // The file is looked up again for every message, so a long list can roll over into
                 // several files.
-                StreamWriter currentMsgFile = GetFile();
                 lock (syncRoot)
                 {
+                    StreamWriter currentMsgFile = GetFile();
                     currentMsgFile.WriteLine(rawMessage);
                     messageCounter++;
                     currentMsgFile.Flush();
@@ -142,9 +142,9 @@ namespace NortaVio.DSS.Common.Notification.Managers
                         messageFile.Close();
                 }
 
-                // folderPath is joined without a separator, so it must end with one. The Guid
+                // folderPath is joined with Path.Combine, so a trailing separator is optional. The Guid
                 // makes every name new, so AppendText always creates a new file.
-                string newFile = string.Format("{0}{1}_{2}_Messages_{3}.cdm", this.folderPath, this.productType, this.instanceName, Guid.NewGuid());
+                string newFile = Path.Combine(this.folderPath, string.Format("{0}_{1}_Messages_{2}.cdm", this.productType, this.instanceName, Guid.NewGuid()));
                 try
                 {
                     this.messageFile = File.AppendText(newFile);
