@@ -53,10 +53,10 @@ namespace NortaVio.DSS.Common.Notification.Managers
                     if(notifier.Enabled)
                         Notifiers.Add(type, new List<INotifier>() { notifier });
                 }
-                else
+                else if (notifier.Enabled)
                 {
-                    // A type gets an entry only when the first notifier seen for it is enabled.
-                    // Later notifiers of that type are added whether or not they are enabled.
+                    // Only enabled notifiers are registered: the first enabled notifier of a type
+                    // creates its entry, and later enabled ones of that type are added to it.
                     Notifiers[type].Add(notifier);
                 }
                 //Конец регистрации notifier'ов для каждого типа получателей
@@ -118,12 +118,11 @@ namespace NortaVio.DSS.Common.Notification.Managers
                         isOtaNotifierEnabled = notifier.Enabled;
                         break;
                     case DestinationTypeEnum.APN:
-                        isPushNotifierEnabled = notifier.Enabled;
+                        isPushNotifierEnabled |= notifier.Enabled;
                         break;
-                    // APN and FCM share one push flag, so whichever of them is processed last sets
-                    // it.
+                    // APN and FCM share one push flag, which is set when any of them is enabled.
                     case DestinationTypeEnum.FCM:
-                        isPushNotifierEnabled = notifier.Enabled;
+                        isPushNotifierEnabled |= notifier.Enabled;
                         break;
                 }
             }
