@@ -8,7 +8,7 @@ using System.Xml.Serialization;
 namespace NortaVio.DSS.Common.Notification.Managers
 {
     /// <summary>
-    /// ReadXml looks for a root element with this same name.
+    /// ReadXml reads whatever element the reader is positioned on, whatever its name.
     /// </summary>
     [XmlRoot("Dictionary")]
     public class SerializableDictionary : Dictionary<string, string>, IXmlSerializable
@@ -45,9 +45,10 @@ namespace NortaVio.DSS.Common.Notification.Managers
             using (var innerReader = reader.ReadSubtree())
                 xmlDoc = XDocument.Load(innerReader);
 
-            // An empty Dictionary element returns here, before ReadEndElement is reached.
-            if(!xmlDoc.Element(XName.Get("Dictionary")).HasElements)
+            // An empty Dictionary element is consumed and returns here, before ReadEndElement is reached.
+            if(!xmlDoc.Root.HasElements)
             {
+                reader.Read();
                 return;
             }
 
