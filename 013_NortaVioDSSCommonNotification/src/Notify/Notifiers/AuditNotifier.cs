@@ -19,6 +19,11 @@ namespace NortaVio.DSS.Common.Notification.Notify.Notifiers
         /// Список транспортных плагинов.
         /// </summary>
         private readonly List<IAuditPlugin> transferPluginList;
+
+        /// <summary>
+        /// Блокировка плагинов потока 0, общих для рабочего потока 0 и Dispose.
+        /// </summary>
+        private readonly object threadZeroLock = new object();
         #endregion
 
         #region Properties
@@ -133,6 +138,8 @@ namespace NortaVio.DSS.Common.Notification.Notify.Notifiers
             // Holds the event type of the last message reached, so the error text names the
             // message being handled when the failure happened.
             var eventType = EventTypeEnum.Unknown;
+            // Plugins of thread 0 are also used by the drain in Dispose, so their use is serialized.
+            lock (threadId == 0 ? this.threadZeroLock : new object())
             try
             {
                 // Создать новый список сообщений аудита.
