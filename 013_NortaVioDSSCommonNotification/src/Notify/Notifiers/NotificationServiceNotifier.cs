@@ -82,7 +82,7 @@ namespace NortaVio.DSS.Common.Notification.Notify.Notifiers
                     else
                     {
                         // Иначе - прерывание цикла
-                        throw;
+                        break;
                     }
                 }
             }
