@@ -1,4 +1,7 @@
 using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Management.Automation;
@@ -10,6 +13,7 @@ using NortaVio.DSS.Common.Utils.RegistryManagers;
 using NortaVio.DSS.Common.Utils.XmlTransforms;
 using NortaVio.DSS.PowerShell.Common;
 using NortaVio.DSS.PowerShell.Common.CmdLets;
+using NortaVio.DSS.PowerShell.Common.CmdLets.ConfigurationMigration;
 using NortaVio.DSS.PowerShell.Common.CmdLets.Operations;
 using NortaVio.DSS.PowerShell.Example;
 using Xunit;
@@ -159,6 +163,38 @@ namespace NortaVio.DSS.PowerShell.Tests
 
             Assert.Equal("1/SignService", ps.Invoke().Single().BaseObject);
             Assert.Equal(audited, ps.Warnings.Any(w => w.Contains("NotificationManagerFactory")));
+        }
+    }
+
+    /// <summary>What the commands write into an export file.</summary>
+    public class CmdletDataTests
+    {
+        private class Migration : DssConfigurationMigrationBase
+        {
+            public DataTable RoundTrip(DataTable table)
+            {
+                string file = Path.GetTempFileName();
+                File.WriteAllText(file, DataToString(new List<DataTable> { table }));
+                try { return ReadDataFromFile(file).Single(); } finally { File.Delete(file); }
+            }
+        }
+
+        [Fact]
+        public void ExportUnderCommaDecimalCultureImportsTheNumberBack()
+        {
+            var culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("ru-RU");
+            try
+            {
+                var table = new DataTable("Settings");
+                table.Columns.Add("Rate", typeof(decimal));
+                table.Rows.Add(1.5m);
+                Assert.Equal("1,5", new Migration().RoundTrip(table).Rows[0][0]);
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
         }
     }
 }

@@ -116,7 +116,7 @@ namespace NortaVio.DSS.PowerShell.Common.CmdLets.ConfigurationMigration
                 {
                     // DBNull is written as NULL, and a real string "NULL" as "\"NULL\"" so the two
                     // stay distinct; booleans become lowercase true/false.
-                    var fields = row.ItemArray.Select(field => field is DBNull ? "NULL" : field is bool ? (((bool)field) ? "true" : "false") : field as string != null ? field as string == "NULL" ? "\"NULL\"" : Encode(field as string) : field.ToString());
+                    var fields = row.ItemArray.Select(field => field is DBNull ? "NULL" : field is bool ? (((bool)field) ? "true" : "false") : field as string != null ? field as string == "NULL" ? "\"NULL\"" : Encode(field as string) : Encode(field.ToString()));
                     stringBuilder.AppendLine(string.Join(",", fields));
                 }
                 stringBuilder.AppendLine();
