@@ -551,6 +551,13 @@ namespace NortaVio.DSS.Common.Utils
 			transMgr.Push(DropRoleMemberTransactionWrapper, dbName, SqlRoleName);
 		}
 
+		public void RegisterAdministrator(DSSTransactionManager transMgr, string dbName, string userName, string password)
+		{
+			SqlCfgManager.ConnectionInfo.ServiceAccountName = userName;
+			SqlCfgManager.ConnectionInfo.ServiceAccountPassword = password;
+			RegisterAdministrator(transMgr, dbName);
+		}
+
 		public void RegisterAdministrator(DSSTransactionManager transMgr, string dbName)
 		{
 			// A SQL account needs a password because CREATE LOGIN takes it as part of the

@@ -42,8 +42,8 @@ namespace NortaVio.DSS.PowerShell.Common.CmdLets.DBUsers
 					throw new InvalidOperationException("Предоставленный менеджер экземпляра не наследует тип " + typeof(InstanceManagerWithDatabase).FullName);
 				}
 
-				// Registration receives the transaction and database name.
-				instanceManager.RegisterAdministrator(tran, instanceManager.DbName);
+				// Registration receives the transaction, database name, user name and password.
+				instanceManager.RegisterAdministrator(tran, instanceManager.DbName, UserName, Password);
 				// Clearing the rollback flag before disposal keeps the registration; if the line
 				// is skipped, the transaction is rolled back on dispose.
 				tran.EnableRollback = false;
