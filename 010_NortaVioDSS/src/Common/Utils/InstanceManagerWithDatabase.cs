@@ -592,6 +592,12 @@ namespace NortaVio.DSS.Common.Utils
 			transMgr.Push(DropRoleMemberTransactionWrapper, dbName, AdministratorRoleName);
 		}
 
+		public void UnregisterAdministrator(DSSTransactionManager transMgr, string dbName, string userName)
+		{
+			SqlCfgManager.ConnectionInfo.ServiceAccountName = userName;
+			UnregisterAdministrator(transMgr, dbName);
+		}
+
 		public void UnregisterAdministrator(DSSTransactionManager transMgr, string dbName)
 		{
 			if (SqlCfgManager.ConnectionInfo.AccountType == SQLConnectionInfo.ServiceAccountType.SqlAccount && string.IsNullOrEmpty(SqlCfgManager.ConnectionInfo.ServiceAccountPassword))

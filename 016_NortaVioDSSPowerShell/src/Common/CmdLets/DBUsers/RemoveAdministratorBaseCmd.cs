@@ -31,7 +31,7 @@ namespace NortaVio.DSS.PowerShell.Common.CmdLets.DBUsers
 					throw new InvalidOperationException("Предоставленный менеджер экземпляра не наследует тип " + typeof(InstanceManagerWithDatabase).FullName);
 				}
 
-				instanceManager.UnregisterAdministrator(tran, instanceManager.DbName);
+				instanceManager.UnregisterAdministrator(tran, instanceManager.DbName, UserName);
 				// Reached only after the call succeeds; this commits the removal when the
 				// transaction is disposed.
 				tran.EnableRollback = false;
