@@ -53,6 +53,7 @@ namespace NortaVio.DSS.PowerShell.Common.CmdLets.Instance
                 default:
                     // Without connection info only the backup flag and trace log path are copied,
                     // together with the stored server and database names.
+                    ConnectionInfo = ConnectionInfo ?? new SQLConnectionInfo();
                     ConnectionInfo = new SQLConnectionInfo
                                      	{
                                      		ServerName = builder.DataSource,
