@@ -57,6 +57,8 @@ namespace NortaVio.DSS.PowerShell.Common.CmdLets.Notification.Audit
             // import before anything is written.
             foreach (var auditMessage in ProcessFile())
             {
+                if (auditMessage == null)
+                    continue;
                 try
                 {
                     // The address is only a placeholder needed to build the targeted message; the
