@@ -65,6 +65,7 @@ namespace NortaVio.DSS.PowerShell.Common.CmdLets.Notification.Audit
             // so the settings step must use the returned description, not the original one.
             NotifierDescription updatedNotifier = ProcessBlockingAudit(auditNotifier);
             ProcessAuditSettings(updatedNotifier);
+            updatedNotifier = this.manager.NotifierDescriptions.First(x => x.ID == updatedNotifier.ID);
 
             // The output is built from the updated description, so after a blocking switch it
             // shows the new notifier ID.
