@@ -131,7 +131,7 @@ namespace NortaVio.DSS.PowerShell.Common.CmdLets.Operations
                     else
                     {
                         // В терминах IIS Manager Help PT NETWORK SERVICE становится built-in account
-                        sqlConn.ServiceAccountName = @"NT_AUTHORITY\NETWORK SERVICE";
+                        sqlConn.ServiceAccountName = @"NT AUTHORITY\NETWORK SERVICE";
                     }
                 }
             }
