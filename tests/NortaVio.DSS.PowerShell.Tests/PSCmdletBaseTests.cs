@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Diagnostics;
 using System.Globalization;
 using System.IO;
 using System.Linq;
@@ -15,6 +16,7 @@ using NortaVio.DSS.PowerShell.Common;
 using NortaVio.DSS.PowerShell.Common.CmdLets;
 using NortaVio.DSS.PowerShell.Common.CmdLets.ConfigurationMigration;
 using NortaVio.DSS.PowerShell.Common.CmdLets.Operations;
+using NortaVio.DSS.PowerShell.Common.CmdLets.Tracing;
 using NortaVio.DSS.PowerShell.Example;
 using Xunit;
 
@@ -166,7 +168,7 @@ namespace NortaVio.DSS.PowerShell.Tests
         }
     }
 
-    /// <summary>What the commands write into an export file.</summary>
+    /// <summary>What the commands write into an export file or a tracing configuration.</summary>
     public class CmdletDataTests
     {
         private class Migration : DssConfigurationMigrationBase
@@ -177,6 +179,11 @@ namespace NortaVio.DSS.PowerShell.Tests
                 File.WriteAllText(file, DataToString(new List<DataTable> { table }));
                 try { return ReadDataFromFile(file).Single(); } finally { File.Delete(file); }
             }
+        }
+
+        private class Tracing : SetTracingBaseCmd
+        {
+            public void Apply(TracingConfiguration cfg) => ApplyChanges(cfg);
         }
 
         [Fact]
@@ -195,6 +202,15 @@ namespace NortaVio.DSS.PowerShell.Tests
             {
                 CultureInfo.CurrentCulture = culture;
             }
+        }
+
+        [Fact]
+        public void SetTracingKeepsTheLogFilesNotPassed()
+        {
+            var cfg = new TracingConfiguration { ServiceModelListenerLogFile = "a.svclog", ServiceModelMessageLoggingListenerLogFile = "b.svclog" };
+            new Tracing { ServiceModelListenerSourceLevel = SourceLevels.Verbose }.Apply(cfg);
+            Assert.Equal("a.svclog", cfg.ServiceModelListenerLogFile);
+            Assert.Equal("b.svclog", cfg.ServiceModelMessageLoggingListenerLogFile);
         }
     }
 }

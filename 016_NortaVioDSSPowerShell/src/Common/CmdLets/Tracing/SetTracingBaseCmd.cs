@@ -68,10 +68,13 @@ namespace NortaVio.DSS.PowerShell.Common.CmdLets.Tracing
         /// <param name="tracingConfiguration">Конфигурация трассировки для применения изменений.</param>
         protected override void ApplyChanges(TracingConfiguration tracingConfiguration)
         {
-            // A blank or whitespace-only path is stored as null, and an omitted parameter also
-            // yields null, so this file path is overwritten on every run even when the caller did
-            // not pass it.
-            tracingConfiguration.ServiceModelListenerLogFile = string.IsNullOrWhiteSpace(this.ServiceModelListenerLogFile) ? null : this.ServiceModelListenerLogFile;
+            // The file path is written only when it was passed; a blank or whitespace-only path
+            // is stored as null.
+            if (this.ServiceModelListenerLogFile != null)
+            {
+                tracingConfiguration.ServiceModelListenerLogFile = string.IsNullOrWhiteSpace(this.ServiceModelListenerLogFile) ? null : this.ServiceModelListenerLogFile;
+            }
+
             // A level, size or file count is written only when it was passed, so an omitted
             // parameter keeps the value already in the configuration.
             if (this.ServiceModelListenerSourceLevel != null)
@@ -93,9 +96,13 @@ namespace NortaVio.DSS.PowerShell.Common.CmdLets.Tracing
                 tracingConfiguration.ServiceModelListenerCircularFilesCount = this.ServiceModelListenerCircularFilesCount.Value;
             }
 
-            // The same rule applies here: an omitted or blank message logging path becomes null on
-            // every run.
-            tracingConfiguration.ServiceModelMessageLoggingListenerLogFile = string.IsNullOrWhiteSpace(this.ServiceModelMessageLoggingListenerLogFile) ? null : this.ServiceModelMessageLoggingListenerLogFile;
+            // The same rule applies here: a passed blank message logging path becomes null, and an
+            // omitted one keeps the stored value.
+            if (this.ServiceModelMessageLoggingListenerLogFile != null)
+            {
+                tracingConfiguration.ServiceModelMessageLoggingListenerLogFile = string.IsNullOrWhiteSpace(this.ServiceModelMessageLoggingListenerLogFile) ? null : this.ServiceModelMessageLoggingListenerLogFile;
+            }
+
             if (this.ServiceModelMessageLoggingListenerSourceLevel != null)
             {
                 // ValidateNotNull only rejects an explicit null, so an omitted level still leaves
