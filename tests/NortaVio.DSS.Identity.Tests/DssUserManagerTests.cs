@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using NortaVio.DSS.Identity.Managers;
 using Xunit;
@@ -28,6 +29,21 @@ namespace NortaVio.DSS.Identity.Tests
                 var duplicate = manager.AddToGroupAsync(bob.Id, group).Result;
                 Assert.False(duplicate.Succeeded);
                 Assert.Equal("Отпечаток сертификата AA11 уже зарегистрирован в БД", duplicate.Errors.Single());
+            }
+        }
+
+        [Fact]
+        public void ReplaceRdns_WithNoRdns_ClearsTheDnHash()
+        {
+            var store = new InMemoryRdnUserStore();
+            var alice = new TestUser { UserName = "alice", DnHash = "hash of CN=alice" };
+            store.UserList.Add(alice);
+            store.Rdns[alice.Id] = new List<UserRdnInfo> { new UserRdnInfo { Value = "alice" } };
+            using (var manager = new DssUserManager<TestUser>(store))
+            {
+                Assert.True(manager.ReplaceRdnsAsync(alice.Id, new UserRdnInfo[0]).Result.Succeeded);
+                Assert.Empty(store.Rdns[alice.Id]);
+                Assert.Null(alice.DnHash);
             }
         }
     }

@@ -58,4 +58,17 @@ namespace NortaVio.DSS.Identity.Tests
         public Task RemoveAuthnMethodSubscriptionAsync(TestUser user, AuthnMethodSubscriptionInfo method) => throw new NotSupportedException();
         public void Dispose() { }
     }
+
+    /// <summary>Users with their rdns in lists.</summary>
+    public class InMemoryRdnUserStore : InMemoryUserStore, IUserRdnStore<TestUser>
+    {
+        public readonly Dictionary<string, List<UserRdnInfo>> Rdns = new Dictionary<string, List<UserRdnInfo>>();
+
+        public Task<IList<UserRdnInfo>> GetRdnsAsync(TestUser user) => Task.FromResult<IList<UserRdnInfo>>(Rdns[user.Id].ToList());
+        public Task RemoveRdnAsync(TestUser user, UserRdnInfo rdn) { Rdns[user.Id].Remove(rdn); return Task.FromResult(0); }
+        public Task AddRdnAsync(TestUser user, UserRdnInfo rdn) => throw new NotSupportedException();
+        public Task UpdateRdnAsync(TestUser user, UserRdnInfo rdn) => throw new NotSupportedException();
+        public Task<TestUser> FindByRdnsAsync(IEnumerable<UserRdnInfo> userRdns) => throw new NotSupportedException();
+        public Task<TestUser> FindByDnHashAsync(string dnHash) => throw new NotSupportedException();
+    }
 }

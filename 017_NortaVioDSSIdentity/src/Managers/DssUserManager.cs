@@ -250,7 +250,7 @@ namespace NortaVio.DSS.Identity.Managers
             // The set is read back from the store after the changes, so the hash reflects what was
             // actually stored rather than the input list.
             oldRdns = await store.GetRdnsAsync(user);
-            // When the user is left with no rdns, DnHash keeps its previous value.
+            // When the user is left with no rdns, DnHash is cleared.
             if (!CommonUtil.IsNullOrEmpty(oldRdns))
             {
                 var distNm = new DistinguishName(oldRdns.Select(userRdn =>
@@ -267,6 +267,10 @@ namespace NortaVio.DSS.Identity.Managers
                     };
                 }).ToList());
                 user.DnHash = distNm.GetNormalizedDnHash();
+            }
+            else
+            {
+                user.DnHash = null;
             }
             
             // The user is saved even when nothing changed, so validation runs on every call and
