@@ -33,6 +33,11 @@ namespace NortaVio.DSS.Identity.Web.Protocols.Oauth.Store
                 object existingValue, JsonSerializer serializer)
             {
                 var base64 = (string)serializer.Deserialize(reader);
+                if (base64 == null)
+                {
+                    return null;
+                }
+
                 var identity = base64.From64String();
                 var claimsPrincipal = new ClaimsPrincipal(identity);
                 return claimsPrincipal;
