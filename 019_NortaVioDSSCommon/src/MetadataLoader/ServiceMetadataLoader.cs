@@ -320,7 +320,11 @@ namespace NortaVio.DSS.Common.MetadataLoader
             if (!(b is CustomBinding))
                 return false;
 
-            var endpointSuppTokenParams = ((CustomBinding)b).Elements.Find<SecurityBindingElement>().EndpointSupportingTokenParameters;
+            var securityBindingElement = ((CustomBinding)b).Elements.Find<SecurityBindingElement>();
+            if (null == securityBindingElement)
+                return false;
+
+            var endpointSuppTokenParams = securityBindingElement.EndpointSupportingTokenParameters;
             // Rejected when any Signed or SignedEndorsing token exists, or when there is neither a
             // SignedEncrypted nor an Endorsing token.
             if (endpointSuppTokenParams.Signed.Count > 0 || 0 == endpointSuppTokenParams.SignedEncrypted.Count + endpointSuppTokenParams.Endorsing.Count || endpointSuppTokenParams.SignedEndorsing.Count > 0)
@@ -342,7 +346,7 @@ namespace NortaVio.DSS.Common.MetadataLoader
                 return null == issuedTokenParameters ? false : true;
             }
 
-            return true;
+            return false;
         }
 
         /// <summary>
