@@ -474,7 +474,7 @@ namespace NortaVio.DSS.Common.Notification.Enums
         [UiEventInfo("Назначение дружественного имени сертификата", EventCategories.Certificates)]
         CertificateSetFriendlyName = 105,
 
-        [AuditCategory(AuditCategoryEnum.Info | AuditCategoryEnum.Certificates)]
+        [AuditCategory(AuditCategoryEnum.Error | AuditCategoryEnum.Certificates)]
         [UiEventInfo("Ошибка назначения дружественного имени сертификата", EventCategories.Certificates)]
         CertificateSetFriendlyNameFail = 106,
 
@@ -1017,7 +1017,7 @@ namespace NortaVio.DSS.Common.Notification.Enums
         PrivateKeyAccessOperationCreated = 258,
 
         [AuditCategory(AuditCategoryEnum.Error | AuditCategoryEnum.Operations)]
-        [UiEventInfo("Создание операции доступа к ЗК сертификата", EventCategories.CertificatesV2)]
+        [UiEventInfo("Ошибка создания операции доступа к ЗК сертификата", EventCategories.CertificatesV2)]
         PrivateKeyAccessOperationCreateFailed = 259,
 
         [AuditCategory(AuditCategoryEnum.Info | AuditCategoryEnum.Certificates | AuditCategoryEnum.Operations)]
@@ -1394,7 +1394,7 @@ namespace NortaVio.DSS.Common.Notification.Enums
         [UiEventInfo("Экспорт сертификата в PFX", EventCategories.Certificates)]
         CertificateExportedToPfx = 346,
 
-        [AuditCategory(AuditCategoryEnum.Info | AuditCategoryEnum.Certificates)]
+        [AuditCategory(AuditCategoryEnum.Error | AuditCategoryEnum.Certificates)]
         [UiEventInfo("Ошибка экспорта сертификата в PFX", EventCategories.Certificates)]
         CertificateExportedToPfxFailed = 347,
 
@@ -1638,7 +1638,7 @@ namespace NortaVio.DSS.Common.Notification.Enums
         CertificateInstalledFromPfx = 403,
 
         [AuditCategory(AuditCategoryEnum.Error | AuditCategoryEnum.Certificates)]
-        [UiEventInfo("Сертификат установлен из PFX", EventCategories.Certificates)]
+        [UiEventInfo("Ошибка установки сертификата из PFX", EventCategories.Certificates)]
         CertificateInstalledFromPfxFail = 404,
 
         // События, которые были только в копии перечисления из NortaVio.DSS.Common.Notification (значения оттуда же).
