@@ -36,6 +36,7 @@ namespace NortaVio.DSS.Bootstrapper.Common
         /// </summary>
         const int CP_OEMCP = 1;
 
+        [StructLayout(LayoutKind.Sequential, CharSet = CharSet.Unicode)]
         private struct CPINFOEX
         {
             [MarshalAs(UnmanagedType.U4)]
@@ -168,12 +169,15 @@ namespace NortaVio.DSS.Bootstrapper.Common
 
             p.Start();
 
+            // Both streams are drained while the process runs.
+            var stdErr = p.StandardError.ReadToEndAsync();
+            string stdOut = p.StandardOutput.ReadToEnd();
+
             do
             {
             } while (p.HasExited == false && p.WaitForExit(500) == false);
 
-            // Standard error is read only after the process exits.
-            this.ErrorMessage = p.StandardError.ReadToEnd();
+            this.ErrorMessage = stdErr.Result;
             if (string.IsNullOrEmpty(this.ErrorMessage) == false)
             {
                 if (string.IsNullOrEmpty(processScript) == false)
@@ -181,7 +185,7 @@ namespace NortaVio.DSS.Bootstrapper.Common
                     this.ErrorMessage += string.Format("{0}\r\n", this.processScript);
                 }
             }
-            this.AdditionalInfo = p.StandardOutput.ReadToEnd();
+            this.AdditionalInfo = stdOut;
 
             this.IsSucceeded = string.IsNullOrEmpty(this.ErrorMessage);
         }
