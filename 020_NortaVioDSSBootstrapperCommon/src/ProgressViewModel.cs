@@ -336,7 +336,7 @@ namespace NortaVio.DSS.Bootstrapper.Common
                     case System.Windows.Forms.DialogResult.Cancel:
                     case System.Windows.Forms.DialogResult.Abort:
                     case System.Windows.Forms.DialogResult.No:
-                        e.Result = Microsoft.Tools.WindowsInstallerXml.Bootstrapper.Result.Ok;
+                        e.Result = Microsoft.Tools.WindowsInstallerXml.Bootstrapper.Result.Cancel;
                         break;
                     default:
                         e.Result = Microsoft.Tools.WindowsInstallerXml.Bootstrapper.Result.Ok;
