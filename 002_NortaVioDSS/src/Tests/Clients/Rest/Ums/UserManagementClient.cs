@@ -153,7 +153,7 @@ namespace NortaVio.DSS.Tests.Clients.Rest.Ums
         /// <returns>Ничего</returns>
         public async Task SetLocalLogin(string userId, string newLogin)
         {
-            await ApiPostAsync($"user/{userId}/login/local?newLogin={newLogin}");
+            await ApiPostAsync($"user/{userId}/login/local?newLogin={Uri.EscapeDataString(newLogin)}");
         }
 
         /// <summary>
