@@ -740,7 +740,7 @@ namespace NortaVio.DSS.MonitoringTool.Service
 
             // Загрузка библиотек из уже загруженных
             var assembly = AppDomain.CurrentDomain.GetAssemblies()
-                .FirstOrDefault(x => x.GetName().Equals(assmName));
+                .FirstOrDefault(x => x.GetName().FullName == assmName.FullName);
             if (assembly != null)
             {
                 return assembly;
