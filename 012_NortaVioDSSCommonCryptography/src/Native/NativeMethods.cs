@@ -393,7 +393,7 @@ namespace NortaVio.DSS.Common.Cryptography.Native
         /// <summary>Задаёт контейнеру новый пин-код; при ошибке бросает Win32Exception.</summary>
         public static void ChangeContainerPin(SafeCryptProviderHandle hProv, string pin)
         {
-            byte[] data = Encoding.ASCII.GetBytes((pin ?? string.Empty) + "\0");
+            byte[] data = Encoding.UTF8.GetBytes((pin ?? string.Empty) + "\0");
             if (!CryptSetProvParam(hProv, (uint)NativeConstants.CryptParametersTypes.PP_CHANGE_PIN, data, 0))
                 throw new Win32Exception(Marshal.GetLastWin32Error());
         }
