@@ -32,6 +32,25 @@ namespace NortaVio.DSS.Common.Cryptography.Tests
         public override IDSSPrivateKey GetPrivateKeyObject() => MasterKey;
     }
 
+    /// <summary>Провайдер, которому тест задаёт открытый хэндл, не освобождаемый при закрытии.</summary>
+    public sealed class OpenedProvider : NortaVioviderBase
+    {
+        public OpenedProvider(IDictionary<NortaVioviderParam, string> settings)
+            : base("CSP", 80, settings, (n, t, s) => new OpenedProvider(s)) { }
+
+        public void Open() => hProv = new SafeCryptProviderHandle((IntPtr)1, false);
+
+        public override IDSSPrivateKey GetPrivateKeyObject() => null;
+    }
+
+    /// <summary>Ключ, который тест переводит в открытое состояние без вызова CryptoAPI.</summary>
+    public sealed class OpenedKey : PrivateKeyInternalStored<string>
+    {
+        public OpenedKey(IDSSCryptProvider provider) : base(provider) { }
+
+        public void MarkOpened() => State = KeyState.OPEN_KEYSET;
+    }
+
     public class ProviderObjectTests
     {
         private static Dictionary<NortaVioviderParam, string> Settings(params (NortaVioviderParam, string)[] extra)
@@ -68,7 +87,19 @@ namespace NortaVio.DSS.Common.Cryptography.Tests
             Assert.Equal("CSP", clone.Name);
             Assert.Equal("True", clone.Settings[NortaVioviderParam.SetParametersOnly]);
             Assert.False(settings.ContainsKey(NortaVioviderParam.SetParametersOnly));
-            Assert.Throws<ArgumentException>(() => ((ICloneable)clone).Clone());
+            Assert.Equal("True", ((IDSSCryptProvider)((ICloneable)clone).Clone()).Settings[NortaVioviderParam.SetParametersOnly]);
+        }
+
+        [Fact]
+        public void Close_LetsSettingsChangeAgain()
+        {
+            var provider = new OpenedProvider(Settings());
+            provider.Open();
+            Assert.Throws<InvalidOperationException>(() => provider.Pin = "1");
+
+            provider.Close();
+            Assert.True(provider.Handle.IsInvalid);
+            provider.Pin = "1";
         }
 
         [Fact]
@@ -96,6 +127,18 @@ namespace NortaVio.DSS.Common.Cryptography.Tests
         }
 
         [Fact]
+        public void MasterKeyProvider_ClonesWithoutMasterKeyWhenParametersOnly()
+        {
+            var provider = new TestMasterKeyProvider("CSP", 80, Settings((NortaVioviderParam.MasterKeyName, "mk"),
+                (NortaVioviderParam.SetParametersOnly, "True")));
+
+            var clone = (TestMasterKeyProvider)provider.Clone();
+
+            Assert.Null(clone.MasterKey);
+            Assert.Equal("mk", clone.ContainerName);
+        }
+
+        [Fact]
         public void PrivateKey_ChoosesAlgorithmsByProviderType()
         {
             IDSSPrivateKey Key(int type) => new TestProvider("CSP", type, Settings()).GetPrivateKeyObject();
@@ -107,6 +150,16 @@ namespace NortaVio.DSS.Common.Cryptography.Tests
             Assert.Equal(32772u, Key(1).GetAlgorithmForType(CryptoAlgorithmType.HASH));
             Assert.Equal(26128u, Key(16).GetAlgorithmForType(CryptoAlgorithmType.SYMMETRIC_TRANSPORT_PRO));
             Assert.Throws<NotImplementedException>(() => Key(99).GetAlgorithmForType(CryptoAlgorithmType.HASH));
+        }
+
+        [Fact]
+        public void PrivateKey_RejectsOtherNonAsciiPin()
+        {
+            var key = new OpenedKey(new TestProvider("CSP", 80, Settings())) { Pin = "пин" };
+            key.MarkOpened();
+
+            key.Pin = "пин";
+            Assert.Throws<DssNortaVioviderException>(() => key.Pin = "код");
         }
 
         [Fact]

@@ -1,4 +1,8 @@
 using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Diagnostics;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Management.Automation;
@@ -10,7 +14,9 @@ using NortaVio.DSS.Common.Utils.RegistryManagers;
 using NortaVio.DSS.Common.Utils.XmlTransforms;
 using NortaVio.DSS.PowerShell.Common;
 using NortaVio.DSS.PowerShell.Common.CmdLets;
+using NortaVio.DSS.PowerShell.Common.CmdLets.ConfigurationMigration;
 using NortaVio.DSS.PowerShell.Common.CmdLets.Operations;
+using NortaVio.DSS.PowerShell.Common.CmdLets.Tracing;
 using NortaVio.DSS.PowerShell.Example;
 using Xunit;
 
@@ -159,6 +165,52 @@ namespace NortaVio.DSS.PowerShell.Tests
 
             Assert.Equal("1/SignService", ps.Invoke().Single().BaseObject);
             Assert.Equal(audited, ps.Warnings.Any(w => w.Contains("NotificationManagerFactory")));
+        }
+    }
+
+    /// <summary>What the commands write into an export file or a tracing configuration.</summary>
+    public class CmdletDataTests
+    {
+        private class Migration : DssConfigurationMigrationBase
+        {
+            public DataTable RoundTrip(DataTable table)
+            {
+                string file = Path.GetTempFileName();
+                File.WriteAllText(file, DataToString(new List<DataTable> { table }));
+                try { return ReadDataFromFile(file).Single(); } finally { File.Delete(file); }
+            }
+        }
+
+        private class Tracing : SetTracingBaseCmd
+        {
+            public void Apply(TracingConfiguration cfg) => ApplyChanges(cfg);
+        }
+
+        [Fact]
+        public void ExportUnderCommaDecimalCultureImportsTheNumberBack()
+        {
+            var culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("ru-RU");
+            try
+            {
+                var table = new DataTable("Settings");
+                table.Columns.Add("Rate", typeof(decimal));
+                table.Rows.Add(1.5m);
+                Assert.Equal("1,5", new Migration().RoundTrip(table).Rows[0][0]);
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
+        }
+
+        [Fact]
+        public void SetTracingKeepsTheLogFilesNotPassed()
+        {
+            var cfg = new TracingConfiguration { ServiceModelListenerLogFile = "a.svclog", ServiceModelMessageLoggingListenerLogFile = "b.svclog" };
+            new Tracing { ServiceModelListenerSourceLevel = SourceLevels.Verbose }.Apply(cfg);
+            Assert.Equal("a.svclog", cfg.ServiceModelListenerLogFile);
+            Assert.Equal("b.svclog", cfg.ServiceModelMessageLoggingListenerLogFile);
         }
     }
 }

@@ -81,12 +81,12 @@ namespace NortaVio.DSS.SmsProxy.Service.Tests
             Assert.True(writer.SaveConfiguration());
         }
 
-        private static SmsService CreateService(SmsServiceConfigurationManager configuration)
-        {
-            var factory = new NotificationInternalManagerFactory(new SmsServiceNotifierStore(configuration), "SMS Proxy Test",
+        private static NotificationInternalManagerFactory CreateFactory(SmsServiceConfigurationManager configuration) =>
+            new NotificationInternalManagerFactory(new SmsServiceNotifierStore(configuration), "SMS Proxy Test",
                 new SmsServiceEventLog("SMS Proxy Test"), new SmsServiceTraceLog());
-            return new SmsService(factory.GetManager(), configuration);
-        }
+
+        private static SmsService CreateService(SmsServiceConfigurationManager configuration) =>
+            new SmsService(CreateFactory(configuration).GetManager(), configuration);
 
         [Fact]
         public void SendMessageDeliversTheFormattedTextToThePhoneThroughTheSmsPlugin()
@@ -101,6 +101,17 @@ namespace NortaVio.DSS.SmsProxy.Service.Tests
         }
 
         [Fact]
+        public void GetManagerKeepsTheNotifierWithoutAnEnabledSettingEnabled()
+        {
+            NotificationInternalManagerFactory factory = CreateFactory(CreateConfiguration("TestMessage"));
+
+            factory.GetManager();
+
+            // The notifier's settings have no Enabled key; the default ThreadCount is merged into them.
+            Assert.True(factory.NotifierDescriptions.Single().IsEnabled);
+        }
+
+        [Fact]
         public void SendMessageRejectsAMissingPhoneAndAnUnknownConfiguredEvent()
         {
             SmsService service = CreateService(CreateConfiguration("TestMessage"));
@@ -112,6 +123,16 @@ namespace NortaVio.DSS.SmsProxy.Service.Tests
             error = Assert.Throws<InvalidOperationException>(() =>
                 service.SendMessage("text", new Dictionary<string, string> { { "Phone", "+7900" } }));
             Assert.Contains("[NoSuchEvent]", error.Message);
+        }
+
+        [Fact]
+        public void AConfigurationWithoutATemplateGivesAnEmptyTemplateSet()
+        {
+            SmsServiceConfigurationManager configuration = CreateConfiguration("TestMessage");
+            configuration.Data.Template = null;
+            Assert.True(configuration.SaveConfiguration());
+
+            Assert.Empty(new SmsServiceNotifierStore(configuration).FormatterTemplates);
         }
     }
 }
