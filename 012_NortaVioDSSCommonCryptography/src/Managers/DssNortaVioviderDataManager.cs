@@ -25,12 +25,12 @@ namespace NortaVio.DSS.Common.Cryptography.Managers
         /// <summary>
         /// Коллекция сущностей групп КП
         /// </summary>
-        private IReadOnlyList<Group> nortaVioviderGroupColl = new List<Group>();
+        private IReadOnlyList<Group> providerGroupColl = new List<Group>();
 
         /// <summary>
         /// Коллекция сущностей КП
         /// </summary>
-        private IReadOnlyList<NortaVioviderDescription> nortaVioviderDescriptionColl = new List<NortaVioviderDescription>();
+        private IReadOnlyList<NortaVioviderDescription> providerDescriptionColl = new List<NortaVioviderDescription>();
 
         /// <summary>
         /// Коллекция описывающих данных групп КП
@@ -40,7 +40,7 @@ namespace NortaVio.DSS.Common.Cryptography.Managers
         /// <summary>
         /// Коллекция типов КП
         /// </summary>
-        private IReadOnlyList<NortaVioviderTypeDescription> nortaVioviderTypeColl = new List<NortaVioviderTypeDescription>();
+        private IReadOnlyList<NortaVioviderTypeDescription> providerTypeColl = new List<NortaVioviderTypeDescription>();
 
         /// <summary>
         /// Логический атрибут, определяющий состояние освобождения управляемых ресурсов объекта
@@ -50,7 +50,7 @@ namespace NortaVio.DSS.Common.Cryptography.Managers
         /// <summary>
         /// Объект класса, представляющего методы работы с СУБД, которая хранит данные о КП
         /// </summary>
-        private IDssNortaVioviderStore dssNortaViovStore;
+        private IDssNortaVioviderStore dssProvStore;
 
         /// <summary>
         /// Объект-представитель класса, с помощью методов которого обеспечивается запись транзакций во временное
@@ -64,12 +64,12 @@ namespace NortaVio.DSS.Common.Cryptography.Managers
         /// <summary>
         /// Коллекция данных об идентификаторах групп КП
         /// </summary>
-        public IReadOnlyCollection<Guid> NortaVioviderGroups => nortaVioviderGroupColl.Select(g => g.ID).ToList().AsReadOnly();
+        public IReadOnlyCollection<Guid> NortaVioviderGroups => providerGroupColl.Select(g => g.ID).ToList().AsReadOnly();
 
         /// <summary>
         /// Коллекция данных о КП
         /// </summary>
-        public IReadOnlyList<NortaVioviderDescription> NortaVioviderDescriptions => nortaVioviderDescriptionColl;
+        public IReadOnlyList<NortaVioviderDescription> NortaVioviderDescriptions => providerDescriptionColl;
 
         /// <summary>
         /// Коллекция описаний групп КП
@@ -80,14 +80,14 @@ namespace NortaVio.DSS.Common.Cryptography.Managers
         /// <summary>
         /// Коллекция описаний типов КП
         /// </summary>
-        public IReadOnlyList<NortaVioviderTypeDescription> NortaVioviderTypes => nortaVioviderTypeColl;
+        public IReadOnlyList<NortaVioviderTypeDescription> NortaVioviderTypes => providerTypeColl;
 
         /// <summary>
         /// Возвращает описание КП по идентификатору
         /// </summary>
         /// <param name="id">Идентификатор КП</param>
         /// <returns>Описание КП, соответствующего заданному идентификатору</returns>
-        public NortaVioviderDescription this[Guid id] => nortaVioviderDescriptionColl.First(x => x.ID.Equals(id));
+        public NortaVioviderDescription this[Guid id] => providerDescriptionColl.First(x => x.ID.Equals(id));
 
         #endregion
 
@@ -99,21 +99,21 @@ namespace NortaVio.DSS.Common.Cryptography.Managers
         /// <param name="dssNortaViovStore">Объект класса, обеспечивающего взаимодействие с СУБД, которая хранит данные о КП</param>
         public DssNortaVioviderDataManager(IDssNortaVioviderStore dssNortaViovStore)
         {
-            this.dssNortaViovStore = dssNortaViovStore ?? throw new ArgumentNullException(nameof(dssNortaViovStore));
-            var tmpNortaVioviderTypeColl = new List<NortaVioviderTypeDescription>();
+            this.dssProvStore = dssNortaViovStore ?? throw new ArgumentNullException(nameof(dssNortaViovStore));
+            var tmpProviderTypeColl = new List<NortaVioviderTypeDescription>();
             foreach (var provTypeEntity in dssNortaViovStore.ProviderTypes.ToList())
             {
                 var provTypeDesc = new NortaVioviderTypeDescription(provTypeEntity);
-                tmpNortaVioviderTypeColl.Add(provTypeDesc);
+                tmpProviderTypeColl.Add(provTypeDesc);
             }
             // Provider types are read once in the constructor and never refreshed, unlike groups
             // and providers.
-            nortaVioviderTypeColl = tmpNortaVioviderTypeColl.AsReadOnly();
+            providerTypeColl = tmpProviderTypeColl.AsReadOnly();
 
             // Groups must be loaded before providers, because each provider description looks up
             // its group in groupDescriptionColl.
             InitGroupDescriptions();
-            InitNortaVioviderDescriptions();
+            InitProviderDescriptions();
         }
         #endregion
 
@@ -130,14 +130,14 @@ namespace NortaVio.DSS.Common.Cryptography.Managers
         {
             // Group existence is checked against the store, not the in-memory view, so the view
             // may be stale relative to this check.
-            if (!dssNortaViovStore.Groups.Any(x => x.ID.Equals(groupId)))
+            if (!dssProvStore.Groups.Any(x => x.ID.Equals(groupId)))
             {
                 throw new ArgumentException(string.Format(Resources.ErrMsgNortaVioviderGroupNotFound, groupId));
             }
 
             // Non-short-circuit & and | are used; the result matches && and ||. With activeOnly
             // false every provider in the group passes, and with true only enabled ones pass.
-            return nortaVioviderDescriptionColl.Where(x => x.GroupID.Equals(groupId) & (x.IsEnabled | !activeOnly));
+            return providerDescriptionColl.Where(x => x.GroupID.Equals(groupId) & (x.IsEnabled | !activeOnly));
         }
 
         /// <summary>
@@ -159,8 +159,8 @@ namespace NortaVio.DSS.Common.Cryptography.Managers
             }
 
             // Фиксируем состояние объекта, обеспечивающего доступ к конфигурационным данным КП
-            var newNortaViovEntity = new NortaViovider();
-            var configMgr = new DssNortaVioviderConfigurationManager(newNortaViovEntity, true);
+            var newProvEntity = new NortaViovider();
+            var configMgr = new DssNortaVioviderConfigurationManager(newProvEntity, true);
 
             // Сохраняем настройки КП, копируя их из настроек исходного КП
             if (!configMgr.LoadConfiguration())
@@ -179,22 +179,22 @@ namespace NortaVio.DSS.Common.Cryptography.Managers
                 throw new InvalidOperationException(configMgr.AggregatedErrorMessage);
             }
 
-            newNortaViovEntity.Type = nortaVioviderBase.Type;
-            newNortaViovEntity.Name = newNortaVioviderName;
-            newNortaViovEntity.NortaVioviderTypeID = nortaVioviderBase.TypeDescription.ID;
-            newNortaViovEntity.GroupID = nortaVioviderBase.GroupID;
-            newNortaViovEntity.IsEnabled = true; // по умолчанию, КП включен
+            newProvEntity.Type = nortaVioviderBase.Type;
+            newProvEntity.Name = newNortaVioviderName;
+            newProvEntity.NortaVioviderTypeID = nortaVioviderBase.TypeDescription.ID;
+            newProvEntity.GroupID = nortaVioviderBase.GroupID;
+            newProvEntity.IsEnabled = true; // по умолчанию, КП включен
             
             // Создаем КП в хранилище данных
-            dssNortaViovStore.Create(newNortaViovEntity);   
+            dssProvStore.Create(newProvEntity);   
             // Формируем информацию о транзакции добавления сущности создаваемого КП
-            transactionMgr?.Push(DeleteNortaVioviderCallBack, newNortaViovEntity);
+            transactionMgr?.Push(DeleteProviderCallBack, newProvEntity);
             // Обновляем информацию о КП в менеджере
-            InitNortaVioviderDescriptions();
+            InitProviderDescriptions();
             // Формируем информацию о транзакции изменения данных в менеджере
-            transactionMgr?.Push(InitNortaVioviderDescriptions);
+            transactionMgr?.Push(InitProviderDescriptions);
 
-            return newNortaViovEntity.ID;
+            return newProvEntity.ID;
         }
 
         /// <summary>
@@ -218,8 +218,8 @@ namespace NortaVio.DSS.Common.Cryptography.Managers
             }
 
             // Фиксируем состояние объекта, обеспечивающего доступ к конфигурационным данным КП
-            var newNortaViovEntity = new NortaViovider();
-            var configMgr = new DssNortaVioviderConfigurationManager(newNortaViovEntity, true);
+            var newProvEntity = new NortaViovider();
+            var configMgr = new DssNortaVioviderConfigurationManager(newProvEntity, true);
 
             // Сохраняем настройки КП, за исключением параметров времени жизни ключей, которые сохраняются в
             // настройках группы
@@ -241,10 +241,10 @@ namespace NortaVio.DSS.Common.Cryptography.Managers
                 throw new InvalidOperationException(configMgr.AggregatedErrorMessage);
             }
 
-            newNortaViovEntity.Type = providerType;
-            newNortaViovEntity.Name = providerName;
-            newNortaViovEntity.NortaVioviderTypeID = typeDesc.ID;
-            newNortaViovEntity.IsEnabled = true; // по умолчанию, КП включен
+            newProvEntity.Type = providerType;
+            newProvEntity.Name = providerName;
+            newProvEntity.NortaVioviderTypeID = typeDesc.ID;
+            newProvEntity.IsEnabled = true; // по умолчанию, КП включен
 
             // Фиксируем состояние объекта, обеспечивающего доступ к конфигурационным данным группы КП
             var newGroupEntity = new Group();
@@ -275,28 +275,28 @@ namespace NortaVio.DSS.Common.Cryptography.Managers
 
             // Формируем информацию об отмене транзакций в менеджере. Undo steps run in reverse
             // order, so these refreshes run after the group and provider created below are deleted.
-            transactionMgr?.Push(InitNortaVioviderDescriptions);
+            transactionMgr?.Push(InitProviderDescriptions);
             transactionMgr?.Push(InitGroupDescriptions);
 
             // Создание группы КП в хранилище 
-            dssNortaViovStore.Create(newGroupEntity);
+            dssProvStore.Create(newGroupEntity);
             // Формируем информацию о транзакции добавления сущности создаваемой группы КП
             transactionMgr?.Push(DeleteGroupCallBack, newGroupEntity);
 
             // Связываем КП с группой
-            newNortaViovEntity.GroupID = newGroupEntity.ID;
+            newProvEntity.GroupID = newGroupEntity.ID;
 
             // Создаем КП в хранилище данных
-            dssNortaViovStore.Create(newNortaViovEntity);
+            dssProvStore.Create(newProvEntity);
             // Формируем информацию о транзакции добавления сущности создаваемого КП
-            transactionMgr?.Push(DeleteNortaVioviderCallBack, newNortaViovEntity);
+            transactionMgr?.Push(DeleteProviderCallBack, newProvEntity);
 
             // Обновляем информацию о группах КП в менеджере
             InitGroupDescriptions();
             // Обновляем информацию о КП в менеджере
-            InitNortaVioviderDescriptions();
+            InitProviderDescriptions();
 
-            return newNortaViovEntity.ID;
+            return newProvEntity.ID;
         }
 
         /// <summary>
@@ -305,7 +305,7 @@ namespace NortaVio.DSS.Common.Cryptography.Managers
         /// <param name="nortaVioviderId">Идентификатор КП, который необходимо удалить из БД</param>
         public void Delete(Guid nortaVioviderId)
         {
-            var item = dssNortaViovStore.NortaVioviders.FirstOrDefault(x => x.ID.Equals(nortaVioviderId));
+            var item = dssProvStore.NortaVioviders.FirstOrDefault(x => x.ID.Equals(nortaVioviderId));
             if (item == null)
             {
                 // A missing provider is ignored rather than reported, unlike SetState,
@@ -315,20 +315,20 @@ namespace NortaVio.DSS.Common.Cryptography.Managers
 
             // The count is taken before the delete, so a value of 1 means the group held only this
             // provider and is left empty once it is removed.
-            var count = dssNortaViovStore.GetNortaViovidersInGroup(item.GroupID).Count();
+            var count = dssProvStore.GetNortaViovidersInGroup(item.GroupID).Count();
             // Удаляем КП из хранилища данных
-            dssNortaViovStore.Delete(item);
+            dssProvStore.Delete(item);
             // The empty group is deleted with its last provider. No undo step is pushed for either
             // removal, so an attached transaction manager cannot restore them.
             if (count.Equals(1))
             {
                 // Удаляем группу, т.к. из нее был удален единственный КП
-                dssNortaViovStore.Delete(dssNortaViovStore.GetGroupById(item.GroupID));
+                dssProvStore.Delete(dssProvStore.GetGroupById(item.GroupID));
                 InitGroupDescriptions();
             }
 
             // Обновляем состояние объекта
-            InitNortaVioviderDescriptions();
+            InitProviderDescriptions();
         }
 
         /// <summary>
@@ -338,7 +338,7 @@ namespace NortaVio.DSS.Common.Cryptography.Managers
         /// <param name="isEnabled">Значение признака, определяющего доступен ли КП для использования</param>
         public void SetState(Guid nortaVioviderId, bool isEnabled)
         {
-            var item = dssNortaViovStore.NortaVioviders.FirstOrDefault(x => x.ID.Equals(nortaVioviderId));
+            var item = dssProvStore.NortaVioviders.FirstOrDefault(x => x.ID.Equals(nortaVioviderId));
             if (item == null)
             {
                 throw new ArgumentException(string.Format(Resources.ErrMsgNortaVioviderDataNotFoundByID, nortaVioviderId));
@@ -352,10 +352,10 @@ namespace NortaVio.DSS.Common.Cryptography.Managers
             item.IsEnabled = isEnabled;
 
             // Обновляем информацию об объекте-сущности КП в хранилище данных
-            dssNortaViovStore.Update(item);
+            dssProvStore.Update(item);
 
             // Обновляем информацию о КП в менеджере
-            InitNortaVioviderDescriptions();
+            InitProviderDescriptions();
         }
 
         /// <summary>
@@ -367,7 +367,7 @@ namespace NortaVio.DSS.Common.Cryptography.Managers
         public void SetProperty(Guid nortaVioviderId, NortaVioviderParam paramName, string paramValue)
         {
             // В качестве сущности КП, подлежащей обработке, используем сущность, хранящуюкся в хранилище данных
-            var item = dssNortaViovStore.NortaVioviders.FirstOrDefault(x => x.ID.Equals(nortaVioviderId));
+            var item = dssProvStore.NortaVioviders.FirstOrDefault(x => x.ID.Equals(nortaVioviderId));
             if (item == null)
             {
                 throw new ArgumentException(string.Format(Resources.ErrMsgNortaVioviderDataNotFoundByID, nortaVioviderId));
@@ -396,10 +396,10 @@ namespace NortaVio.DSS.Common.Cryptography.Managers
             }
 
             // Обновляем информацию об объекте-сущности КП в хранилище данных
-            dssNortaViovStore.Update(item);
+            dssProvStore.Update(item);
 
             // Обновляем информацию о КП в менеджере
-            InitNortaVioviderDescriptions();
+            InitProviderDescriptions();
         }
 
         /// <summary>
@@ -414,7 +414,7 @@ namespace NortaVio.DSS.Common.Cryptography.Managers
         public void Ungroup(Guid nortaVioviderId)
         {
             // Получаем данные о КП из хранилища
-            var item = dssNortaViovStore.NortaVioviders.FirstOrDefault(x => x.ID.Equals(nortaVioviderId));
+            var item = dssProvStore.NortaVioviders.FirstOrDefault(x => x.ID.Equals(nortaVioviderId));
             if (item == null)
             {
                 throw new ArgumentException(string.Format(Resources.ErrMsgNortaVioviderDataNotFoundByID, nortaVioviderId));
@@ -422,14 +422,14 @@ namespace NortaVio.DSS.Common.Cryptography.Managers
 
             // Получаем данные из БД о группе КП, к которой в настоящий момент относится КП, идентификатор которого
             // задается в параметре
-            var oldGroup = dssNortaViovStore.GetGroupById(item.GroupID);
+            var oldGroup = dssProvStore.GetGroupById(item.GroupID);
 
             // Помещаем в сущность группы, связанной с КП, данные о группе КП, к которой в настоящий момент относится КП, 
             // идентификатор которого задается в параметре
             var newGroupEntity = new Group { Settings = oldGroup.Settings };
 
             // Создаем новую группу КП 
-            dssNortaViovStore.Create(newGroupEntity);
+            dssProvStore.Create(newGroupEntity);
             // Формируем информацию о транзакции добавления сущности создаваемой группы КП
             transactionMgr?.Push(DeleteGroupCallBack, newGroupEntity);
 
@@ -437,7 +437,7 @@ namespace NortaVio.DSS.Common.Cryptography.Managers
             item.GroupID = newGroupEntity.ID;
 
             // Обновляем информацию о КП в хранилище данных
-            dssNortaViovStore.Update(item);
+            dssProvStore.Update(item);
 
             // Формируем информацию о транзакции обновления данных о КП
             transactionMgr?.Push(RestoreOriginalGroup, item, oldGroup.ID);
@@ -445,7 +445,7 @@ namespace NortaVio.DSS.Common.Cryptography.Managers
             // Обновляем информацию о группах КП в менеджере
             InitGroupDescriptions();
             // Обновляем информацию о КП в менеджере
-            InitNortaVioviderDescriptions();
+            InitProviderDescriptions();
         }
 
         /// <summary>
@@ -456,14 +456,14 @@ namespace NortaVio.DSS.Common.Cryptography.Managers
         public void Group(Guid nortaVioviderId, Guid targetGroupID)
         {
             // Получаем данные о КП из хранилища
-            var item = dssNortaViovStore.NortaVioviders.FirstOrDefault(x => x.ID.Equals(nortaVioviderId));
+            var item = dssProvStore.NortaVioviders.FirstOrDefault(x => x.ID.Equals(nortaVioviderId));
             if (item == null)
             {
                 throw new ArgumentException(string.Format(Resources.ErrMsgNortaVioviderDataNotFoundByID, nortaVioviderId));
             }
 
             // Получаем данные о группе, в которую перемещается КП, из хранилища
-            var targetGroup = dssNortaViovStore.Groups.FirstOrDefault(x => x.ID.Equals(targetGroupID));
+            var targetGroup = dssProvStore.Groups.FirstOrDefault(x => x.ID.Equals(targetGroupID));
             if (targetGroup == null)
             {
                 throw new ArgumentException(string.Format(Resources.ErrMsgNortaVioviderGroupNotFound, targetGroupID));
@@ -471,19 +471,19 @@ namespace NortaVio.DSS.Common.Cryptography.Managers
 
             // Получаем данные из БД о группе КП, к которой в настоящий момент относится КП, идентификатор которого
             // задается в параметре
-            var oldGroup = dssNortaViovStore.GetGroupById(item.GroupID);
+            var oldGroup = dssProvStore.GetGroupById(item.GroupID);
 
             // В сущность КП записываем данные о перемещаемой группе
             item.GroupID = targetGroup.ID;
 
             // Обновляем информацию о КП в хранилище данных
-            dssNortaViovStore.Update(item);
+            dssProvStore.Update(item);
 
             // Формируем информацию о транзакции обновления данных о КП
             transactionMgr?.Push(RestoreOriginalGroup, item, oldGroup.ID);
 
             // Обновляем информацию о КП в менеджере
-            InitNortaVioviderDescriptions();
+            InitProviderDescriptions();
         }
         #endregion
 
@@ -497,17 +497,17 @@ namespace NortaVio.DSS.Common.Cryptography.Managers
         private void DeleteGroupCallBack(params object[] p)
         {
             // Удаляем группу КП из хранилища данных
-            dssNortaViovStore.Delete(p[0] as Group);
+            dssProvStore.Delete(p[0] as Group);
         }
 
         /// <summary>
         /// Метод, обеспечивающий удаление из хранилища данных сущности КП
         /// </summary>
         /// <param name="p">Массив объектов, единственным элементом которого является объект-представитель сущности nortaViovider</param>
-        private void DeleteNortaVioviderCallBack(params object[] p)
+        private void DeleteProviderCallBack(params object[] p)
         {
             // Удаляем КП из хранилища данных
-            dssNortaViovStore.Delete(p[0] as NortaViovider);
+            dssProvStore.Delete(p[0] as NortaViovider);
         }
 
         /// <summary>
@@ -520,13 +520,13 @@ namespace NortaVio.DSS.Common.Cryptography.Managers
         private void RestoreOriginalGroup(params object[] p)
         {
             // Получаем объект-сущность перемещаемого КП
-            var nortaViovEntity = p[0] as NortaViovider;
+            var provEntity = p[0] as NortaViovider;
             // Получаем идентификатор группы, к которой ранее был приписан КП
             var groupId = (Guid)p[1];
             // Меняем данные в сущности КП
-            nortaViovEntity.GroupID = groupId;
+            provEntity.GroupID = groupId;
             // Сохраняем старые данные в сущности КП
-            dssNortaViovStore.Update(nortaViovEntity);
+            dssProvStore.Update(provEntity);
         }
 
         #endregion
@@ -551,19 +551,19 @@ namespace NortaVio.DSS.Common.Cryptography.Managers
         /// <summary>
         /// Метод, обеспечивающий обновление данных о КП, хранящихся в памяти, в соответствии с данными, хранящимися в БД
         /// </summary>
-        private void InitNortaVioviderDescriptions()
+        private void InitProviderDescriptions()
         {
             var tmpList = new List<NortaVioviderDescription>();
-            foreach (var provEntity in dssNortaViovStore.NortaVioviders.ToList())
+            foreach (var provEntity in dssProvStore.NortaVioviders.ToList())
             {
-                var newNortaViovEntity = new NortaVioviderDescription(provEntity, 
-                    dssNortaViovStore.GetTypeById(provEntity.NortaVioviderTypeID), 
+                var newProvEntity = new NortaVioviderDescription(provEntity, 
+                    dssProvStore.GetTypeById(provEntity.NortaVioviderTypeID), 
                     groupDescriptionColl.FirstOrDefault(x => x.ID == provEntity.GroupID));
-                tmpList.Add(newNortaViovEntity);
+                tmpList.Add(newProvEntity);
             }
             // The list is replaced as a whole, so anyone holding the old NortaVioviderDescriptions
             // reference keeps the previous snapshot.
-            nortaVioviderDescriptionColl = tmpList.AsReadOnly();
+            providerDescriptionColl = tmpList.AsReadOnly();
         }
 
         /// <summary>
@@ -575,8 +575,8 @@ namespace NortaVio.DSS.Common.Cryptography.Managers
             var tmpColl = new List<GroupDescription>();
             // The raw group list is stored as well, because NortaVioviderGroups projects its IDs
             // from it.
-            nortaVioviderGroupColl = dssNortaViovStore.Groups.ToList();
-            foreach (var groupEntity in nortaVioviderGroupColl)
+            providerGroupColl = dssProvStore.Groups.ToList();
+            foreach (var groupEntity in providerGroupColl)
             {
                 var groupDesc = new GroupDescription(groupEntity);
                 tmpColl.Add(groupDesc);
@@ -611,7 +611,7 @@ namespace NortaVio.DSS.Common.Cryptography.Managers
             }
             if (disposing)
             {
-                dssNortaViovStore.Dispose();
+                dssProvStore.Dispose();
             }
             disposed = true;
         }

@@ -29,8 +29,8 @@ namespace NortaVio.DSS.Common.Cryptography.Managers {
         private Func<AssemblyName, Assembly> assemblyResolverIntrenal;
         private INortaVioviderManagerLogger logger;
         
-        private readonly Type dssNortaVioviderInterfaceType = typeof(IDSSCryptProvider);
-        private readonly Type dssCopyNortaVioviderInterfaceType = typeof(IDSSCopyProvider);
+        private readonly Type dssProviderInterfaceType = typeof(IDSSCryptProvider);
+        private readonly Type dssCopyProviderInterfaceType = typeof(IDSSCopyProvider);
         
 
         /// <summary>
@@ -38,15 +38,15 @@ namespace NortaVio.DSS.Common.Cryptography.Managers {
         /// type, settings), its parameterless constructor, and whether the type implements the copy
         /// interface.
         /// </summary>
-        private class NortaVioviderTypeMetadata {
+        private class ProviderTypeMetadata {
             public Type type;
             public ConstructorInfo ctrInfo;
             public ConstructorInfo ctrDefaultInfo;
             public bool isCopyInterfaceSupported;
         }
         
-        private ConcurrentDictionary<int, NortaVioviderTypeMetadata> nortaVioviderTypeDict
-            = new ConcurrentDictionary<int, NortaVioviderTypeMetadata>();
+        private ConcurrentDictionary<int, ProviderTypeMetadata> providerTypeDict
+            = new ConcurrentDictionary<int, ProviderTypeMetadata>();
         
      
         
@@ -77,19 +77,19 @@ namespace NortaVio.DSS.Common.Cryptography.Managers {
                 throw new ArgumentNullException("nortaVioviderDesc");
             }
 
-            NortaVioviderTypeMetadata metadata;
+            ProviderTypeMetadata metadata;
             // The cache is keyed only by TypeDescription.ID. Two descriptions that share an ID but
             // name different types will both get the type resolved first.
-            if (!nortaVioviderTypeDict.TryGetValue(nortaVioviderDesc.TypeDescription.ID, out metadata)) {
-                metadata = ResolveNortaVioviderType(nortaVioviderDesc.TypeDescription);
+            if (!providerTypeDict.TryGetValue(nortaVioviderDesc.TypeDescription.ID, out metadata)) {
+                metadata = ResolveProviderType(nortaVioviderDesc.TypeDescription);
             }
 
             object[] paramObjectsList = new object[] { nortaVioviderDesc.Name, nortaVioviderDesc.Type, nortaVioviderDesc.Settings };
             try {
                 
                 //создаем объект крипто-провайдера с помощью рефлексии
-                var nortaViov = (IDSSCryptProvider)metadata.ctrInfo.Invoke(paramObjectsList);
-                return nortaViov;
+                var prov = (IDSSCryptProvider)metadata.ctrInfo.Invoke(paramObjectsList);
+                return prov;
                 
             } catch(Exception ex) {
                 // The logger is optional. The failure is logged before it is wrapped, and the
@@ -130,9 +130,9 @@ namespace NortaVio.DSS.Common.Cryptography.Managers {
                 settings = new Dictionary<NortaVioviderParam, string>();
             }
 
-            NortaVioviderTypeMetadata metadata;
-            if (!nortaVioviderTypeDict.TryGetValue(typeDesc.ID, out metadata)) {
-                metadata = ResolveNortaVioviderType(typeDesc);
+            ProviderTypeMetadata metadata;
+            if (!providerTypeDict.TryGetValue(typeDesc.ID, out metadata)) {
+                metadata = ResolveProviderType(typeDesc);
             }
 
             try {
@@ -170,9 +170,9 @@ namespace NortaVio.DSS.Common.Cryptography.Managers {
                 throw new ArgumentNullException("newProviderName");
             }
 
-            NortaVioviderTypeMetadata metadata;
-            if (!nortaVioviderTypeDict.TryGetValue(source.TypeDescription.ID, out metadata)) {
-                metadata = ResolveNortaVioviderType(source.TypeDescription);
+            ProviderTypeMetadata metadata;
+            if (!providerTypeDict.TryGetValue(source.TypeDescription.ID, out metadata)) {
+                metadata = ResolveProviderType(source.TypeDescription);
             }
 
             // The type is checked before any instance is created, so an unsupported type never
@@ -208,22 +208,22 @@ namespace NortaVio.DSS.Common.Cryptography.Managers {
                 throw new ArgumentNullException("nortaVioviderDesc");
             }
 
-            NortaVioviderTypeMetadata metadata;
-            if (!nortaVioviderTypeDict.TryGetValue(nortaVioviderDesc.TypeDescription.ID, out metadata)) {
-                metadata = ResolveNortaVioviderType(nortaVioviderDesc.TypeDescription);
+            ProviderTypeMetadata metadata;
+            if (!providerTypeDict.TryGetValue(nortaVioviderDesc.TypeDescription.ID, out metadata)) {
+                metadata = ResolveProviderType(nortaVioviderDesc.TypeDescription);
             }
 
             object[] paramObjectsList = new object[] { nortaVioviderDesc.Name, nortaVioviderDesc.Type, nortaVioviderDesc.Settings };
             try {
                 //создаем объект крипто-провайдера с помощью рефлексии
-                var nortaViov = (IDSSCryptProvider)metadata.ctrInfo.Invoke(paramObjectsList);
+                var prov = (IDSSCryptProvider)metadata.ctrInfo.Invoke(paramObjectsList);
                 // To unregister, the factory builds a full instance from the stored description
                 // and asks it to remove itself. A failure in either step is reported with the
                 // object-creation message.
                 try {
-                    nortaViov.Unregister();
+                    prov.Unregister();
                 } finally {
-                    nortaViov.Close();
+                    prov.Close();
                 }
 
             } catch (Exception ex) {
@@ -235,14 +235,14 @@ namespace NortaVio.DSS.Common.Cryptography.Managers {
             }
         }
 
-        private NortaVioviderTypeMetadata ResolveNortaVioviderType(NortaVioviderTypeDescription nortaVioviderTypeDesc) {
+        private ProviderTypeMetadata ResolveProviderType(NortaVioviderTypeDescription providerTypeDesc) {
 
             // The resolver supplies assemblies from outside the normal probing paths. throwOnError
             // is false, so a missing type returns null and is reported below, and the type name is
             // matched case-insensitively. When the logger-only constructor was used, the resolver
             // is null and default assembly loading applies.
             var resolvedType = Type.GetType(
-                nortaVioviderTypeDesc.AssemblyQualifiedTypeName,
+                providerTypeDesc.AssemblyQualifiedTypeName,
                 assemblyResolverIntrenal,
                 null,
                 false,
@@ -251,27 +251,27 @@ namespace NortaVio.DSS.Common.Cryptography.Managers {
             if(resolvedType == null) {
                 throw new ArgumentException(String.Format(
                      Resources.ErrMsgNortaVioviderTypeNotFound,
-                     nortaVioviderTypeDesc.TypeName, 
-                     nortaVioviderTypeDesc.AssemblyName));
+                     providerTypeDesc.TypeName, 
+                     providerTypeDesc.AssemblyName));
             }
 
             if (!resolvedType.IsClass) {
                 throw new ArgumentException(String.Format(
                      Resources.ErrMsgNortaVioviderTypeIsNotClass,
-                     nortaVioviderTypeDesc.AssemblyQualifiedTypeName));
+                     providerTypeDesc.AssemblyQualifiedTypeName));
             }
 
             // After this check, the casts to IDSSCryptProvider on constructed instances cannot
             // fail on type grounds.
-            if(!dssNortaVioviderInterfaceType.IsAssignableFrom(resolvedType)) {
+            if(!dssProviderInterfaceType.IsAssignableFrom(resolvedType)) {
                 throw new ArgumentException(String.Format(
                      Resources.ErrMsgNortaVioviderInterfaceNotImplemented,
-                     nortaVioviderTypeDesc.AssemblyQualifiedTypeName,
-                     dssNortaVioviderInterfaceType.AssemblyQualifiedName));
+                     providerTypeDesc.AssemblyQualifiedTypeName,
+                     dssProviderInterfaceType.AssemblyQualifiedName));
             }
 
             bool isCopyInterfaceSupported = false;
-            if (dssCopyNortaVioviderInterfaceType.IsAssignableFrom(resolvedType)) {
+            if (dssCopyProviderInterfaceType.IsAssignableFrom(resolvedType)) {
                 isCopyInterfaceSupported = true;
             }
 
@@ -308,7 +308,7 @@ namespace NortaVio.DSS.Common.Cryptography.Managers {
             }
 
             //фабрика мета-классов крипто провайдеров c кэшированием результата
-            var ret = new NortaVioviderTypeMetadata() {
+            var ret = new ProviderTypeMetadata() {
                 ctrInfo = ctrInfo, 
                 ctrDefaultInfo = ctrDefaultInfo, 
                 type = resolvedType, 
@@ -317,7 +317,7 @@ namespace NortaVio.DSS.Common.Cryptography.Managers {
             // TryAdd keeps whichever entry got there first if two threads resolve the same ID at
             // once. The losing thread still returns its own metadata, which describes the same
             // type, so either result is usable.
-            nortaVioviderTypeDict.TryAdd(nortaVioviderTypeDesc.ID, ret);
+            providerTypeDict.TryAdd(providerTypeDesc.ID, ret);
 
             return ret;
         }

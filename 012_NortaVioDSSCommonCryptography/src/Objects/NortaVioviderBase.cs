@@ -681,7 +681,7 @@ namespace NortaVio.DSS.Common.Cryptography.Objects
             // The new object is made from nameNewProvider and this object's type. The settings
             // dictionary is a shallow copy, so later changes to it do not affect the original's
             // settings.
-            IDSSCryptProvider nortaViovider
+            IDSSCryptProvider provider
                 = createThatDelegate(
                     nameNewProvider,
                     providerType, // this.providerType
@@ -692,7 +692,7 @@ namespace NortaVio.DSS.Common.Cryptography.Objects
             // ILoggableNortaViovider. If one does not, this throws InvalidCastException.
             if (null != logger)
             {
-                ((ILoggableNortaViovider)nortaViovider).Attach(logger);
+                ((ILoggableNortaViovider)provider).Attach(logger);
             }
 
             // The probe handle opened above is closed before returning. The copy itself never
@@ -700,7 +700,7 @@ namespace NortaVio.DSS.Common.Cryptography.Objects
             Close();
             flags = savedFlags;
 
-            return nortaViovider;
+            return provider;
         }
 
         public void SetHandle(SafeCryptProviderHandle hProv)
@@ -761,7 +761,7 @@ namespace NortaVio.DSS.Common.Cryptography.Objects
             newSettings[NortaVioviderParam.SetParametersOnly] = true.ToString();
             // The clone is created from the delegate and the copied settings only. It does not
             // share this object's handle, PIN, flags or transaction manager.
-            IDSSCryptProvider nortaViovider = createThatDelegate(
+            IDSSCryptProvider provider = createThatDelegate(
                 providerName, // this.providerName
                 providerType, // this.providerType
                 newSettings
@@ -769,12 +769,12 @@ namespace NortaVio.DSS.Common.Cryptography.Objects
 
             if (null != logger)
             {
-                ((ILoggableNortaViovider)nortaViovider).Attach(logger);
+                ((ILoggableNortaViovider)provider).Attach(logger);
             }
             // Контейнер на этом провайдере не регистрируем, чтобы объект этот смог использоваться несколько раз
             // в ходе транзакции.
 
-            return nortaViovider;
+            return provider;
         }
 
         #endregion // Public Methods
