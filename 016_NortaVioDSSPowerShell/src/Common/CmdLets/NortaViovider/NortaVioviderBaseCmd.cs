@@ -31,7 +31,7 @@ namespace NortaVio.DSS.PowerShell.Common.CmdLets.NortaViovider
         /// </summary>
         protected DssNortaVioviderManager NortaVioviderManager
         { 
-            get { return nortaVioviderMgr; } 
+            get { return providerMgr; } 
         }
 
         /// <summary>
@@ -41,7 +41,7 @@ namespace NortaVio.DSS.PowerShell.Common.CmdLets.NortaViovider
         {
             // The manager is resolved once before record processing. Every derived command relies
             // on it being set before ProcessRecordOverride runs.
-            nortaVioviderMgr = GetManager<DssNortaVioviderManager>();
+            providerMgr = GetManager<DssNortaVioviderManager>();
         }
 
         /// <summary>
@@ -255,6 +255,6 @@ namespace NortaVio.DSS.PowerShell.Common.CmdLets.NortaViovider
             }
         }
 
-        private DssNortaVioviderManager nortaVioviderMgr;
+        private DssNortaVioviderManager providerMgr;
     }
 }
