@@ -37,7 +37,7 @@ namespace NortaVio.DSS.MonitoringTool.Tester.Test
 		private const int MaximumDeltaValue = 1000;
 		protected int WarningDeltaIntValue;
 
-		private readonly bool testNortaVioviderGroup;
+		private readonly bool testProviderGroup;
 		private readonly bool testMasterKeyPeriod;
 
 		/// <summary>
@@ -92,7 +92,7 @@ namespace NortaVio.DSS.MonitoringTool.Tester.Test
 		public AuditNortaVioviderTest(TestContainerConfiguration configSettings, TestConfiguration testConfiguration)
 			: base(configSettings, testConfiguration)
 		{
-			TryGetBoolValueFromConfig(testConfiguration, ParamProvGroupStringName, out testNortaVioviderGroup, false);
+			TryGetBoolValueFromConfig(testConfiguration, ParamProvGroupStringName, out testProviderGroup, false);
 			TryGetBoolValueFromConfig(testConfiguration, ParamMaterKeyPeriodStringName, out testMasterKeyPeriod, false);
 			// The delta and scale are read and validated only when the master key period check is
 			// enabled. Otherwise WarningDeltaIntValue stays 0 and CurrentScale stays Days.
@@ -164,10 +164,10 @@ namespace NortaVio.DSS.MonitoringTool.Tester.Test
 				var rm = new AnalyticsRegistryManager();
 				rm.Init(siteIdString, auditDisplayName, false);
 
-				using (var nortaVioviderStore = new DssNortaVioviderStore(new AnalyticServiceDb(rm.ConnectionString)))
-				using (var manager = new AnalyticsNortaVioviderManager(nortaVioviderStore, null))
+				using (var providerStore = new DssNortaVioviderStore(new AnalyticServiceDb(rm.ConnectionString)))
+				using (var manager = new AnalyticsNortaVioviderManager(providerStore, null))
 				{
-					var nortavioviderGroupStatus = new Dictionary<Guid, bool>();
+					var providerGroupStatus = new Dictionary<Guid, bool>();
 					foreach (var description in manager.NortaVioviderDescriptions)
 					{
 						try
@@ -191,17 +191,17 @@ namespace NortaVio.DSS.MonitoringTool.Tester.Test
 								// records it by grouping mode.
 								throw testException;
 							}
-							if (testNortaVioviderGroup)
+							if (testProviderGroup)
 							{
-								if (!nortavioviderGroupStatus.ContainsKey(description.GroupID))
+								if (!providerGroupStatus.ContainsKey(description.GroupID))
 								{
-									nortavioviderGroupStatus.Add(description.GroupID, true);
+									providerGroupStatus.Add(description.GroupID, true);
 								}
 								else
 								{
 									// A later success overwrites an earlier failure, so a group
 									// passes if any one of its providers passes.
-									nortavioviderGroupStatus[description.GroupID] = true;
+									providerGroupStatus[description.GroupID] = true;
 								}
 							}
 						}
@@ -209,7 +209,7 @@ namespace NortaVio.DSS.MonitoringTool.Tester.Test
 						{
 							// при группировке - авария хоть одного криптопровайдера в группе будет отправлять отчет об аварии всем
 							// провайдерам в группе.
-							if (!testNortaVioviderGroup)
+							if (!testProviderGroup)
 							{
 								// Without grouping, each provider failure is a hard error. With
 								// grouping it becomes a warning, and the group summary below
@@ -220,20 +220,20 @@ namespace NortaVio.DSS.MonitoringTool.Tester.Test
 							{
 								// A failure only adds the group when it is absent, so it never
 								// overrides a group already marked as passed.
-								if (!nortavioviderGroupStatus.ContainsKey(description.GroupID))
+								if (!providerGroupStatus.ContainsKey(description.GroupID))
 								{
-									nortavioviderGroupStatus.Add(description.GroupID, false);
+									providerGroupStatus.Add(description.GroupID, false);
 								}
 								ExceptionList.Add(new WarningException(string.Format(Resources.TestAuditNortaviovidersLogError, ex.Message)));
 							}
 						}
 					}
 
-					if (testNortaVioviderGroup)
+					if (testProviderGroup)
 					{
 						// в залоге нельзя учитывать, на какие ключи какие есть криптопровайдеры. Поэтому должны четко быть задисаблены
 						// все ненужные для тестируемого TS провайдеры, чтобы тест был успешным.
-						var failedGroups = nortavioviderGroupStatus.Keys.Where(k => !nortavioviderGroupStatus[k]).ToList();
+						var failedGroups = providerGroupStatus.Keys.Where(k => !providerGroupStatus[k]).ToList();
 						if (failedGroups.Count != 0)
 						{
 							ExceptionList.Add(new Exception(
@@ -248,7 +248,7 @@ namespace NortaVio.DSS.MonitoringTool.Tester.Test
 						// Group statuses from the first pass are reset, so the key-period pass
 						// reports groups on its own results. Groups first seen in this pass are
 						// added by the indexer at the success or warning steps.
-						nortavioviderGroupStatus.Keys.ToList().ForEach(k => { nortavioviderGroupStatus[k] = false; });
+						providerGroupStatus.Keys.ToList().ForEach(k => { providerGroupStatus[k] = false; });
 
 						if (!manager.InitializeNortaVioviders(true))
 						{
@@ -272,12 +272,12 @@ namespace NortaVio.DSS.MonitoringTool.Tester.Test
 									continue;
 								}
 
-								var nortaViovider = manager.GetProviderObject(description.ID);
+								var provider = manager.GetProviderObject(description.ID);
 
 								SafeCryptProviderHandle handle;
 								// CRYPT_MACHINE_KEYSET | CRYPT_SILENT
-								if (!NativeMethods.CryptAcquireContext(out handle, nortaViovider.ContainerName, nortaViovider.Name,
-																		nortaViovider.Type, 96u))
+								if (!NativeMethods.CryptAcquireContext(out handle, provider.ContainerName, provider.Name,
+																		provider.Type, 96u))
 								{
 									var exception = new CryptographicException(Marshal.GetLastWin32Error());
 									throw new Exception(string.Format(Resources.TestNortaviovidersLogError, string.Empty), exception);
@@ -300,29 +300,29 @@ namespace NortaVio.DSS.MonitoringTool.Tester.Test
 											{
 												throw new Exception(string.Format(Resources.TestNortaviovidersLogError,
 													string.Format(Resources.NortaVioviderMasterKeyExpiredError,
-														nortaViovider.ContainerName, nortaViovider.ID, notAfter)));
+														provider.ContainerName, provider.ID, notAfter)));
 											}
 
 											// Проверка окончиаются ли действие ключа за установленный промежуток времени.
 											if (notAfter.CompareTo(DateTime.Now + WarningDelta) < 0)
 											{
-												if (testNortaVioviderGroup)
+												if (testProviderGroup)
 												{
 													// Marking the group as passed before throwing the
 													// warning means a key that is close to expiry raises
 													// only a warning, not a group failure.
-													nortavioviderGroupStatus[description.GroupID] = true;
+													providerGroupStatus[description.GroupID] = true;
 												}
 												throw new WarningException(string.Format(Resources.TestNortaviovidersLogError,
 													string.Format(Resources.NortaVioviderMasterKeyExpiredAt,
-														nortaViovider.ContainerName, nortaViovider.ID, WarningDeltaIntValue, CurrentScale)));
+														provider.ContainerName, provider.ID, WarningDeltaIntValue, CurrentScale)));
 											}
 										}
 									}
 								}
 								// Reached only when no exception was thrown, so one working
 								// provider is enough to mark its group as passed.
-								nortavioviderGroupStatus[description.GroupID] = true;
+								providerGroupStatus[description.GroupID] = true;
 							}
 							catch (WarningException ex)
 							{
@@ -334,7 +334,7 @@ namespace NortaVio.DSS.MonitoringTool.Tester.Test
 							{
 								// при группировке - авария хоть одного криптопровайдера в группе будет отправлять отчет об аварии всем
 								// провайдерам в группе.
-								if (!testNortaVioviderGroup)
+								if (!testProviderGroup)
 								{
 									ExceptionList.Add(new Exception(string.Format(Resources.TestAuditNortaviovidersLogError, ex.Message)));
 								}
@@ -345,11 +345,11 @@ namespace NortaVio.DSS.MonitoringTool.Tester.Test
 							}
 						}
 
-						if (testNortaVioviderGroup)
+						if (testProviderGroup)
 						{
 							// в залоге нельзя учитывать, на какие ключи какие есть криптопровайдеры. Поэтому должны четко быть задисаблены
 							// все ненужные для тестируемого TS провайдеры, чтобы тест был успешным.
-							var failedGroups = nortavioviderGroupStatus.Keys.Where(k => !nortavioviderGroupStatus[k]).ToList();
+							var failedGroups = providerGroupStatus.Keys.Where(k => !providerGroupStatus[k]).ToList();
 							if (failedGroups.Count != 0)
 							{
 								ExceptionList.Add(new Exception(

@@ -51,7 +51,7 @@ namespace NortaVio.DSS.MonitoringTool.Tester.Test
         /// </summary>
         private const int MaximumDeltaValue = 1000;
 
-        private readonly bool testNortaVioviderGroup;
+        private readonly bool testProviderGroup;
         private readonly bool testMasterKeyPeriod;
 
         protected int WarningDeltaIntValue;
@@ -160,7 +160,7 @@ namespace NortaVio.DSS.MonitoringTool.Tester.Test
             {
             // Сформируем параметры теста из сохраненных.
             TryGetBoolValueFromConfig(testConfiguration, ParamProvGroupStringName,
-                out testNortaVioviderGroup, false);
+                out testProviderGroup, false);
 
             TryGetBoolValueFromConfig(testConfiguration, ParamMaterKeyPeriodStringName,
                 out testMasterKeyPeriod, false);
@@ -238,21 +238,21 @@ namespace NortaVio.DSS.MonitoringTool.Tester.Test
 
                 var serviceRegistryManager = new ServiceRegistryManager();
                 serviceRegistryManager.Init( siteId, ContainerSettings.ContainerParams.GetStringValue( "myDssAppName"), false);
-                using (var nortaVioviderStore =
+                using (var providerStore =
                     new MyDssServerNortaViovidersStore( new NortaVioviderDb( serviceRegistryManager.ConnectionString)))
                     {
-                    using (var nortaVioviderManager =
-                        new DssNortaVioviderManager( nortaVioviderStore, null))
+                    using (var providerManager =
+                        new DssNortaVioviderManager( providerStore, null))
                         {
                         // Maps a group ID to whether at least one enabled provider in that group
                         // passed. It is filled only when group testing is on.
-                        var nortavioviderGroupStatus = new Dictionary<Guid, bool>();
-                        foreach (NortaVioviderDescription nortaViovider in
-                            nortaVioviderManager.NortaVioviderDescriptions)
+                        var providerGroupStatus = new Dictionary<Guid, bool>();
+                        foreach (NortaVioviderDescription provider in
+                            providerManager.NortaVioviderDescriptions)
                             {
                             try
                                 {
-                                if (!nortaViovider.IsEnabled)
+                                if (!provider.IsEnabled)
                                     {
                                     continue;
                                     }
@@ -261,23 +261,23 @@ namespace NortaVio.DSS.MonitoringTool.Tester.Test
                                 Exception testException;
                                 // A failed availability test rethrows the provider's own
                                 // exception, so the catch below reports its message.
-                                if (!nortaVioviderManager.TestProvider( nortaViovider.ID, out testException))
+                                if (!providerManager.TestProvider( provider.ID, out testException))
                                     {
                                     throw testException;
                                     }
 
-                                if (testNortaVioviderGroup)
+                                if (testProviderGroup)
                                     {
                                     // A success always sets the group to true, overwriting an
                                     // earlier false. One working provider is therefore enough for
                                     // its group, whatever the order of the providers.
-                                    if (!nortavioviderGroupStatus.ContainsKey( nortaViovider.GroupID))
+                                    if (!providerGroupStatus.ContainsKey( provider.GroupID))
                                         {
-                                        nortavioviderGroupStatus.Add( nortaViovider.GroupID, true);
+                                        providerGroupStatus.Add( provider.GroupID, true);
                                         }
                                     else
                                         {
-                                        nortavioviderGroupStatus[nortaViovider.GroupID] = true;
+                                        providerGroupStatus[provider.GroupID] = true;
                                         }
                                     }
                                 }
@@ -286,7 +286,7 @@ namespace NortaVio.DSS.MonitoringTool.Tester.Test
                                 // Without group testing, every unreachable provider is an error.
                                 // With group testing, it is only a warning, and the group-level
                                 // check below decides whether there is an error.
-                                if (!testNortaVioviderGroup)
+                                if (!testProviderGroup)
                                     {
                                     ExceptionList.Add( new Exception(
                                         string.Format( Resources.TestNortaviovidersLogError, e.Message)));
@@ -295,9 +295,9 @@ namespace NortaVio.DSS.MonitoringTool.Tester.Test
                                     {
                                     // A failure only adds false for a group not seen yet, so it
                                     // never downgrades a group that a provider has already passed.
-                                    if (!nortavioviderGroupStatus.ContainsKey( nortaViovider.GroupID))
+                                    if (!providerGroupStatus.ContainsKey( provider.GroupID))
                                         {
-                                        nortavioviderGroupStatus.Add( nortaViovider.GroupID, false);
+                                        providerGroupStatus.Add( provider.GroupID, false);
                                         }
 
                                     ExceptionList.Add( new WarningException(
@@ -306,13 +306,13 @@ namespace NortaVio.DSS.MonitoringTool.Tester.Test
                                 }
                             }
 
-                        if (testNortaVioviderGroup)
+                        if (testProviderGroup)
                             {
                             // A group is reported as an error only if none of its enabled
                             // providers passed. For example, in a group with providers A (fails)
                             // and B (passes), the group stays true and only A's warning is logged.
-                            List<Guid> failedGroups = nortavioviderGroupStatus.Keys
-                                .Where( k => !nortavioviderGroupStatus[k])
+                            List<Guid> failedGroups = providerGroupStatus.Keys
+                                .Where( k => !providerGroupStatus[k])
                                 .ToList();
 
                             if (failedGroups.Count != 0)
@@ -326,36 +326,36 @@ namespace NortaVio.DSS.MonitoringTool.Tester.Test
                         if (testMasterKeyPeriod)
                             {
                             // Сбросим статусы групп перед проверкой мастер ключей.
-                            nortavioviderGroupStatus.Keys
+                            providerGroupStatus.Keys
                                 .ToList()
-                                .ForEach( k => nortavioviderGroupStatus[k] = false);
+                                .ForEach( k => providerGroupStatus[k] = false);
 
                             // Providers must be initialised before GetProviderObject is used. If
                             // initialisation fails, the outer catch records a single error for the
                             // whole test.
-                            if (!nortaVioviderManager.InitializeNortaVioviders(initParallel: true))
+                            if (!providerManager.InitializeNortaVioviders(initParallel: true))
                                 {
                                 throw new Exception( Resources.NortaVioviderCollectionInitError);
                                 }
 
 
-                            foreach (NortaVioviderDescription nortaViovider in
-                                nortaVioviderManager.NortaVioviderDescriptions)
+                            foreach (NortaVioviderDescription provider in
+                                providerManager.NortaVioviderDescriptions)
                                 {
                                 try
                                     {
-                                    if (!nortaViovider.IsEnabled)
+                                    if (!provider.IsEnabled)
                                         {
                                         continue;
                                         }
 
-                                    IDSSCryptProvider nortaVioviderObj =
-                                        nortaVioviderManager.GetProviderObject( nortaViovider.ID);
+                                    IDSSCryptProvider providerObj =
+                                        providerManager.GetProviderObject( provider.ID);
                                     SafeCryptProviderHandle hProvSrc;
                                     // CRYPT_SILENT | CRYPT_MACHINE_KEYSET.
                                     if (!NativeMethods.CryptAcquireContext(
-                                        out hProvSrc, nortaVioviderObj.ContainerName,
-                                        nortaVioviderObj.Name, nortaVioviderObj.Type,
+                                        out hProvSrc, providerObj.ContainerName,
+                                        providerObj.Name, providerObj.Type,
                                         96u))
                                         {
                                         var e = new CryptographicException( Marshal.GetLastWin32Error());
@@ -386,8 +386,8 @@ namespace NortaVio.DSS.MonitoringTool.Tester.Test
                                                 throw new Exception(
                                                     string.Format( Resources.TestNortaviovidersLogError,
                                                         string.Format( Resources.NortaVioviderMasterKeyExpiredError,
-                                                            nortaVioviderObj.ContainerName,
-                                                            nortaVioviderObj.Name,
+                                                            providerObj.ContainerName,
+                                                            providerObj.Name,
                                                             notAfter)));
                                                 }
 
@@ -396,9 +396,9 @@ namespace NortaVio.DSS.MonitoringTool.Tester.Test
                                                 // A key that is about to expire still counts as
                                                 // working for its group, so the group is marked
                                                 // before the warning is thrown.
-                                                if (testNortaVioviderGroup)
+                                                if (testProviderGroup)
                                                     {
-                                                    nortavioviderGroupStatus[nortaViovider.GroupID] = true;
+                                                    providerGroupStatus[provider.GroupID] = true;
                                                     }
 
                                                 throw
@@ -406,8 +406,8 @@ namespace NortaVio.DSS.MonitoringTool.Tester.Test
                                                     string.Format( Resources.TestNortaviovidersLogError,
                                                         string.Format(
                                                             Resources.NortaVioviderMasterKeyExpiredAt,
-                                                            nortaVioviderObj.ContainerName,
-                                                            nortaVioviderObj.Name,
+                                                            providerObj.ContainerName,
+                                                            providerObj.Name,
                                                             WarningDeltaIntValue, CurrentScale)));
                                                 }
 
@@ -419,7 +419,7 @@ namespace NortaVio.DSS.MonitoringTool.Tester.Test
                                             // a ReadOnlyProvider setting that parses as an
                                             // integer. That integer is a number of months before
                                             // NotAfter.
-                                            if (nortaViovider.Settings.TryGetValue(
+                                            if (provider.Settings.TryGetValue(
                                                 NortaVioviderParam.ReadOnlyProvider, out readOnlyValue)
                                                 && int.TryParse( readOnlyValue, out readOnlyDays))
                                                 {
@@ -431,9 +431,9 @@ namespace NortaVio.DSS.MonitoringTool.Tester.Test
 
                                                 if (readOnlySpan.CompareTo(DateTime.Now + ReadOnlyWarningDelta) < 0)
                                                     {
-                                                    if (testNortaVioviderGroup)
+                                                    if (testProviderGroup)
                                                         {
-                                                        nortavioviderGroupStatus[nortaViovider.GroupID] = true;
+                                                        providerGroupStatus[provider.GroupID] = true;
                                                         }
 
                                                     bool isReadOnly = false;
@@ -451,8 +451,8 @@ namespace NortaVio.DSS.MonitoringTool.Tester.Test
                                                                 string.Format( Resources.TestNortaviovidersLogError,
                                                                     string.Format(
                                                                         Resources.NortaVioviderMasterKeyReadOnlyExpired,
-                                                                        nortaVioviderObj.ContainerName,
-                                                                        nortaVioviderObj.ID)));
+                                                                        providerObj.ContainerName,
+                                                                        providerObj.ID)));
                                                             }
                                                         }
 
@@ -466,8 +466,8 @@ namespace NortaVio.DSS.MonitoringTool.Tester.Test
                                                             string.Format( Resources.TestNortaviovidersLogError,
                                                                 string.Format(
                                                                     Resources.NortaVioviderMasterKeyReadOnlyExpiredAt,
-                                                                    nortaVioviderObj.ContainerName,
-                                                                    nortaVioviderObj.ID,
+                                                                    providerObj.ContainerName,
+                                                                    providerObj.ID,
                                                                     ReadOnlyWarningDeltaIntValue,
                                                                     ReadOnlyCurrentScale)));
                                                         }
@@ -478,7 +478,7 @@ namespace NortaVio.DSS.MonitoringTool.Tester.Test
 
                                     // This is reached only when no exception was thrown, including
                                     // the case where the read-only state is ignored.
-                                    nortavioviderGroupStatus[nortaViovider.GroupID] = true;
+                                    providerGroupStatus[provider.GroupID] = true;
                                     }
                                 catch (WarningException e)
                                     {
@@ -489,7 +489,7 @@ namespace NortaVio.DSS.MonitoringTool.Tester.Test
                                 catch (Exception e)
                                     {
                                     // Из-за кэширования, мастер ключ может действительно не прочтиться.
-                                    if (!testNortaVioviderGroup)
+                                    if (!testProviderGroup)
                                         {
                                         // Outside group mode, any other failure in this phase is
                                         // an error. In group mode it is a warning, and the group
@@ -505,13 +505,13 @@ namespace NortaVio.DSS.MonitoringTool.Tester.Test
                                     }
                                 }
 
-                            if (testNortaVioviderGroup)
+                            if (testProviderGroup)
                                 {
                                 // Groups still false here had no provider that got through the
                                 // master-key checks without an error, so those groups become an
                                 // error.
-                                List<Guid> failedGroups = nortavioviderGroupStatus.Keys
-                                    .Where( k => !nortavioviderGroupStatus[k])
+                                List<Guid> failedGroups = providerGroupStatus.Keys
+                                    .Where( k => !providerGroupStatus[k])
                                     .ToList();
 
                                 if (failedGroups.Count != 0)

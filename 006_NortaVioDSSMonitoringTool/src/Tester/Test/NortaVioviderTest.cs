@@ -112,7 +112,7 @@ namespace NortaVio.DSS.MonitoringTool.Tester.Test {
         /// </summary>
         private const int MaximumDeltaValue = 1000;
 
-        private readonly bool testNortaVioviderGroup;
+        private readonly bool testProviderGroup;
         private readonly bool testMasterKeyPeriod;
 
         protected TimeScale CurrentScale = TimeScale.Days;
@@ -122,7 +122,7 @@ namespace NortaVio.DSS.MonitoringTool.Tester.Test {
 
         public NortaVioviderTest(TestContainerConfiguration configSettings, TestConfiguration testConfiguration)
             : base(configSettings, testConfiguration) {
-            TryGetBoolValueFromConfig(testConfiguration, ParamProvGroupStringName, out testNortaVioviderGroup);
+            TryGetBoolValueFromConfig(testConfiguration, ParamProvGroupStringName, out testProviderGroup);
             TryGetBoolValueFromConfig(testConfiguration, ParamMaterKeyPeriodStringName, out testMasterKeyPeriod);
 
             // The deltas, scales and ignore flag are read only when the master-key check is
@@ -232,13 +232,13 @@ namespace NortaVio.DSS.MonitoringTool.Tester.Test {
                     registryManager.ConnectionString,
                     true);
 
-                using (var nortaVioviderStore =
+                using (var providerStore =
                     new DssNortaVioviderStore(databaseFactory.CreateDBManager<SignatureServerDB>())) {
                     using (
-                        var nortaVioviderManager = new SignServerNortaVioviderManager(nortaVioviderStore, null)) {
-                        var nortavioviderGroupStatus = new Dictionary<Guid, bool>();
+                        var providerManager = new SignServerNortaVioviderManager(providerStore, null)) {
+                        var providerGroupStatus = new Dictionary<Guid, bool>();
 
-                        foreach (NortaVioviderDescription description in nortaVioviderManager.NortaVioviderDescriptions) {
+                        foreach (NortaVioviderDescription description in providerManager.NortaVioviderDescriptions) {
                             try {
                                 if (!description.IsEnabled) {
                                     continue;
@@ -246,33 +246,33 @@ namespace NortaVio.DSS.MonitoringTool.Tester.Test {
 
                                 Exception exception;
 
-                                if (!nortaVioviderManager.TestProvider(description.ID, out exception)) {
+                                if (!providerManager.TestProvider(description.ID, out exception)) {
                                     // A failed provider test is rethrown so that the per-provider
                                     // catch below records it. The loop then moves on to the next
                                     // provider.
                                     throw exception;
                                 }
 
-                                if (testNortaVioviderGroup) {
-                                    if (!nortavioviderGroupStatus.ContainsKey(description.GroupID)) {
-                                        nortavioviderGroupStatus.Add(description.GroupID, true);
+                                if (testProviderGroup) {
+                                    if (!providerGroupStatus.ContainsKey(description.GroupID)) {
+                                        providerGroupStatus.Add(description.GroupID, true);
                                     } else {
-                                        nortavioviderGroupStatus[description.GroupID] = true;
+                                        providerGroupStatus[description.GroupID] = true;
                                     }
                                 }
                             } catch (Exception ex) {
                                 // Without grouping, every failing provider is an error. With
                                 // grouping, a single failure is only a warning, and the group
                                 // fails only if none of its providers succeeded.
-                                if (!testNortaVioviderGroup) {
+                                if (!testProviderGroup) {
                                     ExceptionList.Add(new Exception(string.Format(Resources.TestNortaviovidersLogError, ex.Message)));
                                 }
                                 else {
                                     // False is added only when the group is absent, so an earlier
                                     // success in the same group is not overwritten. A later
                                     // success does overwrite false.
-                                    if (!nortavioviderGroupStatus.ContainsKey(description.GroupID)) {
-                                        nortavioviderGroupStatus.Add(description.GroupID, false);
+                                    if (!providerGroupStatus.ContainsKey(description.GroupID)) {
+                                        providerGroupStatus.Add(description.GroupID, false);
                                     }
 
                                     ExceptionList.Add(new WarningException(string.Format(Resources.TestNortaviovidersLogError, ex.Message)));
@@ -280,10 +280,10 @@ namespace NortaVio.DSS.MonitoringTool.Tester.Test {
                             }
                         }
 
-                        if (testNortaVioviderGroup) {
+                        if (testProviderGroup) {
                             // All groups with no successful provider are reported as one error
                             // listing their IDs.
-                            var failedGroups = nortavioviderGroupStatus.Keys.Where(k => !nortavioviderGroupStatus[k]).ToList();
+                            var failedGroups = providerGroupStatus.Keys.Where(k => !providerGroupStatus[k]).ToList();
 
                             if (failedGroups.Count != 0) {
                                 ExceptionList.Add(new Exception(string.Format(Resources.TestNortaviovidersGroupLogError, string.Join(", ", failedGroups))));
@@ -295,15 +295,15 @@ namespace NortaVio.DSS.MonitoringTool.Tester.Test {
                             // group is then set to true only by a provider that is skipped here,
                             // passes, or only raises a warning. Note that the indexer assignments
                             // below also add groups that were absent from the first pass.
-                            nortavioviderGroupStatus.Keys.ToList().ForEach(k => nortavioviderGroupStatus[k] = false);
+                            providerGroupStatus.Keys.ToList().ForEach(k => providerGroupStatus[k] = false);
 
                             // If initialisation fails, the throw leaves the whole master-key pass.
                             // It is recorded by the outer catch as a single error.
-                            if (!nortaVioviderManager.InitializeNortaVioviders(forTest:true)) {
+                            if (!providerManager.InitializeNortaVioviders(forTest:true)) {
                                 throw new Exception(Resources.NortaVioviderCollectionInitError);
                             }
 
-                            foreach (NortaVioviderDescription description in nortaVioviderManager.NortaVioviderDescriptions) {
+                            foreach (NortaVioviderDescription description in providerManager.NortaVioviderDescriptions) {
                                 try {
                                     if (!description.IsEnabled) {
                                         continue;
@@ -314,11 +314,11 @@ namespace NortaVio.DSS.MonitoringTool.Tester.Test {
                                     // lifetime checks.
                                     if (description.TypeDescription.AssemblyQualifiedTypeName.Contains("NortaVio.DSS.SignatureServer.Managers.Cryptography.DSSCryptProviderLite") ||
                                         description.TypeDescription.AssemblyQualifiedTypeName.Contains("DSSCryptProviderCommon")) {
-                                        nortavioviderGroupStatus[description.GroupID] = true;
+                                        providerGroupStatus[description.GroupID] = true;
                                         continue;
                                     }
 
-                                    IDSSCryptProvider dssCryptProvider = nortaVioviderManager.GetProviderObject(description.ID);
+                                    IDSSCryptProvider dssCryptProvider = providerManager.GetProviderObject(description.ID);
                                     SafeCryptProviderHandle safeCryptProviderHandle;
                                     // The master-key check opens the key container directly
                                     // through CryptoAPI. The flags combine CRYPT_MACHINE_KEYSET
@@ -351,8 +351,8 @@ namespace NortaVio.DSS.MonitoringTool.Tester.Test {
                                             // because the throw skips the success assignment at
                                             // the end of the try block.
                                             if (expirationDate.CompareTo(DateTime.Now + WarningDelta) < 0) {
-                                                if (testNortaVioviderGroup) {
-                                                    nortavioviderGroupStatus[description.GroupID] = true;
+                                                if (testProviderGroup) {
+                                                    providerGroupStatus[description.GroupID] = true;
                                                 }
 
                                                 throw new WarningException(string.Format(
@@ -368,7 +368,7 @@ namespace NortaVio.DSS.MonitoringTool.Tester.Test {
                                             string privateKeyUsagePeriodProlongationMonths;
                                             int privateKeyUsagePeriodProlongationMonthsIntValue;
 
-                                            if (nortaVioviderManager.GroupSettings(groupID).TryGetValue(NortaVioviderParam.PrivateKeyUsagePeriodProlongationMonths,
+                                            if (providerManager.GroupSettings(groupID).TryGetValue(NortaVioviderParam.PrivateKeyUsagePeriodProlongationMonths,
                                                 out privateKeyUsagePeriodProlongationMonths) && int.TryParse(privateKeyUsagePeriodProlongationMonths, out privateKeyUsagePeriodProlongationMonthsIntValue)) {
                                                 // The read-only date is the expiry moved back by the
                                                 // group's prolongation months. For example, an
@@ -384,8 +384,8 @@ namespace NortaVio.DSS.MonitoringTool.Tester.Test {
                                                     // Approaching or reached read-only status is a
                                                     // warning, not a group failure, so the group is
                                                     // marked before throwing.
-                                                    if (testNortaVioviderGroup) {
-                                                        nortavioviderGroupStatus[description.GroupID] = true;
+                                                    if (testProviderGroup) {
+                                                        providerGroupStatus[description.GroupID] = true;
                                                     }
 
                                                     bool readOnly = false;
@@ -422,12 +422,12 @@ namespace NortaVio.DSS.MonitoringTool.Tester.Test {
 
                                     // This is reached only when no check above threw, or when an
                                     // already read-only key is ignored.
-                                    nortavioviderGroupStatus[description.GroupID] = true;
+                                    providerGroupStatus[description.GroupID] = true;
                                 } catch (WarningException wex) {
                                     ExceptionList.Add(new WarningException(
                                         string.Format(Resources.TestNortaviovidersLogError, wex.Message)));
                                 } catch (Exception ex) {
-                                    if (!testNortaVioviderGroup) {
+                                    if (!testProviderGroup) {
                                         ExceptionList.Add(new Exception(string.Format(Resources.TestNortaviovidersLogError, ex.Message)));
                                     }
                                     else {
@@ -436,8 +436,8 @@ namespace NortaVio.DSS.MonitoringTool.Tester.Test {
                                 }
                             }
 
-                            if (testNortaVioviderGroup) {
-                                var failedGroups = nortavioviderGroupStatus.Keys.Where(k => !nortavioviderGroupStatus[k]).ToList();
+                            if (testProviderGroup) {
+                                var failedGroups = providerGroupStatus.Keys.Where(k => !providerGroupStatus[k]).ToList();
 
                                 if (failedGroups.Count != 0) {
                                     ExceptionList.Add(new Exception(string.Format(Resources.TestNortaviovidersGroupLogError, string.Join(", ", failedGroups))));
@@ -493,9 +493,9 @@ namespace NortaVio.DSS.MonitoringTool.Tester.Test {
                 ((ITestNode)ParentFormView.ScopeNode).GetTestData();
 
             if (testData.TestParams.Count != 0) {
-                bool testNortaVioviderGroup;
-                if (TryGetBoolValueFromConfig(testData, ParamProvGroupStringName, out testNortaVioviderGroup)) {
-                    testGrupsCheckBox.Checked = testNortaVioviderGroup;
+                bool testProviderGroup;
+                if (TryGetBoolValueFromConfig(testData, ParamProvGroupStringName, out testProviderGroup)) {
+                    testGrupsCheckBox.Checked = testProviderGroup;
                 }
 
                 bool masterKeyPeriod;

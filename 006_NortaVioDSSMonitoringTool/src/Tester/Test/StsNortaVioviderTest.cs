@@ -74,7 +74,7 @@ namespace NortaVio.DSS.MonitoringTool.Tester.Test
 
 		#endregion
 
-		private readonly bool testNortaVioviderGroup;
+		private readonly bool testProviderGroup;
 		private readonly bool testMasterKeyPeriod;
 
 		/// <summary>
@@ -143,7 +143,7 @@ namespace NortaVio.DSS.MonitoringTool.Tester.Test
 		public StsNortaVioviderTest(TestContainerConfiguration configSettings, TestConfiguration testConfiguration)
 			: base(configSettings, testConfiguration)
 		{
-			TryGetBoolValueFromConfig(testConfiguration, ParamProvGroupStringName, out testNortaVioviderGroup, false);
+			TryGetBoolValueFromConfig(testConfiguration, ParamProvGroupStringName, out testProviderGroup, false);
 			TryGetBoolValueFromConfig(testConfiguration, ParamMaterKeyPeriodStringName, out testMasterKeyPeriod, false);
 
 			// The deltas, scales and IgnoreReadOnly are read only when the master key check is on.
@@ -216,23 +216,23 @@ namespace NortaVio.DSS.MonitoringTool.Tester.Test
 				var dbManagerFactory = new DBManagerFactory();
 				dbManagerFactory.Register(typeof(DssIdentityDbContext), manager.ConnectionString, true);
 
-				using (var nortaVioviderStore =
+				using (var providerStore =
 					new StsNortaVioviderStore(dbManagerFactory.CreateDBManager<DssIdentityDbContext>()))
 				{
-					using (var stsNortaVioviderManager = new StsNortaVioviderManager(nortaVioviderStore, null))
+					using (var stsProviderManager = new StsNortaVioviderManager(providerStore, null))
 					{
-						var nortavioviderGroupStatus = new Dictionary<Guid, bool>();
-						foreach (NortaVioviderDescription nortaVioviderDescription in stsNortaVioviderManager.NortaVioviderDescriptions)
+						var providerGroupStatus = new Dictionary<Guid, bool>();
+						foreach (NortaVioviderDescription providerDescription in stsProviderManager.NortaVioviderDescriptions)
 						{
 							try
 							{
-								if (!nortaVioviderDescription.IsEnabled)
+								if (!providerDescription.IsEnabled)
 								{
 									continue;
 								}
 
 								Exception providerException;
-								if (!stsNortaVioviderManager.TestProvider(nortaVioviderDescription.ID, out providerException))
+								if (!stsProviderManager.TestProvider(providerDescription.ID, out providerException))
 								{
 									// A failing provider goes to the catch below. Without the
 									// group check it becomes an error. With the group check it
@@ -241,21 +241,21 @@ namespace NortaVio.DSS.MonitoringTool.Tester.Test
 									throw providerException;
 								}
 
-								if (testNortaVioviderGroup)
+								if (testProviderGroup)
 								{
-									if (!nortavioviderGroupStatus.ContainsKey(nortaVioviderDescription.GroupID))
+									if (!providerGroupStatus.ContainsKey(providerDescription.GroupID))
 									{
-										nortavioviderGroupStatus.Add(nortaVioviderDescription.GroupID, true);
+										providerGroupStatus.Add(providerDescription.GroupID, true);
 									}
 									else
 									{
-										nortavioviderGroupStatus[nortaVioviderDescription.GroupID] = true;
+										providerGroupStatus[providerDescription.GroupID] = true;
 									}
 								}
 							}
 							catch (Exception ex)
 							{
-								if (!testNortaVioviderGroup)
+								if (!testProviderGroup)
 								{
 									ExceptionList.Add(new Exception(string.Format(Resources.TestStsNortaviovidersLogError, ex.Message)));
 								}
@@ -264,9 +264,9 @@ namespace NortaVio.DSS.MonitoringTool.Tester.Test
 									// False is added only if the group has not been seen yet. A
 									// success elsewhere sets it to true, so a group is working if
 									// any enabled member passes, whatever the order.
-									if (!nortavioviderGroupStatus.ContainsKey(nortaVioviderDescription.GroupID))
+									if (!providerGroupStatus.ContainsKey(providerDescription.GroupID))
 									{
-										nortavioviderGroupStatus.Add(nortaVioviderDescription.GroupID, false);
+										providerGroupStatus.Add(providerDescription.GroupID, false);
 									}
 
 									ExceptionList.Add(new WarningException(string.Format(Resources.TestStsNortaviovidersLogError, ex.Message)));
@@ -274,12 +274,12 @@ namespace NortaVio.DSS.MonitoringTool.Tester.Test
 							}
 						}
 
-						if (testNortaVioviderGroup)
+						if (testProviderGroup)
 						{
 							// Groups where no enabled member passed are reported as an error. That
 							// makes the test fail, because the result only succeeds when every
 							// entry is a warning.
-							List<Guid> notEnotputableGroups = nortavioviderGroupStatus.Keys.Where(k => !nortavioviderGroupStatus[k]).ToList();
+							List<Guid> notEnotputableGroups = providerGroupStatus.Keys.Where(k => !providerGroupStatus[k]).ToList();
 							if (notEnotputableGroups.Count != 0)
 							{
 								ExceptionList.Add(new Exception(string.Format(Resources.TestNortaviovidersGroupLogError,
@@ -295,23 +295,23 @@ namespace NortaVio.DSS.MonitoringTool.Tester.Test
 							// of the near-expiry or read-only warnings below. When the group check
 							// is off, the dictionary is empty, but the indexer assignments later
 							// in this pass still add keys.
-							nortavioviderGroupStatus.Keys.ToList().ForEach(k => nortavioviderGroupStatus[k] = false);
+							providerGroupStatus.Keys.ToList().ForEach(k => providerGroupStatus[k] = false);
 							// If re-initialisation fails, the whole second pass is aborted through
 							// the outer catch as a single error.
-							if (!stsNortaVioviderManager.InitializeNortaVioviders(true))
+							if (!stsProviderManager.InitializeNortaVioviders(true))
 							{
 								throw new Exception(Resources.NortaVioviderCollectionInitError);
 							}
-							foreach (var nortavioviderDescription in stsNortaVioviderManager.NortaVioviderDescriptions)
+							foreach (var providerDescription in stsProviderManager.NortaVioviderDescriptions)
 							{
 								try
 								{
-									if (!nortavioviderDescription.IsEnabled)
+									if (!providerDescription.IsEnabled)
 									{
 										continue;
 									}
 
-									var info = stsNortaVioviderManager.GetProviderObject(nortavioviderDescription.ID);
+									var info = stsProviderManager.GetProviderObject(providerDescription.ID);
 									SafeCryptProviderHandle sph;
 									if (!NativeMethods.CryptAcquireContext(out sph, info.ContainerName, info.Name, info.Type, 96u))
 									{
@@ -338,9 +338,9 @@ namespace NortaVio.DSS.MonitoringTool.Tester.Test
 											// expiry never makes its group count as failed.
 											if (notAfter.CompareTo(DateTime.Now + WarningDelta) < 0)
 											{
-												if (testNortaVioviderGroup)
+												if (testProviderGroup)
 												{
-													nortavioviderGroupStatus[nortavioviderDescription.GroupID] = true;
+													providerGroupStatus[providerDescription.GroupID] = true;
 												}
 												throw new WarningException(
 													string.Format(Resources.TestNortaviovidersLogError,
@@ -349,7 +349,7 @@ namespace NortaVio.DSS.MonitoringTool.Tester.Test
 											}
 											string readOnlyEnterDateString;
 											int readOnlyEnterDateInterval;
-											if (nortavioviderDescription.Settings.TryGetValue(NortaVioviderParam.DurationOfMasterKeyStage2, out readOnlyEnterDateString) &&
+											if (providerDescription.Settings.TryGetValue(NortaVioviderParam.DurationOfMasterKeyStage2, out readOnlyEnterDateString) &&
 												int.TryParse(readOnlyEnterDateString, out readOnlyEnterDateInterval))
 											{
 												// The read-only entry date is NotAfter minus
@@ -360,9 +360,9 @@ namespace NortaVio.DSS.MonitoringTool.Tester.Test
 												var readOnlyEnterDate = notAfter.AddMonths(-1 * readOnlyEnterDateInterval);
 												if (readOnlyEnterDate.CompareTo(DateTime.Now + ReadOnlyWarningDelta) < 0)
 												{
-													if (testNortaVioviderGroup)
+													if (testProviderGroup)
 													{
-														nortavioviderGroupStatus[nortavioviderDescription.GroupID] = true;
+														providerGroupStatus[providerDescription.GroupID] = true;
 													}
 													var enterAlreadyWasPossible = false;
 													// The read-only date has already passed. With
@@ -392,7 +392,7 @@ namespace NortaVio.DSS.MonitoringTool.Tester.Test
 									}
 									// Only reached when no exception was thrown, including the
 									// case where an already-passed read-only date is ignored.
-									nortavioviderGroupStatus[nortavioviderDescription.GroupID] = true;
+									providerGroupStatus[providerDescription.GroupID] = true;
 								}
 								catch (WarningException ex)
 								{
@@ -405,7 +405,7 @@ namespace NortaVio.DSS.MonitoringTool.Tester.Test
 									// With the group check on, a per-provider failure is only a
 									// warning here. The group status stays false, and the group
 									// summary at line 365 produces the error instead.
-									if (!testNortaVioviderGroup)
+									if (!testProviderGroup)
 									{
 										ExceptionList.Add(new Exception(string.Format(Resources.TestStsNortaviovidersLogError, ex.Message)));
 									}
@@ -416,9 +416,9 @@ namespace NortaVio.DSS.MonitoringTool.Tester.Test
 								}
 							}
 
-							if (testNortaVioviderGroup)
+							if (testProviderGroup)
 							{
-								List<Guid> notEnotputableGroups = nortavioviderGroupStatus.Keys.Where(k => !nortavioviderGroupStatus[k]).ToList();
+								List<Guid> notEnotputableGroups = providerGroupStatus.Keys.Where(k => !providerGroupStatus[k]).ToList();
 								if (notEnotputableGroups.Count != 0)
 								{
 									ExceptionList.Add(new Exception(string.Format(Resources.TestNortaviovidersGroupLogError,
@@ -484,10 +484,10 @@ namespace NortaVio.DSS.MonitoringTool.Tester.Test
 			// defaults.
 			if (config.TestParams.Count != 0)
 			{
-				bool nortaVioviderGroupCheck;
-				if (TryGetBoolValueFromConfig(config, ParamProvGroupStringName, out nortaVioviderGroupCheck, false))
+				bool providerGroupCheck;
+				if (TryGetBoolValueFromConfig(config, ParamProvGroupStringName, out providerGroupCheck, false))
 				{
-					testGrupsCheckBox.Checked = nortaVioviderGroupCheck;
+					testGrupsCheckBox.Checked = providerGroupCheck;
 				}
 
 				bool masterKeyPeriodCheck;
