@@ -21,10 +21,10 @@ namespace NortaVio.DSS.Common.Cryptography.Tests
         public Group GetGroupById(Guid groupId) => GroupList.First(g => g.ID == groupId);
         public NortaVioviderType GetTypeById(int typeId) => Types.First(t => t.ID == typeId);
         public void Create(Group group) => GroupList.Add(group);
-        public void Create(NortaViovider nortaViovider) => Providers.Add(nortaViovider);
-        public void Update(NortaViovider nortaViovider) { }
+        public void Create(NortaViovider provider) => Providers.Add(provider);
+        public void Update(NortaViovider provider) { }
         public void Delete(Group group) => GroupList.Remove(group);
-        public void Delete(NortaViovider nortaViovider) => Providers.Remove(nortaViovider);
+        public void Delete(NortaViovider provider) => Providers.Remove(provider);
         public void Dispose() => Disposed = true;
     }
 }
