@@ -83,7 +83,7 @@ namespace NortaVio.DSS.Common.Cryptography.Native
 				}
 			}
 
-			if ((object)cmsRecipientsPtr != null)
+			if (cmsRecipientsPtr != null)
 			{
 				cmsRecipientsPtr.Dispose();
 			}

@@ -164,7 +164,7 @@ namespace NortaVio.DSS.Common.Cryptography.Native
             // and MarshalStructure.
             if (keyChoice == KeyAgreeChoice.CMSG_KEY_AGREE_EPHEMERAL_KEY_CHOICE)
             {
-                if ((object)ephemeralAlgorithmPtr != null)
+                if (ephemeralAlgorithmPtr != null)
                 {
                     ephemeralAlgorithmPtr.Dispose();
                 }
@@ -183,7 +183,7 @@ namespace NortaVio.DSS.Common.Cryptography.Native
                 }
             }
 
-            if ((object)recipientEncryptedKeysPtrPtr != null)
+            if (recipientEncryptedKeysPtrPtr != null)
             {
                 recipientEncryptedKeysPtrPtr.Dispose();
             }

@@ -86,7 +86,7 @@ namespace NortaVio.DSS.Common.Cryptography.Native
                 recipientId.Dispose();
             }
 
-            if ((object)recipientPublicKeyPtr != null)
+            if (recipientPublicKeyPtr != null)
             {
                 recipientPublicKeyPtr.Dispose();
             }

@@ -86,14 +86,14 @@ namespace NortaVio.DSS.Common.Cryptography.Native
             switch (recipientChoice)
             {
                 case RecipientChoice.CMSG_KEY_TRANS_RECIPIENT:
-                    if ((object)keyTransPtr != null)
+                    if (keyTransPtr != null)
                     {
                         keyTransPtr.Dispose();
                     }
                     keyTrans.Dispose();
                     break;
                 case RecipientChoice.CMSG_KEY_AGREE_RECIPIENT:
-                    if ((object)keyAgreePtr != null)
+                    if (keyAgreePtr != null)
                     {
                         keyAgreePtr.Dispose();
                     }

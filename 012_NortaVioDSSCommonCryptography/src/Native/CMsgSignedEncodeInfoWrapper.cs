@@ -41,28 +41,28 @@ namespace NortaVio.DSS.Common.Cryptography.Native
 				// One contiguous array of CRYPTOAPI_BLOB headers, one per certificate; each header
 				// points to its own separately allocated copy of the encoded bytes.
 				_rgCertEncoded = new HGlobalSafeHandle(rgCertEncoded.Count * Marshal.SizeOf(typeof(CRYPTOAPI_BLOB)));
-				IntPtr intPtr = _rgCertEncoded.DangerousGetHandle();
+				IntPtr blobPtr = _rgCertEncoded.DangerousGetHandle();
 				X509Certificate2Enumerator x509Certificate2Enumerator = rgCertEncoded.GetEnumerator();
 				while (x509Certificate2Enumerator.MoveNext())
 				{
 					// Reads the native CERT_CONTEXT behind the certificate handle to reach its
 					// encoded form without re-encoding.
-					CERT_CONTEXT cERT_CONTEXT = (CERT_CONTEXT)Marshal.PtrToStructure(x509Certificate2Enumerator.Current.Handle, typeof(CERT_CONTEXT));
-					byte[] array = NativeMethods.PtrToArray(cERT_CONTEXT.pbCertEncoded, cERT_CONTEXT.cbCertEncoded);
-					HGlobalSafeHandle blobHandle = new HGlobalSafeHandle(array.Length);
+					CERT_CONTEXT certContext = (CERT_CONTEXT)Marshal.PtrToStructure(x509Certificate2Enumerator.Current.Handle, typeof(CERT_CONTEXT));
+					byte[] encodedCert = NativeMethods.PtrToArray(certContext.pbCertEncoded, certContext.cbCertEncoded);
+					HGlobalSafeHandle blobHandle = new HGlobalSafeHandle(encodedCert.Length);
 					// Each blob buffer is kept so Dispose can free it; the header array only
 					// stores raw pointers to them.
 					_certBlobs.Add(blobHandle);
 					CRYPTOAPI_BLOB structure = new CRYPTOAPI_BLOB
 					{
-						cbData = (uint)array.Length,
+						cbData = (uint)encodedCert.Length,
 						pbData = blobHandle.DangerousGetHandle()
 					};
-					Marshal.Copy(array, 0, structure.pbData, array.Length);
-					Marshal.StructureToPtr(structure, intPtr, fDeleteOld: false);
+					Marshal.Copy(encodedCert, 0, structure.pbData, encodedCert.Length);
+					Marshal.StructureToPtr(structure, blobPtr, fDeleteOld: false);
 					// Advances by one CRYPTOAPI_BLOB size; with a 16-byte struct on x64, three
 					// certificates occupy 48 bytes.
-					intPtr = new IntPtr((long)intPtr + Marshal.SizeOf(typeof(CRYPTOAPI_BLOB)));
+					blobPtr = new IntPtr((long)blobPtr + Marshal.SizeOf(typeof(CRYPTOAPI_BLOB)));
 				}
 				result.cCertEncoded = rgCertEncoded.Count;
 				result.rgCertEncoded = _rgCertEncoded.DangerousGetHandle();

@@ -101,20 +101,20 @@ namespace NortaVio.DSS.Common.Cryptography.Native
 			}
 			CMSG_SIGNER_ENCODE_INFO result = default(CMSG_SIGNER_ENCODE_INFO);
 			result.cbSize = cbSize;
-			CERT_CONTEXT cERT_CONTEXT = (CERT_CONTEXT)Marshal.PtrToStructure(signingCert.Handle, typeof(CERT_CONTEXT));
+			CERT_CONTEXT certContext = (CERT_CONTEXT)Marshal.PtrToStructure(signingCert.Handle, typeof(CERT_CONTEXT));
 			// In this mode a provider is acquired by name and type rather than from the
 			// certificate's key, no key spec is set and no authenticated attributes are attached.
 			if (noSignature)
 			{
-				if (!NativeMethods.CryptAcquireContext(out hProviderHandle, null, providerName, providerType, 4026531840u))
+				if (!NativeMethods.CryptAcquireContext(out hProviderHandle, null, providerName, providerType, (uint)NativeConstants.CryptContextFlags.CRYPT_VERIFYCONTEXT))
 				{
-					Win32Exception ex2 = new Win32Exception();
-					throw new InvalidOperationException($"CryptAcquireContext({providerName}, {providerType}): [{ex2.Message}]. Код: [0x{ex2.NativeErrorCode:x8}].");
+					Win32Exception error = new Win32Exception();
+					throw new InvalidOperationException($"CryptAcquireContext({providerName}, {providerType}): [{error.Message}]. Код: [0x{error.NativeErrorCode:x8}].");
 				}
 				result.hCryptProv = hProviderHandle.DangerousGetHandle();
 				result.HashEncryptionAlgorithm.pszObjId = "1.3.6.1.5.5.7.6.2";
 				result.HashAlgorithm.pszObjId = hashAlgorithmOid;
-				result.pCertInfo = cERT_CONTEXT.pCertInfo;
+				result.pCertInfo = certContext.pCertInfo;
 				// The handle acquired above is owned here, so Dispose releases it.
 				freeCsp = true;
 				return result;
@@ -125,23 +125,23 @@ namespace NortaVio.DSS.Common.Cryptography.Native
 			// about ownership.
 			if (hProviderHandle == null || hProviderHandle.IsInvalid)
 			{
-				if (!NativeMethods.CryptAcquireCertificatePrivateKey(signingCert.Handle, 6u, IntPtr.Zero, out hProviderHandle, ref pdwKeySpec, out freeCsp))
+				if (!NativeMethods.CryptAcquireCertificatePrivateKey(signingCert.Handle, NativeMethods.CRYPT_ACQUIRE_USE_PROV_INFO_FLAG | NativeMethods.CRYPT_ACQUIRE_COMPARE_KEY_FLAG, IntPtr.Zero, out hProviderHandle, ref pdwKeySpec, out freeCsp))
 				{
-					Win32Exception ex3 = new Win32Exception();
-					throw new InvalidOperationException($"CryptAcquireCertificatePrivateKey: [{ex3.Message}]. Код: [0x{ex3.NativeErrorCode:x8}].");
+					Win32Exception error = new Win32Exception();
+					throw new InvalidOperationException($"CryptAcquireCertificatePrivateKey: [{error.Message}]. Код: [0x{error.NativeErrorCode:x8}].");
 				}
 				keySpecification = pdwKeySpec;
 				result.HashAlgorithm.pszObjId = hashAlgorithmOid;
 				result.dwKeySpec = pdwKeySpec;
 				result.hCryptProv = hProviderHandle.DangerousGetHandle();
-				result.pCertInfo = cERT_CONTEXT.pCertInfo;
+				result.pCertInfo = certContext.pCertInfo;
 			}
 			else
 			{
 				result.HashAlgorithm.pszObjId = hashAlgorithmOid;
 				result.dwKeySpec = keySpecification;
 				result.hCryptProv = hProviderHandle.DangerousGetHandle();
-				result.pCertInfo = cERT_CONTEXT.pCertInfo;
+				result.pCertInfo = certContext.pCertInfo;
 			}
 			result.cAuthAttr = ((rgAuthAttr != null) ? rgAuthAttr.Count : 0);
 			if (rgAuthAttr != null && rgAuthAttr.Count > 0)
@@ -149,11 +149,11 @@ namespace NortaVio.DSS.Common.Cryptography.Native
 				// Attribute array is laid out contiguously in one HGlobal block, one
 				// CRYPT_ATTRIBUTE per wrapper, in list order.
 				_bufrgAuthAttr = Marshal.AllocHGlobal(Marshal.SizeOf<CRYPT_ATTRIBUTE>() * rgAuthAttr.Count);
-				IntPtr intPtr = _bufrgAuthAttr;
+				IntPtr attrPtr = _bufrgAuthAttr;
 				foreach (CryptAttributeWrapper item in rgAuthAttr)
 				{
-					Marshal.StructureToPtr(item.MarshalStructure(), intPtr, fDeleteOld: false);
-					intPtr = (IntPtr)((long)intPtr + Marshal.SizeOf<CRYPT_ATTRIBUTE>());
+					Marshal.StructureToPtr(item.MarshalStructure(), attrPtr, fDeleteOld: false);
+					attrPtr += Marshal.SizeOf<CRYPT_ATTRIBUTE>();
 				}
 				result.rgAuthAttr = _bufrgAuthAttr;
 			}

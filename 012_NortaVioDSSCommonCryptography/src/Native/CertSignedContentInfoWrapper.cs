@@ -70,12 +70,12 @@ namespace NortaVio.DSS.Common.Cryptography.Native
 
 			// Handles are compared by reference, so a handle equal to InvalidHandle is skipped and
 			// not disposed.
-			if ((object)signatureHandle != null && (object)signatureHandle != (object)HGlobalSafeHandle.InvalidHandle)
+			if (signatureHandle != null && signatureHandle != HGlobalSafeHandle.InvalidHandle)
 			{
 				signatureHandle.Dispose();
 			}
 
-			if ((object)toBeSignedHandle != null && (object)toBeSignedHandle != (object)HGlobalSafeHandle.InvalidHandle)
+			if (toBeSignedHandle != null && toBeSignedHandle != HGlobalSafeHandle.InvalidHandle)
 			{
 				toBeSignedHandle.Dispose();
 			}

@@ -45,14 +45,14 @@ namespace NortaVio.DSS.Common.Cryptography.Native
 			{
 				throw new ArgumentNullException("algIdentifierPtr");
 			}
-			CRYPT_ALGORITHM_IDENTIFIER cRYPT_ALGORITHM_IDENTIFIER = Marshal.PtrToStructure<CRYPT_ALGORITHM_IDENTIFIER>(algIdentifierPtr);
-			oid = cRYPT_ALGORITHM_IDENTIFIER.pszObjId;
+			CRYPT_ALGORITHM_IDENTIFIER algIdentifier = Marshal.PtrToStructure<CRYPT_ALGORITHM_IDENTIFIER>(algIdentifierPtr);
+			oid = algIdentifier.pszObjId;
 			// With zero parameter bytes encodedParameters stays null, so MarshalStructure later
 			// emits an empty Parameters blob.
-			if (cRYPT_ALGORITHM_IDENTIFIER.Parameters.cbData > 0)
+			if (algIdentifier.Parameters.cbData > 0)
 			{
-				encodedParameters = new byte[(int)cRYPT_ALGORITHM_IDENTIFIER.Parameters.cbData];
-				Marshal.Copy(cRYPT_ALGORITHM_IDENTIFIER.Parameters.pbData, encodedParameters, 0, encodedParameters.Length);
+				encodedParameters = new byte[(int)algIdentifier.Parameters.cbData];
+				Marshal.Copy(algIdentifier.Parameters.pbData, encodedParameters, 0, encodedParameters.Length);
 			}
 		}
 

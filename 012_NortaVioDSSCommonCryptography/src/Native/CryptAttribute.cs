@@ -23,13 +23,13 @@ namespace NortaVio.DSS.Common.Cryptography.Native
 			{
 				return;
 			}
-			IntPtr intPtr = blob.rgValue;
+			IntPtr valuePtr = blob.rgValue;
 			// Values sit contiguously at rgValue, one CRYPTOAPI_BLOB apart.
 			for (int i = 0; i < blob.cValue; i++)
 			{
-				CRYPTOAPI_BLOB blob2 = (CRYPTOAPI_BLOB)Marshal.PtrToStructure(intPtr, typeof(CRYPTOAPI_BLOB));
-				rgValue[i] = new CryptoApiBlob(blob2);
-				intPtr = new IntPtr(((IntPtr)intPtr).ToInt64() + Marshal.SizeOf(typeof(CRYPTOAPI_BLOB)));
+				CRYPTOAPI_BLOB valueBlob = (CRYPTOAPI_BLOB)Marshal.PtrToStructure(valuePtr, typeof(CRYPTOAPI_BLOB));
+				rgValue[i] = new CryptoApiBlob(valueBlob);
+				valuePtr = new IntPtr(valuePtr.ToInt64() + Marshal.SizeOf(typeof(CRYPTOAPI_BLOB)));
 			}
 		}
 

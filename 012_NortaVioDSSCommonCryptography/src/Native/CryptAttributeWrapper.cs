@@ -38,14 +38,14 @@ namespace NortaVio.DSS.Common.Cryptography.Native
 				throw new ArgumentNullException("Blobs");
 			}
 			HGlobalSafeHandle hGlobalSafeHandle = Alloc(Blobs.Count * Marshal.SizeOf<CRYPTOAPI_BLOB>());
-			IntPtr intPtr = ((SafeHandle)hGlobalSafeHandle).DangerousGetHandle();
+			IntPtr blobPtr = hGlobalSafeHandle.DangerousGetHandle();
 			// Each blob is marshalled through its own wrapper, which owns the byte buffer; this
 			// array holds only the headers.
 			foreach (CryptoApiBlobWrapper blob in Blobs)
 			{
-				CRYPTOAPI_BLOB cRYPTOAPI_BLOB = blob.MarshalStructure();
-				Marshal.StructureToPtr(cRYPTOAPI_BLOB, intPtr, fDeleteOld: false);
-				intPtr = (IntPtr)((long)intPtr + Marshal.SizeOf(cRYPTOAPI_BLOB));
+				CRYPTOAPI_BLOB nativeBlob = blob.MarshalStructure();
+				Marshal.StructureToPtr(nativeBlob, blobPtr, fDeleteOld: false);
+				blobPtr += Marshal.SizeOf(nativeBlob);
 			}
 			result.rgValue = (IntPtr)hGlobalSafeHandle;
 			return result;

@@ -79,13 +79,13 @@ namespace NortaVio.DSS.Common.Cryptography.Native
 					throw new InvalidOperationException("Invalid argument: cMsgCert != rgpMsgCert.Length");
 				}
 				_bufMsgCert = new IntPtr[cMsgCert];
-				int num = 0;
+				int certIndex = 0;
 				foreach (X509Certificate2 x509Certificate in rgpMsgCert)
 				{
 					// Only raw context handles are copied, so the certificates must stay alive
 					// while the structure is in use.
-					_bufMsgCert[num] = x509Certificate.Handle;
-					num++;
+					_bufMsgCert[certIndex] = x509Certificate.Handle;
+					certIndex++;
 				}
 				_bufrgpMsgCert = Marshal.AllocHGlobal(IntPtr.Size * _bufMsgCert.Length);
 				Marshal.Copy(_bufMsgCert, 0, _bufrgpMsgCert, _bufMsgCert.Length);
@@ -102,14 +102,13 @@ namespace NortaVio.DSS.Common.Cryptography.Native
 					throw new InvalidOperationException("Invalid argument: cAuthAttr != _bufAuthAttr.Length");
 				}
 				_bufrgAuthAttr = Marshal.AllocHGlobal(Marshal.SizeOf<CRYPT_ATTRIBUTE>() * rgAuthAttr.Length);
-				IntPtr intPtr = _bufrgAuthAttr;
-				CRYPT_ATTRIBUTE[] array = rgAuthAttr;
-				foreach (CRYPT_ATTRIBUTE item in array)
+				IntPtr attrPtr = _bufrgAuthAttr;
+				foreach (CRYPT_ATTRIBUTE attribute in rgAuthAttr)
 				{
 					// Attributes are copied shallowly; pointers inside each CRYPT_ATTRIBUTE stay
 					// owned by whoever built them.
-					Marshal.StructureToPtr(item, intPtr, fDeleteOld: false);
-					intPtr = (IntPtr)((long)intPtr + Marshal.SizeOf<CRYPT_ATTRIBUTE>(item));
+					Marshal.StructureToPtr(attribute, attrPtr, fDeleteOld: false);
+					attrPtr += Marshal.SizeOf<CRYPT_ATTRIBUTE>(attribute);
 				}
 				result.rgAuthAttr = _bufrgAuthAttr;
 			}
@@ -121,12 +120,11 @@ namespace NortaVio.DSS.Common.Cryptography.Native
 					throw new InvalidOperationException("Invalid argument: cUnauthAttr != _bufUnauthAttr.Length");
 				}
 				_bufrgUnauthAttr = Marshal.AllocHGlobal(Marshal.SizeOf<CRYPT_ATTRIBUTE>() * rgUnauthAttr.Length);
-				IntPtr intPtr2 = _bufrgUnauthAttr;
-				CRYPT_ATTRIBUTE[] array2 = rgUnauthAttr;
-				foreach (CRYPT_ATTRIBUTE structure in array2)
+				IntPtr attrPtr = _bufrgUnauthAttr;
+				foreach (CRYPT_ATTRIBUTE attribute in rgUnauthAttr)
 				{
-					Marshal.StructureToPtr(structure, intPtr2, fDeleteOld: false);
-					intPtr2 = (IntPtr)((long)intPtr2 + Marshal.SizeOf<CRYPT_ATTRIBUTE>(structure));
+					Marshal.StructureToPtr(attribute, attrPtr, fDeleteOld: false);
+					attrPtr += Marshal.SizeOf<CRYPT_ATTRIBUTE>(attribute);
 				}
 				result.rgUnauthAttr = _bufrgUnauthAttr;
 			}
@@ -144,8 +142,7 @@ namespace NortaVio.DSS.Common.Cryptography.Native
 			}
 			if (_bufMsgCrl != null)
 			{
-				IntPtr[] bufMsgCrl = _bufMsgCrl;
-				foreach (IntPtr hglobal in bufMsgCrl)
+				foreach (IntPtr hglobal in _bufMsgCrl)
 				{
 					Marshal.FreeHGlobal(hglobal);
 				}

@@ -57,7 +57,7 @@ namespace NortaVio.DSS.Common.Cryptography.Native
 			{
 				if (!unmangedHandle.IsInvalid)
 				{
-					((SafeHandle)unmangedHandle).Dispose();
+					unmangedHandle.Dispose();
 				}
 			}
 		}

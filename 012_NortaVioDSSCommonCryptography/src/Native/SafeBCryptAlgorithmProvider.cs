@@ -28,11 +28,11 @@ namespace NortaVio.DSS.Common.Cryptography.Native
 
 		protected override bool ReleaseHandle()
 		{
-			int num = NativeMethods.BCryptCloseAlgorithmProvider(handle, 0u);
+			int status = NativeMethods.BCryptCloseAlgorithmProvider(handle, 0u);
 			// The handle is cleared before returning, and a negative NTSTATUS reports release
 			// failure.
 			SetHandle(IntPtr.Zero);
-			return num >= 0;
+			return status >= 0;
 		}
 	}
 }

@@ -25,10 +25,10 @@ namespace NortaVio.DSS.Common.Cryptography.Native
 
 		protected override bool ReleaseHandle()
 		{
-			int num = NativeMethods.BCryptDestroyHash(handle);
+			int status = NativeMethods.BCryptDestroyHash(handle);
 			// The handle is cleared after destroy, and a negative NTSTATUS means release failed.
 			SetHandle(IntPtr.Zero);
-			return num >= 0;
+			return status >= 0;
 		}
 	}
 }

@@ -25,10 +25,10 @@ namespace NortaVio.DSS.Common.Cryptography.Native
 
 		protected override bool ReleaseHandle()
 		{
-			int num = NativeMethods.BCryptDestroyKey(handle);
+			int status = NativeMethods.BCryptDestroyKey(handle);
 			// The handle is cleared after destroy, and a negative NTSTATUS means release failed.
 			SetHandle(IntPtr.Zero);
-			return num >= 0;
+			return status >= 0;
 		}
 	}
 }

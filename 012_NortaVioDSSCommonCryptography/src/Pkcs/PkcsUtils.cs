@@ -187,7 +187,7 @@ namespace NortaVio.DSS.Common.Cryptography.Pkcs
 			{
 				// Смещение на байты, необходимые для хранения OID атрибута 
 				// (начало OID атрибута)
-				var current1 = nextPlacement;
+				var oidPtr = nextPlacement;
 				// The buffer is one byte longer than the OID and starts zeroed, so after the ASCII
 				// copy the last byte is the null terminator expected by pszObjId.
 				var oidBytes = new byte[checked(attribute.Oid.Value.Length + 1)];
@@ -195,14 +195,14 @@ namespace NortaVio.DSS.Common.Cryptography.Pkcs
 				// The value blob array starts right after the OID string, rounded up to 8 bytes.
 				// For example, the OID "1.2.840.113549.1.9.3" is 20 characters, takes 21 bytes
 				// with the terminator and reserves 24.
-				var p = new IntPtr(checked((long) current1+AlignedLength((uint) oidBytes.Length)));
+				var blobPtr = new IntPtr(checked((long) oidPtr+AlignedLength((uint) oidBytes.Length)));
 				
 				// Адрес указателя на OID атрибута
 				var ppszObjId = new IntPtr(checked((long) current +
 				                                   (long) Marshal.OffsetOf(typeof(I_CRYPT_ATTRIBUTE),
 					                                   "pszObjId")));
 				// Поместить указатель на OID атрибута в хранилище
-				Marshal.WriteIntPtr(ppszObjId, current1);
+				Marshal.WriteIntPtr(ppszObjId, oidPtr);
 				// Поместить количество объектов атрибута в хранилище
 				Marshal.WriteInt32(
 					new IntPtr(checked((long) current + (long) Marshal.OffsetOf(typeof(I_CRYPT_ATTRIBUTE),
@@ -210,17 +210,17 @@ namespace NortaVio.DSS.Common.Cryptography.Pkcs
 				// Поместить в хранилище указатель на начало объектов атрибута
 				Marshal.WriteIntPtr(
 					new IntPtr(checked((long) current + (long) Marshal.OffsetOf(typeof(I_CRYPT_ATTRIBUTE),
-						"rgValue"))), p);
+						"rgValue"))), blobPtr);
 				// Добавить строку OID в хранилище
 				Encoding.ASCII.GetBytes(attribute.Oid.Value, 0, attribute.Oid.Value.Length, oidBytes, 0);
 				// The copy includes that trailing zero, so the native side sees a null-terminated
 				// ANSI string.
-				Marshal.Copy(oidBytes, 0, current1, oidBytes.Length);
+				Marshal.Copy(oidBytes, 0, oidPtr, oidBytes.Length);
 
 				// Начало области по размещению закодированных данных значений атрибута
 				// Данный указатель будет обновляться после размещения каждого объекта атрибута
-				var current2 = new IntPtr(
-					checked((long) p +
+				var valueDataPtr = new IntPtr(
+					checked((long) blobPtr +
 					        attribute.Values.Count * (long) valueLength)
 				);
 
@@ -237,31 +237,31 @@ namespace NortaVio.DSS.Common.Cryptography.Pkcs
 					{
 						// Поместить длину закодированных данных
 						Marshal.WriteInt32(
-							new IntPtr(checked((long) p + (long) Marshal.OffsetOf(typeof(CRYPTOAPI_BLOB),
+							new IntPtr(checked((long) blobPtr + (long) Marshal.OffsetOf(typeof(CRYPTOAPI_BLOB),
 								"cbData"))), rawData.Length);
 						// Поместить указатель на данные
 						Marshal.WriteIntPtr(
-							new IntPtr(checked((long) p + (long) Marshal.OffsetOf(typeof(CRYPTOAPI_BLOB),
-								"pbData"))), current2);
+							new IntPtr(checked((long) blobPtr + (long) Marshal.OffsetOf(typeof(CRYPTOAPI_BLOB),
+								"pbData"))), valueDataPtr);
 
 						// Добавить списку хранилища закодированные данные
-						Marshal.Copy(rawData, 0, current2, rawData.Length);
+						Marshal.Copy(rawData, 0, valueDataPtr, rawData.Length);
 						// Advancing by the aligned length keeps the next data block on an 8-byte
-						// boundary. After the last value, current2 is where the next attribute's
+						// boundary. After the last value, valueDataPtr is where the next attribute's
 						// OID begins.
-						current2 = new IntPtr(checked((long) current2 +
+						valueDataPtr = new IntPtr(checked((long) valueDataPtr +
 						                              AlignedLength((uint) rawData.Length)));
 					}
 
-					// p advances for every value, including empty ones, so blob slot i always
+					// blobPtr advances for every value, including empty ones, so blob slot i always
 					// belongs to value i and cValue stays consistent with the slots.
-					p = new IntPtr(checked((long) p + valueLength));
+					blobPtr = new IntPtr(checked((long) blobPtr + valueLength));
 				}
 
 				// Переход в хранилище в конец текущего блока для размещения следующего
 				current = new IntPtr(checked((long) current + attrLength));
 				// Обновление указателя для размещения закодированных значений следующего атрибута
-				nextPlacement = current2;
+				nextPlacement = valueDataPtr;
 			}
 		}
 
@@ -520,11 +520,11 @@ namespace NortaVio.DSS.Common.Cryptography.Pkcs
 
 			for (uint i = 0; i < count; i++)
 			{
-				var b1 = GetMsgParam(safeCryptMsgHandle, (uint) CMSG_TYPE.CMSG_CERT_PARAM, i);
-				if (b1.Length > 0)
+				var encodedCert = GetMsgParam(safeCryptMsgHandle, (uint) CMSG_TYPE.CMSG_CERT_PARAM, i);
+				if (encodedCert.Length > 0)
 				{
 					var certHandle = NativeMethods.CertCreateCertificateContext((uint) CRYPT_ENCODING.ASN_ENCODING,
-						b1, (uint) b1.Length);
+						encodedCert, (uint) encodedCert.Length);
 					// The X509Certificate2(IntPtr) constructor duplicates the context, so the
 					// temporary handle can be released at the end of the using block.
 					if ((certHandle == null) || certHandle.IsInvalid)
