@@ -44,7 +44,7 @@ namespace NortaVio.DSS.Common.Notification.Audit {
       DelegatedUserLogin = da == null ? string.Empty : (string) da;
 
       // An absent or empty role falls back to the "Users" role id.
-      string role = (string)(object)base["Role"];
+      string role = (string)base["Role"];
       if (string.IsNullOrEmpty(role)) {
         RoleId = DssRoles.RoleToIdConverter["Users"];
       }

@@ -119,7 +119,7 @@ namespace NortaVio.DSS.Common.Notification.Managers
 			// TypeDescription, so differently cased names reuse one type row.
 			PluginTypeDescription pluginTypeDescription =
 				PluginsTypeDescriptions.FirstOrDefault(
-					(PluginTypeDescription x) =>
+					x =>
 						x.AssemblyQualifiedTypeName.Equals(typeDescription.AssemblyQualifiedTypeName,
 							StringComparison.InvariantCultureIgnoreCase));
 			PluginType pluginTypeEntity = null;
@@ -176,7 +176,7 @@ namespace NortaVio.DSS.Common.Notification.Managers
 			PluginDescription pluginDesc = GetPluginDescriptionByID(pluginID);
 			// A plugin used as the transport or formatter of any loaded notifier cannot be
 			// removed.
-			if (NotifierDescriptions.Any((InternalNotifierDescription x) =>
+			if (NotifierDescriptions.Any(x =>
 				    x.TransportPluginDescription.ID == pluginID || x.FormatterPluginDescription.ID == pluginID))
 			{
 				throw new DSSNotificationException(string.Format(Resources.ErrMsgPluginInUseFailToDelete, pluginID));
@@ -185,7 +185,7 @@ namespace NortaVio.DSS.Common.Notification.Managers
 			// Computed from the snapshot before anything is deleted. It is true when no other
 			// plugin shares this plugin's type, and in that case the type row is removed after the
 			// plugin.
-			bool flag = !PluginDescriptions.Any((PluginDescription x) =>
+			bool isLastOfType = !PluginDescriptions.Any(x =>
 				x.TypeDescription.ID == pluginDesc.TypeDescription.ID && x.ID != pluginID);
 			Plugin pluginByID = dssNotifierStore.GetPluginByID(pluginID);
 			if (pluginByID != null)
@@ -193,7 +193,7 @@ namespace NortaVio.DSS.Common.Notification.Managers
 				dssNotifierStore.Delete(pluginByID);
 			}
 
-			if (flag)
+			if (isLastOfType)
 			{
 				dssNotifierStore.Delete(dssNotifierStore.GetPluginTypeById(pluginDesc.TypeDescription.ID));
 			}
@@ -236,7 +236,7 @@ namespace NortaVio.DSS.Common.Notification.Managers
 		public PluginDescription GetPluginDescriptionByID(int pluginId)
 		{
 			PluginDescription pluginDescription =
-				pluginDescriptionColl.FirstOrDefault((PluginDescription x) => x.ID == pluginId);
+				pluginDescriptionColl.FirstOrDefault(x => x.ID == pluginId);
 			if (pluginDescription == null)
 			{
 				throw new DSSNotificationException(string.Format(Resources.ErrMsgPluginDescriptionNotFoundByID,
@@ -249,7 +249,7 @@ namespace NortaVio.DSS.Common.Notification.Managers
 		public NotifierTypeDescription GetNotifierTypeDescriptionByID(int notifierTypeId)
 		{
 			NotifierTypeDescription notifierTypeDescription =
-				notifierTypeDescriptionColl.FirstOrDefault((NotifierTypeDescription x) => x.ID == notifierTypeId);
+				notifierTypeDescriptionColl.FirstOrDefault(x => x.ID == notifierTypeId);
 			if (notifierTypeDescription == null)
 			{
 				throw new DSSNotificationException(string.Format(Resources.ErrMsgNotifierTypeDescriptionNotFoundByID,
@@ -267,7 +267,7 @@ namespace NortaVio.DSS.Common.Notification.Managers
 		public int RegisterNotifierType(string notifierClass, DestinationTypeEnum notifierType, out bool isNew)
 		{
 			NotifierTypeDescription notifierTypeDesc =
-				NotifierTypeDescriptions.FirstOrDefault((NotifierTypeDescription x) =>
+				NotifierTypeDescriptions.FirstOrDefault(x =>
 					x.TypeName.Equals(notifierClass, StringComparison.InvariantCultureIgnoreCase));
 			int notifierTypeId = -1;
 			isNew = false;
@@ -304,7 +304,7 @@ namespace NortaVio.DSS.Common.Notification.Managers
 		public void UnregisterNotifierType(int notifierTypeId)
 		{
 			NotifierType notifierTypeEntity =
-				dssNotifierStore.NotifierTypes.FirstOrDefault((NotifierType x) => x.ID == notifierTypeId);
+				dssNotifierStore.NotifierTypes.FirstOrDefault(x => x.ID == notifierTypeId);
 			if (notifierTypeEntity != null)
 			{
 				dssNotifierStore.Delete(notifierTypeEntity);
@@ -353,16 +353,16 @@ namespace NortaVio.DSS.Common.Notification.Managers
 		public void UnregisterNotifier(int notifierId)
 		{
 			Notifier notifierEntity =
-				dssNotifierStore.Notifiers.FirstOrDefault((Notifier x) => x.ID == notifierId);
+				dssNotifierStore.Notifiers.FirstOrDefault(x => x.ID == notifierId);
 			if (notifierEntity == null)
 			{
 				throw new DSSNotificationException(string.Format(Resources.ErrMsgNotifierNotFoundById, notifierId));
 			}
 
 			InternalNotifierDescription notifierDesc =
-				NotifierDescriptions.First((InternalNotifierDescription x) => x.ID == notifierId);
+				NotifierDescriptions.First(x => x.ID == notifierId);
 			if (notifierDesc.IsForReserve &&
-			    NotifierDescriptions.Any((InternalNotifierDescription x) => x.ReserveNotifierID == notifierDesc.ID))
+			    NotifierDescriptions.Any(x => x.ReserveNotifierID == notifierDesc.ID))
 			{
 				throw new DSSNotificationException(string.Format(Resources.ErrMsgUnregisterNotifierFaield, notifierId,
 					"Модуль оповещения настроен как резервный и связан с существующим модулем оповещения."));
@@ -375,7 +375,7 @@ namespace NortaVio.DSS.Common.Notification.Managers
 		public void SetNotifierSettings(int notifierId, SerializableDictionary newSettings, bool mergeSettings)
 		{
 			Notifier notifierEntity =
-				dssNotifierStore.Notifiers.FirstOrDefault((Notifier x) => x.ID == notifierId);
+				dssNotifierStore.Notifiers.FirstOrDefault(x => x.ID == notifierId);
 			if (notifierEntity == null)
 			{
 				throw new DSSNotificationException(string.Format(Resources.ErrMsgNotifierNotFoundById, notifierId));
@@ -395,7 +395,7 @@ namespace NortaVio.DSS.Common.Notification.Managers
 			// First throws if the notifier is in the store but absent from the snapshot, for
 			// example a callback or audit destination, or one with an unknown type.
 			InternalNotifierDescription notifierDesc =
-				NotifierDescriptions.First((InternalNotifierDescription x) => x.ID == notifierId);
+				NotifierDescriptions.First(x => x.ID == notifierId);
 			notifierDesc.ApplySettings(newSettings, mergeSettings);
 			notifierEntity.Settings = notifierDesc.SerializedSettings;
 			dssNotifierStore.Update(notifierEntity);
@@ -405,14 +405,14 @@ namespace NortaVio.DSS.Common.Notification.Managers
 		public void SetNotifierReservation(int notifierId, bool? isReserved, int? reserveNotifierId)
 		{
 			Notifier notifierEntity =
-				dssNotifierStore.Notifiers.FirstOrDefault((Notifier x) => x.ID == notifierId);
+				dssNotifierStore.Notifiers.FirstOrDefault(x => x.ID == notifierId);
 			if (notifierEntity == null)
 			{
 				throw new DSSNotificationException(string.Format(Resources.ErrMsgNotifierNotFoundById, notifierId));
 			}
 
 			InternalNotifierDescription notifierDesc =
-				NotifierDescriptions.First((InternalNotifierDescription x) => x.ID == notifierId);
+				NotifierDescriptions.First(x => x.ID == notifierId);
 			// A notifier that serves as a reserve cannot itself be reserved by another.
 			if (notifierDesc.IsForReserve)
 			{
@@ -426,7 +426,7 @@ namespace NortaVio.DSS.Common.Notification.Managers
 			{
 				InternalNotifierDescription reserveNotifierDesc =
 					NotifierDescriptions.FirstOrDefault(
-						(InternalNotifierDescription x) => x.ID == reserveNotifierId.Value);
+						x => x.ID == reserveNotifierId.Value);
 				if (reserveNotifierDesc == null)
 				{
 					throw new DSSNotificationException(string.Format(Resources.ErrMsgSetReservationSettingsFailed,
@@ -502,7 +502,7 @@ namespace NortaVio.DSS.Common.Notification.Managers
 
 				InternalNotifierDescription reserveNotifierDesc =
 					NotifierDescriptions.FirstOrDefault(
-						(InternalNotifierDescription x) => x.ID == reserveNotifierIDParsed);
+						x => x.ID == reserveNotifierIDParsed);
 				if (reserveNotifierDesc == null)
 				{
 					throw new DSSNotificationException(string.Format(Resources.ErrMsgSetReservationSettingsFailed,
@@ -530,14 +530,14 @@ namespace NortaVio.DSS.Common.Notification.Managers
 		public void SetNotifierForReservation(int notifierId, bool? isForReserved)
 		{
 			Notifier notifierEntity =
-				dssNotifierStore.Notifiers.FirstOrDefault((Notifier x) => x.ID == notifierId);
+				dssNotifierStore.Notifiers.FirstOrDefault(x => x.ID == notifierId);
 			if (notifierEntity == null)
 			{
 				throw new DSSNotificationException(string.Format(Resources.ErrMsgNotifierNotFoundById, notifierId));
 			}
 
 			InternalNotifierDescription notifierDesc =
-				NotifierDescriptions.First((InternalNotifierDescription x) => x.ID == notifierId);
+				NotifierDescriptions.First(x => x.ID == notifierId);
 			// A notifier that currently has a reserve cannot become a reserve.
 			if (notifierDesc.IsReserved)
 			{
@@ -586,14 +586,14 @@ namespace NortaVio.DSS.Common.Notification.Managers
 		public void SetNotifierPlugin(int notifierId, int? newTrasportPluginId, int? newFormatterPluginId)
 		{
 			InternalNotifierDescription notifierDesc =
-				NotifierDescriptions.FirstOrDefault((InternalNotifierDescription x) => x.ID == notifierId);
+				NotifierDescriptions.FirstOrDefault(x => x.ID == notifierId);
 			if (notifierDesc == null)
 			{
 				throw new DSSNotificationException(string.Format(Resources.ErrMsgNotifierNotFoundById, notifierId));
 			}
 
 			Notifier notifierEntity =
-				dssNotifierStore.Notifiers.FirstOrDefault((Notifier x) => x.ID == notifierId);
+				dssNotifierStore.Notifiers.FirstOrDefault(x => x.ID == notifierId);
 			if (notifierEntity == null)
 			{
 				throw new DSSNotificationException(string.Format(Resources.ErrMsgNotifierNotFoundById, notifierId));
@@ -610,7 +610,7 @@ namespace NortaVio.DSS.Common.Notification.Managers
 			if (newFormatterPluginId.HasValue)
 			{
 				PluginDescription formatterPluginDesc =
-					PluginDescriptions.FirstOrDefault((PluginDescription x) => x.ID == newFormatterPluginId.Value);
+					PluginDescriptions.FirstOrDefault(x => x.ID == newFormatterPluginId.Value);
 				if (formatterPluginDesc == null)
 				{
 					throw new ArgumentException(
@@ -629,7 +629,7 @@ namespace NortaVio.DSS.Common.Notification.Managers
 			if (newTrasportPluginId.HasValue)
 			{
 				PluginDescription transportPluginDesc =
-					PluginDescriptions.FirstOrDefault((PluginDescription x) => x.ID == newTrasportPluginId.Value);
+					PluginDescriptions.FirstOrDefault(x => x.ID == newTrasportPluginId.Value);
 				if (transportPluginDesc == null)
 				{
 					throw new ArgumentException(
@@ -660,7 +660,7 @@ namespace NortaVio.DSS.Common.Notification.Managers
 			}
 
 			NotificationEvent eventEntity =
-				dssNotifierStore.Events.FirstOrDefault((NotificationEvent x) =>
+				dssNotifierStore.Events.FirstOrDefault(x =>
 					x.Id == eventDesc.ID);
 			if (eventEntity == null)
 			{
@@ -700,7 +700,7 @@ namespace NortaVio.DSS.Common.Notification.Managers
 			}
 
 			NotificationTemplate templateEntity =
-				dssNotifierStore.FormatterTemplates.FirstOrDefault((NotificationTemplate x) =>
+				dssNotifierStore.FormatterTemplates.FirstOrDefault(x =>
 					x.Id == templateDesc.ID);
 			if (templateEntity == null)
 			{
@@ -810,10 +810,10 @@ namespace NortaVio.DSS.Common.Notification.Managers
 								// These lookups use FirstOrDefault, so the description receives
 								// null for a plugin ID that did not load.
 								PluginDescription transportPluginDesc =
-									pluginDescriptionColl.FirstOrDefault((PluginDescription x) =>
+									pluginDescriptionColl.FirstOrDefault(x =>
 										x.ID == notifierEntity.TransportPluginID);
 								PluginDescription formatterPluginDesc =
-									pluginDescriptionColl.FirstOrDefault((PluginDescription x) =>
+									pluginDescriptionColl.FirstOrDefault(x =>
 										x.ID == notifierEntity.FormatterPluginID);
 								InternalNotifierDescription notifier = new InternalNotifierDescription(notifierEntity,
 									notifierTypeEntity, transportPluginDesc, formatterPluginDesc);
@@ -848,7 +848,7 @@ namespace NortaVio.DSS.Common.Notification.Managers
 				try
 				{
 					EventDescription eventDesc =
-						eventDescriptions.FirstOrDefault((EventDescription x) => x.ID == templateEntity.EventId);
+						eventDescriptions.FirstOrDefault(x => x.ID == templateEntity.EventId);
 					if (eventDesc == null)
 					{
 						throw new ArgumentException(string.Format(Resources.ErrMsgInvalidTemplateId,

@@ -112,10 +112,10 @@ namespace NortaVio.DSS.Common.Notification.Notify.Notifiers
                         transferPluginList[threadId].SendSms(formatedMessage, message.Address.SendTo);
                     }
                 }
-                catch (Exception ex1)
+                catch (Exception ex)
                 {
                     EventLog.HandleError(NotificationActionsEnum.SendMessage,
-                        $"Произошла ошибка при отправке сообщения по адресу {message.Address.SendTo}", ex1);
+                        $"Произошла ошибка при отправке сообщения по адресу {message.Address.SendTo}", ex);
                     // Pre-decrement: a message with TTL 3 is sent at most three times. A message
                     // starting at 0 becomes -1 and is requeued on every failure.
                     if (--message.TTL != 0)
