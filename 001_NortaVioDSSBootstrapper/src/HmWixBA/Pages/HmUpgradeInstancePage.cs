@@ -65,10 +65,10 @@ namespace NortaVio.DSS.Bootstrapper.HmWixBA.Pages
                     case RelatedOperation.MinorUpdate:
                     case RelatedOperation.MajorUpgrade:
                         {
-                            string s = kvp.Key;
+                            string packageId = kvp.Key;
                             // Only the health-monitor MSI gets post-upgrade steps; the key must
                             // match the package id exactly, with case taken into account.
-                            if (s == "dss.healthmonitor_msi")
+                            if (packageId == "dss.healthmonitor_msi")
                             {
                                 // Migration is added before the service start so that the service
                                 // comes up with the converted configuration.

@@ -18,20 +18,18 @@ namespace NortaVio.DSS.Bootstrapper.HmWixBA.Pages
       Version upgradeBundleVersion = ((MainView) Parent).PHandler.LastFullBundleInfo.Version;
       // CompareTo on this bundle's version: zero means the related bundle has the same version,
       // negative means it is newer, and either way the page ends with only the finish button.
-      int num = ((MainView) Parent).InstHandler.Bootstrapper.Engine.VersionVariables["WixBundleVersion"].CompareTo(upgradeBundleVersion);
-      if (num <= 0)
+      int versionComparison = ((MainView) Parent).InstHandler.Bootstrapper.Engine.VersionVariables["WixBundleVersion"].CompareTo(upgradeBundleVersion);
+      if (versionComparison <= 0)
       {
         UpgradeComponentGrid.Visibility = Visibility.Collapsed;
         UpgradeInfoTxtBlock.Text = "Обновление продукта невозможно.";
-        if (num == 0)
+        if (versionComparison == 0)
         {
-          TextBlock upgradeInfoTxtBlock = UpgradeInfoTxtBlock;
-          upgradeInfoTxtBlock.Text = upgradeInfoTxtBlock.Text + " КриптоПро Центр Мониторинга уже установлен.";
+          UpgradeInfoTxtBlock.Text += " КриптоПро Центр Мониторинга уже установлен.";
         }
         else
         {
-          TextBlock upgradeInfoTxtBlock = UpgradeInfoTxtBlock;
-          upgradeInfoTxtBlock.Text = upgradeInfoTxtBlock.Text + " Установлена более поздняя версия продукта.";
+          UpgradeInfoTxtBlock.Text += " Установлена более поздняя версия продукта.";
         }
         SwitchFinishButton();
       }
