@@ -211,7 +211,7 @@ namespace NortaVio.DSS.MonitoringTool.Controller.Controls
             this.warningScaleComboBox.Items.Add(TimeScale.Months);
             this.warningScaleComboBox.Items.Add(TimeScale.Years);
             // An empty scale name falls back to Days.
-            string warningScale = ((object)manager.MailConfiguration.WarningScale).ToString();
+            string warningScale = manager.MailConfiguration.WarningScale.ToString();
             if (!string.IsNullOrEmpty(warningScale))
             {
 #pragma warning disable 612

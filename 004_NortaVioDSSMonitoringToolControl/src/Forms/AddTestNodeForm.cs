@@ -54,10 +54,10 @@ namespace NortaVio.DSS.MonitoringTool.Controller.Forms
 				}
 			}
 			// The list is sorted by the same display name that ToString shows in the combo box.
-			AddTestNodeForm.TestDescription[] array = (from x in list
+			AddTestNodeForm.TestDescription[] sortedTests = (from x in list
 			orderby x.Test.GetTestDisplayName()
 			select x).ToArray<AddTestNodeForm.TestDescription>();
-			this.availableTestsComboBox.Items.AddRange(array);
+			this.availableTestsComboBox.Items.AddRange(sortedTests);
 		}
 
 		private void AddButtonClick(object sender, EventArgs e)
@@ -72,9 +72,9 @@ namespace NortaVio.DSS.MonitoringTool.Controller.Forms
 			{
 				((AddTestNodeForm.TestDescription)current).Test.Dispose();
 			}
-			foreach (object current2 in this.availableTestsComboBox.Items)
+			foreach (object current in this.availableTestsComboBox.Items)
 			{
-				((AddTestNodeForm.TestDescription)current2).Test.Dispose();
+				((AddTestNodeForm.TestDescription)current).Test.Dispose();
 			}
 			this.Close();
 		}

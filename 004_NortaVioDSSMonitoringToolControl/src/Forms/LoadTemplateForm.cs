@@ -75,8 +75,8 @@ namespace NortaVio.DSS.MonitoringTool.Controller.Forms
                     {
                         if (!mng.UpdateConfiguration())
                         {
-                            var ex2 = mng.Errors.FirstOrDefault();
-                            if (ex2 != null) throw ex2;
+                            var updateError = mng.Errors.FirstOrDefault();
+                            if (updateError != null) throw updateError;
 
                             throw new Exception("Неизвестная ошибка при обновлении конфигурации");
                         }
