@@ -166,12 +166,12 @@ namespace NortaVio.DSS.MonitoringTool.Tester
                     var info = NativeMethods.DecodePrivateKeyUsagePeriodValidity(ext.RawData, (uint)ext.RawData.Length);
                     if (info.HasNotAfter)
                     {
-                        var notAfter2 = info.NotAfter;
+                        var usagePeriodNotAfter = info.NotAfter;
                         // Keeps the earlier end date: with a key lifetime ending in June and an
                         // extension ending in March, March is used.
-                        if (!notAfter.HasValue || notAfter.Value.CompareTo(notAfter2) > 0)
+                        if (!notAfter.HasValue || notAfter.Value.CompareTo(usagePeriodNotAfter) > 0)
                         {
-                            notAfter = notAfter2;
+                            notAfter = usagePeriodNotAfter;
                         }
                     }
                 }
