@@ -487,7 +487,7 @@ namespace NortaVio.DSS.Common.Utils
                 throw new DssDocumentConverterInvalidArgumentsException("Не задан путь к сборке, реализующей плагин");
             }
 
-            IDSSDocumentConverter item = null;
+            IDSSDocumentConverter converter = null;
             try
             {
                 var path = String.Empty;
@@ -506,16 +506,16 @@ namespace NortaVio.DSS.Common.Utils
                     // Single throws InvalidOperationException when no type, or more than one type,
                     // implements the interface. That exception is caught by the first handler
                     // below.
-                    type = asm.GetTypes().Single(item1 => typeof(IDSSDocumentConverter).IsAssignableFrom(item1));
+                    type = asm.GetTypes().Single(candidate => typeof(IDSSDocumentConverter).IsAssignableFrom(candidate));
                 }
                 else
                 {
-                    type = asm.GetTypes().Single(item1 => item1.FullName == className && typeof(IDSSDocumentConverter).IsAssignableFrom(item1));
+                    type = asm.GetTypes().Single(candidate => candidate.FullName == className && typeof(IDSSDocumentConverter).IsAssignableFrom(candidate));
                 }
 
                 // The converter type needs a public parameterless constructor.
-                item = Activator.CreateInstance(type) as IDSSDocumentConverter;
-                if (item == null)
+                converter = Activator.CreateInstance(type) as IDSSDocumentConverter;
+                if (converter == null)
                 {
                     throw new InvalidOperationException("Не удалось создать объект типа [" + type.FullName + "].");
                 }
@@ -524,30 +524,30 @@ namespace NortaVio.DSS.Common.Utils
                 // Otherwise the cast throws and the general handler catches it.
                 if (pluginParams != null)
                 {
-                    ((IDSSPlugin)item).Initialize(CommonUtil.HashtableToDictionary(pluginParams));
+                    ((IDSSPlugin)converter).Initialize(CommonUtil.HashtableToDictionary(pluginParams));
                 }
             }
             catch (InvalidOperationException ex)
             {
                 // Handles the failed type lookup and the failed creation check above. Errors are
                 // logged and collected rather than thrown, and null is returned.
-                var plugin = new DssDocumentConverterFileNotFoundException(
+                var loadError = new DssDocumentConverterFileNotFoundException(
                     "Не найден класс " + className + ", реализующий интерфейс IDSSDocumentConverter, или найдено более одного класса, реализующего интерфейс IDSSDocumentConverter, в сборке "
                     + assemblyName, ex);
-                logger.PluginLoadError("Произошла ошибка при загрузке плагина", plugin);
+                logger.PluginLoadError("Произошла ошибка при загрузке плагина", loadError);
 
                 ErrorMessages.Add(new InvalidOperationException(
                     "Произошла ошибка при загрузке плагина " + className + ":" + assemblyName, ex));
             }
             catch (Exception ex)
             {
-                var plugin = new DssDocumentConverterAssemblyLoadingException(ex.Message, ex);
-                logger.PluginLoadError("Произошла ошибка при загрузке плагина", plugin);
+                var loadError = new DssDocumentConverterAssemblyLoadingException(ex.Message, ex);
+                logger.PluginLoadError("Произошла ошибка при загрузке плагина", loadError);
                 ErrorMessages.Add(new InvalidOperationException(
                     "Произошла ошибка при загрузке плагина " + className + ":" + assemblyName, ex));
             }
 
-            return item;
+            return converter;
         }
 
         /// <summary>

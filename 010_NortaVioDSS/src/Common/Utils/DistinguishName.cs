@@ -499,10 +499,10 @@ namespace NortaVio.DSS.Common.Utils
                 return false;
             }
 
-            foreach (var tstartrd1 in rdnslocal)
+            foreach (var localRdn in rdnslocal)
             {
-                var tstartrd2 = rdnsorig.FirstOrDefault(rdn => rdn.OID == tstartrd1.OID);
-                if (tstartrd2 == null || tstartrd1.Value != tstartrd2.Value)
+                var otherRdn = rdnsorig.FirstOrDefault(rdn => rdn.OID == localRdn.OID);
+                if (otherRdn == null || localRdn.Value != otherRdn.Value)
                 {
                     return false;
                 }
