@@ -28,7 +28,7 @@ namespace NortaVio.DSS.PowerShell.Common.CmdLets.TrustedIssuers
 
         protected override void ProcessRecordOverride()
         {
-            var obj = new DssClaimsProviderTrust
+            var trustedIssuer = new DssClaimsProviderTrust
             {
                 IssuerName = IssuerName,
                 Thumbprint = Utility.NormalizeThumbprint(Thumbprint),
@@ -44,19 +44,19 @@ namespace NortaVio.DSS.PowerShell.Common.CmdLets.TrustedIssuers
 
             // Compared against the normalized thumbprint, so the same certificate written with
             // spaces or another case still counts as a duplicate.
-            if ((cfgMgr as IClaimsProviderTrustConfigurationProvider).TrustedIssuers.Any(x => x.Thumbprint.Equals(obj.Thumbprint, StringComparison.InvariantCultureIgnoreCase)))
+            if ((cfgMgr as IClaimsProviderTrustConfigurationProvider).TrustedIssuers.Any(x => x.Thumbprint.Equals(trustedIssuer.Thumbprint, StringComparison.InvariantCultureIgnoreCase)))
             {
-                throw new ArgumentException($"Доверенный издатель с сертификатом {obj.Thumbprint} уже добавлен в коллекцию");
+                throw new ArgumentException($"Доверенный издатель с сертификатом {trustedIssuer.Thumbprint} уже добавлен в коллекцию");
             }
 
-            (cfgMgr as IClaimsProviderTrustConfigurationProvider).TrustedIssuers.Add(obj);
+            (cfgMgr as IClaimsProviderTrustConfigurationProvider).TrustedIssuers.Add(trustedIssuer);
             if (!cfgMgr.SaveConfiguration())
             {
                 throw new ConfigurationManagerException(cfgMgr.AggregatedErrorMessage, "Ошибка сохранения конфигурации.");
             }
 
             // Emitted only after the save succeeds.
-            WriteObject(obj);
+            WriteObject(trustedIssuer);
         }
     }
 }

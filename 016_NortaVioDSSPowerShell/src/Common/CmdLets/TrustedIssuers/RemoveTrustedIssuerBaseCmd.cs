@@ -28,16 +28,16 @@ namespace NortaVio.DSS.PowerShell.Common.CmdLets.TrustedIssuers
 
         protected override void ProcessRecordOverride()
         {
-            DssClaimsProviderTrust obj = null;
+            DssClaimsProviderTrust trustedIssuer = null;
             switch (ParameterSetName)
             {
                 case "ObjectNameOrIdParamSet":
-                    obj = SelectProviderByName(IssuerName);
+                    trustedIssuer = SelectProviderByName(IssuerName);
                     break;
                 case "InputObjectParamSet":
                     // A piped object is matched by IssuerName against the stored collection, so a
                     // copy that is not the stored instance still removes the stored entry.
-                    obj = SelectProviderByObject(TargetObject);
+                    trustedIssuer = SelectProviderByObject(TargetObject);
                     break;
                 default:
                     throw new InvalidOperationException("Не задан доверенный издатель.");
@@ -45,9 +45,9 @@ namespace NortaVio.DSS.PowerShell.Common.CmdLets.TrustedIssuers
 
             // Remove reports false when the item is absent; this is turned into an error so
             // nothing is saved after a failed removal.
-            if (!(cfgMgr as IClaimsProviderTrustConfigurationProvider).TrustedIssuers.Remove(obj))
+            if (!(cfgMgr as IClaimsProviderTrustConfigurationProvider).TrustedIssuers.Remove(trustedIssuer))
             {
-                throw new InvalidOperationException($"Доверенный издатель {obj.IssuerName} не был удалён.");
+                throw new InvalidOperationException($"Доверенный издатель {trustedIssuer.IssuerName} не был удалён.");
             }
 
             if (!cfgMgr.SaveConfiguration())
@@ -55,7 +55,7 @@ namespace NortaVio.DSS.PowerShell.Common.CmdLets.TrustedIssuers
                 throw new ConfigurationManagerException(cfgMgr.AggregatedErrorMessage, "Ошибка сохранения конфигурации.");
             }
 
-            WriteObject(obj);
+            WriteObject(trustedIssuer);
         }
     }
 }

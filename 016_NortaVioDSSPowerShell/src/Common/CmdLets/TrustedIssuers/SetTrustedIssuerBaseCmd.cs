@@ -34,14 +34,14 @@ namespace NortaVio.DSS.PowerShell.Common.CmdLets.TrustedIssuers
 
         protected override void ProcessRecordOverride()
         {
-            DssClaimsProviderTrust obj = null;
+            DssClaimsProviderTrust trustedIssuer = null;
             switch (ParameterSetName)
             {
                 case "ObjectNameOrIdParamSet":
-                    obj = SelectProviderByName(IssuerName);
+                    trustedIssuer = SelectProviderByName(IssuerName);
                     break;
                 case "InputObjectParamSet":
-                    obj = SelectProviderByObject(TargetObject);
+                    trustedIssuer = SelectProviderByObject(TargetObject);
                     break;
                 default:
                     throw new InvalidOperationException("Не задан доверенный издатель.");
@@ -65,14 +65,14 @@ namespace NortaVio.DSS.PowerShell.Common.CmdLets.TrustedIssuers
             }
 
             // The change is made to the stored instance, which is what SaveConfiguration persists.
-            obj.Thumbprint = NewThumbprint;
+            trustedIssuer.Thumbprint = NewThumbprint;
 
             if (!cfgMgr.SaveConfiguration())
             {
                 throw new ConfigurationManagerException(cfgMgr.AggregatedErrorMessage, "Ошибка сохранения конфигурации.");
             }
 
-            WriteObject(obj);
+            WriteObject(trustedIssuer);
         }
     }
 }
