@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using System.Security.Cryptography.X509Certificates;
-using System.Linq;
 using System.Runtime.InteropServices;
 using NortaVio.DSS.Common.Cryptography.Native;
 using NortaVio.DSS.Common.Utils;

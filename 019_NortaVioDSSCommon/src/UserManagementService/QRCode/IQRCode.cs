@@ -1,23 +1,23 @@
 namespace NortaVio.DSS.Common.UserManagementService.QRCode
 {
     /// <summary>
-    /// Объект QR-кода
+    /// Member names are lowercase, which likely matches the serialized QR payload field names.
     /// </summary>
-    public class IQRCode<T> : IQRCode where T : class
+    public interface IQRCode
     {
-        /// <summary>
-        /// Тип данных в объекте <typeparamref name="T"/>
-        /// </summary>
-        public string type { get; set; }
-        /// <summary>
-        /// Версия объекта
-        /// </summary>
-        public int version { get; set; } = 1;
-        /// <summary>
-        /// Данные объекта
-        /// </summary>
-        public T data { get; set; }
+        string type { get; set; }
+        int version { get; set; }
     }
 
-
+    /// <summary>
+    /// Implicit values count from 0 in declaration order, so inserting a member shifts every later
+    /// value.
+    /// </summary>
+    public enum MyDssQrCodeTypes
+    {
+        Kinit,
+        Verification,
+        NewDev,
+        Transaction,
+    }
 }
