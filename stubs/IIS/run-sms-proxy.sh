@@ -5,10 +5,10 @@
 # registry instance key (SmsProxyService\1/SmsProxy) comes from 008's registry folder (Mono's file registry).
 set -e
 ROOT=$(cd "$(dirname "$0")/../.." && pwd)
-APP="$ROOT/008_NortaVioDSSSmsProxyService/bin/Debug"
-dotnet build -nologo -v q "$ROOT/008_NortaVioDSSSmsProxyService/NortaVio.DSS.SmsProxy.Service.csproj"
+APP="$ROOT/NortaVio.DSS.SmsProxy.Service/bin/Debug"
+dotnet build -nologo -v q "$ROOT/NortaVio.DSS.SmsProxy.Service/NortaVio.DSS.SmsProxy.Service.csproj"
 dotnet build -nologo -v q "$ROOT/stubs/SmsPlugins/NortaVio.Stubs.SmsPlugins.csproj"
 dotnet build -nologo -v q "$ROOT/stubs/IIS/Host/NortaVio.Stubs.IisHost.csproj"
 cp "$ROOT/stubs/SmsPlugins/bin/Debug/NortaVio.Stubs.SmsPlugins.dll" "$APP/"
-export MONO_REGISTRY_PATH="$ROOT/008_NortaVioDSSSmsProxyService/registry"
+export MONO_REGISTRY_PATH="$ROOT/NortaVio.DSS.SmsProxy.Service/registry"
 exec mono "$ROOT/stubs/IIS/Host/bin/Debug/IisHost.exe" "$APP" 1 SmsProxy "${1:-8733}"
