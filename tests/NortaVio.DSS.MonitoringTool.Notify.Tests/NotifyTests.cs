@@ -56,6 +56,20 @@ namespace NortaVio.DSS.MonitoringTool.Notify.Tests
             return port;
         }
 
+        /// <summary>An enabled mail sender to the loopback SMTP port, mailing the given logs.</summary>
+        private static MailSender EnabledMailSender(int port, Dictionary<string, List<int>> mailLogDict, int? heartBeatPeriod = null)
+        {
+            var sender = new MailSender();
+            sender.Inititialize(new SmtpMonitoringConfiguration
+            {
+                SmtpHost = "127.0.0.1", SmtpPort = port, SmtpFrom = "hm@localhost", SendTo = new List<string> { "admin@localhost" },
+                SmtpSubjectHeader = "HM", TryCount = 1, WarningDelta = 1, WarningScale = TimeScale.Days, HeartBeatPeriod = heartBeatPeriod,
+                MailLogDict = mailLogDict
+            });
+            sender.Enable();
+            return sender;
+        }
+
         [Fact]
         public void MailSenderMailsNewErrorsOfEachLogWithoutExcludedIdsAndWarningsOncePerPeriod()
         {
@@ -64,14 +78,7 @@ namespace NortaVio.DSS.MonitoringTool.Notify.Tests
             var port = FreePort();
             using (var smtp = SimpleSmtpServer.Start(port))
             {
-                var sender = new MailSender();
-                sender.Inititialize(new SmtpMonitoringConfiguration
-                {
-                    SmtpHost = "127.0.0.1", SmtpPort = port, SmtpFrom = "hm@localhost", SendTo = new List<string> { "admin@localhost" },
-                    SmtpSubjectHeader = "HM", TryCount = 1, WarningDelta = 1, WarningScale = TimeScale.Days,
-                    MailLogDict = new Dictionary<string, List<int>> { { log, new List<int> { 1001 } }, { AdminLog, new List<int>() } }
-                });
-                sender.Enable();
+                var sender = EnabledMailSender(port, new Dictionary<string, List<int>> { { log, new List<int> { 1001 } }, { AdminLog, new List<int>() } });
                 Write(1000, 2);
                 Write(1001, 2);
                 Write(1002, 3);
@@ -103,14 +110,7 @@ namespace NortaVio.DSS.MonitoringTool.Notify.Tests
         public void MailSenderReportsAFailedHeartBeatAndSendsItOnTheNextPass()
         {
             var port = FreePort();
-            var sender = new MailSender();
-            sender.Inititialize(new SmtpMonitoringConfiguration
-            {
-                SmtpHost = "127.0.0.1", SmtpPort = port, SmtpFrom = "hm@localhost", SendTo = new List<string> { "admin@localhost" },
-                SmtpSubjectHeader = "HM", TryCount = 1, WarningDelta = 1, WarningScale = TimeScale.Days, HeartBeatPeriod = 15,
-                MailLogDict = new Dictionary<string, List<int>> { { log, new List<int>() } }
-            });
-            sender.Enable();
+            var sender = EnabledMailSender(port, new Dictionary<string, List<int>> { { log, new List<int>() } }, 15);
 
             sender.MonitorLogs(out var error);
             Assert.NotNull(error);
@@ -129,14 +129,7 @@ namespace NortaVio.DSS.MonitoringTool.Notify.Tests
             var port = FreePort();
             using (var smtp = SimpleSmtpServer.Start(port))
             {
-                var sender = new MailSender();
-                sender.Inititialize(new SmtpMonitoringConfiguration
-                {
-                    SmtpHost = "127.0.0.1", SmtpPort = port, SmtpFrom = "hm@localhost", SendTo = new List<string> { "admin@localhost" },
-                    SmtpSubjectHeader = "HM", TryCount = 1, WarningDelta = 1, WarningScale = TimeScale.Days,
-                    MailLogDict = new Dictionary<string, List<int>> { { log, new List<int>() } }
-                });
-                sender.Enable();
+                var sender = EnabledMailSender(port, new Dictionary<string, List<int>> { { log, new List<int>() } });
                 Write(1000, 2, message: "free space &lt; 10%&#13;&#10;see &lt;Disks&gt;");
 
                 sender.MonitorLogs(out var error);
