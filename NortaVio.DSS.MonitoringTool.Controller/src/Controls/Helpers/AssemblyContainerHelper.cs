@@ -149,21 +149,9 @@ namespace NortaVio.DSS.MonitoringTool.Controller.Controls.Helpers
             }
         }
 
-        private static IEnumerable<Type> GetLoadableTypes(Assembly assembly)
-        {
-            try
-            {
-                return assembly.GetTypes();
-            }
-            catch (ReflectionTypeLoadException e)
-            {
-                return e.Types.Where(t => t != null);
-            }
-        }
-
         private static void AddContainerFromAssembly(Assembly assembly)
         {
-            var typesWithContainerConfirugaionAttribute = GetLoadableTypes(assembly)
+            var typesWithContainerConfirugaionAttribute = AssemblyDssPluginHelper.GetLoadableTypes(assembly)
                 .Where(x => x.IsClass  && !x.IsAbstract && x != typeof(TestContainerControlBase) 
                                        && typeof(TestContainerControlBase).IsAssignableFrom(x));
 

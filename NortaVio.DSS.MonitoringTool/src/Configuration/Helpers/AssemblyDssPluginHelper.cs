@@ -99,7 +99,10 @@ namespace NortaVio.DSS.MonitoringTool.Configuration.Helpers
             return typesList;
         }
 
-        private static IEnumerable<Type> GetLoadableTypes(Assembly assembly)
+        /// <summary>
+        /// The assembly's types, without those that cannot be loaded (e.g. for a missing dependency).
+        /// </summary>
+        public static IEnumerable<Type> GetLoadableTypes(Assembly assembly)
         {
             try
             {
