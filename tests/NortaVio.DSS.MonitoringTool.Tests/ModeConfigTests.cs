@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using NortaVio.DSS.Common.Utils.Configuration;
@@ -34,6 +35,24 @@ namespace NortaVio.DSS.MonitoringTool.Tests
             Assert.Equal(5, manager.TestingDeltaMinutes);
             Assert.Equal("DSS1", manager.TestContainerConfigurations.Single().ContainerName);
             Assert.Equal("CAdES", manager.TestsConfigurations.Single().TestParams["SignatureParams"]);
+        }
+
+        [Fact]
+        public void NotificationEntriesOfOneDefaultConfigurationStayInIt()
+        {
+            Write(3, "CAdES");
+            var first = new MonitoringToolConfigurationManager(file);
+            var second = new MonitoringToolConfigurationManager(file);
+            Assert.True(first.LoadConfiguration() && second.LoadConfiguration());
+            first.SmsConfiguration.MailLogDict.Add("Application", new Dictionary<List<int>, string>());
+            var defaults = new[] { new MonitoringToolConfiguration(), new MonitoringToolConfiguration() };
+            defaults[0].SetDefaultValues();
+            defaults[1].SetDefaultValues();
+            defaults[0].MailConfiguration.MailLogDict.Add("Application", new List<int>());
+
+            Assert.Empty(second.SmsConfiguration.MailLogDict);
+            Assert.Empty(defaults[1].SmsConfiguration.MailLogDict);
+            Assert.Empty(defaults[1].MailConfiguration.MailLogDict);
         }
 
         [Fact]

@@ -23,8 +23,7 @@ namespace NortaVio.DSS.MonitoringTool.Configuration
         private SmsServiceConfigurationManager smsManager;
 
         /// <summary>
-        /// This one static instance is shared; after SetDefaultValues, MailLogDict refers to it, so
-        /// changing either changes both.
+        /// SetDefaultValues gives each configuration its own copy of it.
         /// </summary>
         private static readonly Dictionary<string, Dictionary<List<int>, string>> DefaultLogDict =
             new Dictionary<string, Dictionary<List<int>, string>>();
@@ -59,8 +58,7 @@ namespace NortaVio.DSS.MonitoringTool.Configuration
         /// </summary>
         public void SetDefaultValues()
         {
-            // The shared empty dictionary is assigned itself, not a copy of it.
-            MailLogDict = DefaultLogDict;
+            MailLogDict = new Dictionary<string, Dictionary<List<int>, string>>(DefaultLogDict);
             PhoneNumbers = new List<string>();
             Enabled = false;
         }

@@ -15,8 +15,7 @@ namespace NortaVio.DSS.MonitoringTool.Configuration
         #region Значения свойств по умолчанию
 
         /// <summary>
-        /// SetDefaultValues assigns these shared list and dictionary instances directly, not
-        /// copies, so changing them through one configuration changes the defaults for all.
+        /// SetDefaultValues assigns the shared list itself, and a copy of the dictionary.
         /// </summary>
         public static readonly List<string> DefaultSendTo = new List<string> { "monitoring@mail.example" };
 
@@ -133,7 +132,7 @@ namespace NortaVio.DSS.MonitoringTool.Configuration
         /// </summary>
         public void SetDefaultValues()
         {
-            MailLogDict = DefaultLogDict;
+            MailLogDict = new Dictionary<string, List<int>>(DefaultLogDict);
             SendTo = DefaultSendTo;
             SmtpDefaultCredentials = DefaultSmtpDefaultCredentials;
             SmtpEnableSsl = DefaultSmtpEnableSsl;
