@@ -8,9 +8,9 @@ namespace NortaVio.DSS.Common.Utils
     /// Document 0x600 is DocumentSignedSuccess|DocumentSignedFail, without the PreSigned events.
     /// UserAccountModified 0x2032 is UserModified, PhoneModified, EmailModified and
     /// UserPasswordReset. Certificate 0x1F81CC holds every certificate and request bit, including
-    /// RequestCreateFail, the delete events and CertificatePinChanged. ALL 0x7FFF spans only bits
-    /// 0x1 to 0x4000, so RequestCreateFail and every later event fall outside it. HasFlag(group)
-    /// needs all of the group's bits; use &amp; to match any member.
+    /// RequestCreateFail, the delete events and CertificatePinChanged. ALL 0x7FFFFF spans every
+    /// event bit, 0x1 to 0x400000. HasFlag(group) needs all of the group's bits; use &amp; to
+    /// match any member.
     /// </summary>
     [Flags]
     public enum DSSEvent
@@ -114,7 +114,7 @@ namespace NortaVio.DSS.Common.Utils
         /// <summary>
         /// Все события
         /// </summary>
-        ALL = 0x7FFF,
+        ALL = 0x7FFFFF,
         /// <summary>
         /// Все события подписи документов
         /// </summary>
