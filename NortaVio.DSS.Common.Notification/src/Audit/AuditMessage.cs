@@ -139,7 +139,7 @@ namespace NortaVio.DSS.Common.Notification.Audit {
     /// Логин пользователя, которого представляет делагат.
     /// </summary>
     [Column("DelegatedUserLogin", TypeName = "varchar")]
-    public object DelegatedUserLogin { get; set; }
+    public string DelegatedUserLogin { get; set; }
 
     /// <summary>
     /// Уникальный идентификатор сообщения.
