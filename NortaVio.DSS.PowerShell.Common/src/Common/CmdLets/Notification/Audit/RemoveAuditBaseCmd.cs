@@ -15,7 +15,7 @@ namespace NortaVio.DSS.PowerShell.Common.CmdLets.Notification.Audit
         /// The notifier is matched by this full assembly-qualified name, so audit notifiers
         /// registered under another type name are not removed.
         /// </summary>
-        private const string AuditNotifierTypeName = "NortaVio.DSS.Common.Notifier.Notify.Notifiers.AuditNotifier,NortaVio.DSS.Common.Notifier";
+        private const string AuditNotifierTypeName = "NortaVio.DSS.Common.Notification.Notify.Notifiers.AuditNotifier,NortaVio.DSS.Common.Notification";
 
         protected override PsConfigurationType ConfigurationType
         {
