@@ -15,6 +15,7 @@ using NortaVio.DSS.Common.Utils.XmlTransforms;
 using NortaVio.DSS.PowerShell.Common;
 using NortaVio.DSS.PowerShell.Common.CmdLets;
 using NortaVio.DSS.PowerShell.Common.CmdLets.ConfigurationMigration;
+using NortaVio.DSS.PowerShell.Common.CmdLets.Instance;
 using NortaVio.DSS.PowerShell.Common.CmdLets.Operations;
 using NortaVio.DSS.PowerShell.Common.CmdLets.Tracing;
 using NortaVio.DSS.PowerShell.Example;
@@ -56,6 +57,14 @@ namespace NortaVio.DSS.PowerShell.Tests
     }
 
     [Cmdlet("Get", "DssTestInstance")] public class GetCmd : InstanceCmd { }
+
+    [Cmdlet("Get", "DssSigningInstance")]
+    public class GetInstanceCmd : GetInstanceBaseCmd
+    {
+        protected override DssApplicationType ApplicationType => DssApplicationType.SigningService;
+
+        protected override InstanceManagerBase GetInstanceManager() => null;
+    }
     [Cmdlet("Set", "DssTestInstance")] public class SetCmd : InstanceCmd { }
 
     /// <summary>
@@ -136,6 +145,18 @@ namespace NortaVio.DSS.PowerShell.Tests
 
             var e = Assert.Throws<InvalidOperationException>(() => Command<GetCmd>().Invoke());
             Assert.Contains("SigningService", e.Message);
+        }
+
+        [Fact]
+        public void InstancesAreListedWithoutADefaultInstance()
+        {
+            using (var root = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry32))
+            using (var key = root.OpenSubKey(BaseKey, true))
+            {
+                key.DeleteValue(string.Empty);
+            }
+
+            Assert.Null(Record.Exception(() => Command<GetInstanceCmd>().Invoke()));
         }
 
         [Fact]

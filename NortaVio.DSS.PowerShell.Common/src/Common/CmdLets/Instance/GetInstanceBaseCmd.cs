@@ -15,6 +15,11 @@ namespace NortaVio.DSS.PowerShell.Common.CmdLets.Instance
     /// </summary>
     public abstract class GetInstanceBaseCmd : InstanceBaseCmd
     {
+        /// <summary>
+        /// Без имени перечисляются все экземпляры, экземпляр по умолчанию для этого не нужен.
+        /// </summary>
+        protected override bool DefaultInstanceRequired => false;
+
         protected override void ProcessRecordOverride()
         {
             // When no instances exist, the begin step has already warned and left this false, so

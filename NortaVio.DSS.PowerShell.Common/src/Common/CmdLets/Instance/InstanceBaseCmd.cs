@@ -12,7 +12,7 @@ namespace NortaVio.DSS.PowerShell.Common.CmdLets.Instance
 
     /// <summary>
     /// Resolves the target instance before record processing: by DisplayName when it is given,
-    /// otherwise from the default instance's unique ID.
+    /// otherwise from the default instance's unique ID, where the command needs one.
     /// </summary>
     public abstract class InstanceBaseCmd : PSCmdletBase
     {
@@ -44,6 +44,11 @@ namespace NortaVio.DSS.PowerShell.Common.CmdLets.Instance
         #endregion
 
         protected override bool AnonymusServiceContainer => true;
+
+        /// <summary>
+        /// Нужен ли экземпляр по умолчанию, когда DisplayName не задан.
+        /// </summary>
+        protected virtual bool DefaultInstanceRequired => true;
 
         protected abstract InstanceManagerBase GetInstanceManager();
 
@@ -80,6 +85,12 @@ namespace NortaVio.DSS.PowerShell.Common.CmdLets.Instance
                 string defaultInstanceUniqueId = DssRegistryManager.GetDefaultInstance(this.ApplicationType);
                 if (string.IsNullOrEmpty(defaultInstanceUniqueId))
                 {
+                    if (!DefaultInstanceRequired)
+                    {
+                        this.instanceExists = true;
+                        return;
+                    }
+
                     throw new ArgumentException("Не задано имя экзмепляра по умолчанию."
                         +"Восстановите имя экземпляра по умолчанию или укажите имя экземпляра в параметре DisplayName");
                 }
