@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Xml.Linq;
+using NortaVio.DSS.Common.Plugins;
 using NortaVio.DSS.Common.Utils;
 using NortaVio.DSS.Common.Utils.Configuration;
 using NortaVio.DSS.Common.Utils.Converters;
@@ -62,6 +63,29 @@ namespace NortaVio.DSS.Common.Tests
             var manager = new ConverterPluginManager(MsiManager.ProductType.SignServer, new FileConfigurationProvider(Path.Combine(dir, "converters.xml")), null);
             Assert.True(manager.TryDetectFileType(new byte[] { 0x49, 0x20, 0x49, 0x2A }, out string extension));
             Assert.Equal("tiff", extension);
+        }
+
+        public class RefusingConverter : IDSSDocumentConverter
+        {
+            public byte[] Convert(byte[] documentContent, ref DssConvertArgs args)
+            {
+                args.ConverterException = new FormatException("Не тот формат");
+                return null;
+            }
+
+            public Stream Convert(Stream documentContent, ref DssConvertArgs args) => throw new NotSupportedException();
+        }
+
+        [Fact]
+        public void AFailedConversionCarriesOnlyTheErrorsOfItsOwnCall()
+        {
+            var manager = new ConverterPluginManager(MsiManager.ProductType.SignServer, new FileConfigurationProvider(Path.Combine(dir, "converters.xml")), null);
+            manager.RegisterPlugin("txt", typeof(RefusingConverter).FullName, typeof(RefusingConverter).Assembly.Location, 1, null);
+            // An error another call has left in the manager's shared list.
+            manager.ErrorMessages.Add(new InvalidOperationException("Произошла ошибка при загрузке плагина"));
+
+            var error = Assert.Throws<DssDocumentConverterDocumentFormatException>(() => manager.Convert(new byte[] { 1 }, "txt"));
+            Assert.IsType<FormatException>(Assert.Single(error.InnerExceptions));
         }
 
         [Fact]

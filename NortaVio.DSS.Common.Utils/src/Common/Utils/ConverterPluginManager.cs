@@ -20,8 +20,8 @@ namespace NortaVio.DSS.Common.Utils
     {
         private string PluginsDefaultDirectory { get; }
         /// <summary>
-        /// Shared by all calls. LoadPlugin appends load failures here, and Convert either replaces
-        /// the list with a single warning or hands it over and clears it.
+        /// Shared by all calls. LoadPlugin appends load failures here, and Convert replaces the
+        /// list with a single warning; a call's refusals go into its own exception.
         /// </summary>
         public List<Exception> ErrorMessages { get;  } = new List<Exception>();
         protected readonly IConverterConfigurationManager configManager;
@@ -314,6 +314,7 @@ namespace NortaVio.DSS.Common.Utils
             {
                 return null;
             }
+            var errors = new List<Exception>();
             for (var i = 0; i < loadedPluginsDict[fileExtension].Count; i++)
             {
                 var convertParam = new DssConvertArgs {Parameters = convertParams};
@@ -326,20 +327,22 @@ namespace NortaVio.DSS.Common.Utils
                 {
                     if (convertParam.ConverterException != null)
                     {
-                        // An exception reported together with success replaces the collected
-                        // errors and becomes the only message.
-                        ErrorMessages.Clear();
-                        ErrorMessages.Add(convertParam.ConverterException);
+                        // An exception reported together with success replaces what the shared
+                        // list holds and becomes the only message.
+                        lock (syncRoot)
+                        {
+                            ErrorMessages.Clear();
+                            ErrorMessages.Add(convertParam.ConverterException);
+                        }
                     }
                     return converted;
                 }
                 // A refusal is recorded, and the next converter in priority order is tried.
-                ErrorMessages.Add(convertParam.ConverterException);
+                errors.Add(convertParam.ConverterException);
             }
-            // Reached when every converter refused or the list is empty. The collected errors go
-            // into the exception and the list is cleared for the next call.
-            var ex = new DssDocumentConverterDocumentFormatException("", ErrorMessages.AsReadOnly());
-            ErrorMessages.Clear();
+            // Reached when every converter refused or the list is empty. The errors of this call
+            // go into the exception.
+            var ex = new DssDocumentConverterDocumentFormatException("", errors);
 
             throw ex;
         }
@@ -371,6 +374,7 @@ namespace NortaVio.DSS.Common.Utils
             {
                 return null;
             }
+            var errors = new List<Exception>();
             for (var i = 0; i < loadedPluginsDict[fileExtension].Count; i++)
             {
                 var convertParam = new DssConvertArgs { Parameters = convertParams };
@@ -379,8 +383,11 @@ namespace NortaVio.DSS.Common.Utils
                 {
                     if (convertParam.ConverterException != null)
                     {
-                        ErrorMessages.Clear();
-                        ErrorMessages.Add(convertParam.ConverterException);
+                        lock (syncRoot)
+                        {
+                            ErrorMessages.Clear();
+                            ErrorMessages.Add(convertParam.ConverterException);
+                        }
                     }
                     // The result is rewound so that the caller reads it from the start.
                     converted.Position = 0;
@@ -389,10 +396,9 @@ namespace NortaVio.DSS.Common.Utils
                 // The input is rewound so the next converter reads from the start, which requires
                 // a seekable stream.
                 documentContent.Position = 0;
-                ErrorMessages.Add(convertParam.ConverterException);
+                errors.Add(convertParam.ConverterException);
             }
-            var ex = new DssDocumentConverterDocumentFormatException("", ErrorMessages.AsReadOnly());
-            ErrorMessages.Clear();
+            var ex = new DssDocumentConverterDocumentFormatException("", errors);
 
             throw ex;
         }
